@@ -1,0 +1,24 @@
+using ZALRANEX.Plugin.DI;
+using ZALVETIX.Author.Presets.ViewModel;
+using System.Windows.Controls;
+
+namespace ZALVETIX.Author.Presets.GestionePresetsDettaglo
+{
+    /// <summary>
+    /// Interaction logic for PresetsRighe.xaml
+    /// </summary>
+    public partial class PresetsRighe : UserControl
+    {
+        /// <summary>
+        /// Binds to the GestionePresetsDettaglio resolved from the container, shared with the other
+        /// detail panels only if it is registered as a singleton.
+        /// </summary>
+        public PresetsRighe()
+        {
+            InitializeComponent();
+            this.DataContext = VM;
+        }
+
+        public GestionePresetsDettaglio VM { get { return EntryPoint.Instance.Container.GetInstance<GestionePresetsDettaglio>(); } }
+    }
+}
