@@ -1,0 +1,38 @@
+using MVVm.Core;
+using Xunit;
+
+namespace ZALVETIX.Tests.Framework
+{
+    public class MediatorTests
+    {
+        class Colleague : MediatorEnabledViewModel<object>
+        {
+            public object Received;
+            public int Other;
+
+            [MediatorMessageSink("Tests.Mediator.Hello")]
+            protected void Hello(object data) { Received = data; }
+
+            [MediatorMessageSink("Tests.Mediator.Other")]
+            protected void OnOther(object data) { Other++; }
+        }
+
+        [Fact]
+        public void DeliversToProtectedSinkOfItsKeyOnly()
+        {
+            var c = new Colleague();
+            Mediator.Instance.NotifyColleagues<string>("Tests.Mediator.Hello", "payload");
+            Assert.Equal("payload", c.Received);
+            Assert.Equal(0, c.Other);
+        }
+
+        [Fact]
+        public void DeliversToRegisteredHandler()
+        {
+            string got = null;
+            Mediator.Instance.RegisterHandler("Tests.Mediator.Handler", (System.Action<string>)(s => got = s));
+            Mediator.Instance.NotifyColleagues("Tests.Mediator.Handler", "x");
+            Assert.Equal("x", got);
+        }
+    }
+}
