@@ -1,0 +1,96 @@
+// Stands in for AvalonEdit's code completion: a small window listing ICompletionData at the caret.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Media;
+using ICSharpCode.AvalonEdit.Document;
+using ICSharpCode.AvalonEdit.Editing;
+
+namespace ICSharpCode.AvalonEdit.CodeCompletion
+{
+    public interface ICompletionData
+    {
+        ImageSource Image { get; }
+        string Text { get; }
+        object Content { get; }
+        object Description { get; }
+        double Priority { get; }
+        void Complete(TextArea textArea, ISegment completionSegment, EventArgs insertionRequestEventArgs);
+    }
+
+    public class CompletionList
+    {
+        public IList<ICompletionData> CompletionData { get; } = new ObservableCollection<ICompletionData>();
+    }
+
+    /// <summary>The completed segment runs from the caret when the window opened to the caret when an item is chosen (Enter, Tab or double-click).</summary>
+    public class CompletionWindow : Window
+    {
+        private readonly TextArea textArea;
+        private readonly int startOffset;
+        private readonly ListBox list = new ListBox { DisplayMemberPath = "Content" };
+
+        public CompletionWindow(TextArea textArea)
+        {
+            this.textArea = textArea ?? throw new ArgumentNullException(nameof(textArea));
+            startOffset = textArea.CaretIndex;
+            WindowStyle = WindowStyle.None;
+            ResizeMode = ResizeMode.NoResize;
+            ShowActivated = false;
+            SizeToContent = SizeToContent.WidthAndHeight;
+            MaxHeight = 200;
+            Owner = Window.GetWindow(textArea);
+            list.ItemsSource = CompletionList.CompletionData;
+            Content = list;
+            var caret = textArea.GetRectFromCharacterIndex(startOffset);
+            var at = textArea.PointToScreen(new Point(caret.Left, caret.Bottom));
+            Left = at.X;
+            Top = at.Y;
+            list.MouseDoubleClick += (s, e) => Choose(e);
+            textArea.PreviewKeyDown += TextArea_PreviewKeyDown;
+            textArea.LostKeyboardFocus += TextArea_LostKeyboardFocus;
+            Closed += (s, e) =>
+            {
+                textArea.PreviewKeyDown -= TextArea_PreviewKeyDown;
+                textArea.LostKeyboardFocus -= TextArea_LostKeyboardFocus;
+            };
+        }
+
+        public CompletionList CompletionList { get; } = new CompletionList();
+
+        public new void Show()
+        {
+            if (list.SelectedIndex < 0 && list.Items.Count > 0) list.SelectedIndex = 0;
+            base.Show();
+        }
+
+        private void TextArea_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+        {
+            if (!IsKeyboardFocusWithin) Close();
+        }
+
+        private void TextArea_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            switch (e.Key)
+            {
+                case Key.Down: list.SelectedIndex = Math.Min(list.SelectedIndex + 1, list.Items.Count - 1); e.Handled = true; break;
+                case Key.Up: list.SelectedIndex = Math.Max(list.SelectedIndex - 1, 0); e.Handled = true; break;
+                case Key.Escape: Close(); e.Handled = true; break;
+                case Key.Enter:
+                case Key.Tab: Choose(e); e.Handled = true; break;
+            }
+        }
+
+        private void Choose(EventArgs e)
+        {
+            var item = list.SelectedItem as ICompletionData;
+            Close();
+            if (item == null) return;
+            int caret = Math.Max(startOffset, textArea.CaretIndex);
+            item.Complete(textArea, new Segment { Offset = startOffset, EndOffset = caret }, e);
+        }
+    }
+}
