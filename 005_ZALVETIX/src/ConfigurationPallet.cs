@@ -8,7 +8,6 @@ using MVVm.Core;
 using ZALVETIX.Services.Client;
 using ZALVETIX;
 using RestSharp;
-using ZALRANEX.Utils;
 using ZALRANEX.Plugin.DI;
 using System.Linq;
 using System.Text;

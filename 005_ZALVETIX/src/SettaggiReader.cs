@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Threading;
+using ZALRANEX;
 using ZALRANEX.Plugin;
 using ZALVETIX.Schema.ConfigurationPallet;
 using MVVm.Core;
@@ -669,6 +670,8 @@ namespace ZALVETIX
                                 {
                                     _pimSettings.authentication.credentials.password = password_node.InnerText;
                                 }
+
+                                _pimSettings.app = SettingsPim.LoadFromFile(InstallConfigFile).app;
                             }
                             catch (Exception ) { }
                             

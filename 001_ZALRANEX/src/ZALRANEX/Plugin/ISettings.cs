@@ -13,6 +13,8 @@ namespace ZALRANEX.Plugin
 
         IDictionary<string, StringWrapper> Settings { get; set; }
 
+        ISettaggiSpecialFolders SpecialFoldersProperty { get; }
+
         bool ContainsKey(string key);
 
         int GetSettaggi();

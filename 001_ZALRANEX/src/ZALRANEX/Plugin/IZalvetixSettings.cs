@@ -16,8 +16,6 @@ namespace ZALRANEX.Plugin
 
         bool UseAuthorization { get; }
 
-        ISettaggiSpecialFolders SpecialFoldersProperty { get; }
-
         Dictionary<string, IConfigurationPalletObject> ConfigurationPallets { get; }
 
         ObservableDictionary<string, string> ServerConfig { get; }

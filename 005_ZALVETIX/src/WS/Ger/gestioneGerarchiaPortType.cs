@@ -2,8 +2,6 @@ namespace ZALVETIX.WS.Ger {
     using System;
     using ZALVETIX.Schema.Gerarchia;
     using ZALVETIX.Schema.OI;
-    using ZALVETIX.Filters.Interfaces;
-    using ZALVETIX.Filters.Impl;
     /// <remarks/>
     [System.ServiceModel.ServiceContractAttribute(Namespace = "http://schemas.microsoft.com/office/infopath/2003/dataFormSolution", ConfigurationName = "ZALVETIX.WS.Ger.gestioneGerarchiaPortType")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]

@@ -2,7 +2,6 @@ namespace ZALVETIX.WS.Ger
 {
     using System;
     using System.ServiceModel;
-    using ZALRANEX.Plugin.Clients;
 
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]

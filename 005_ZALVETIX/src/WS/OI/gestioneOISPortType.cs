@@ -1,8 +1,6 @@
 namespace ZALVETIX.WS.OI {
     using System;
     using ZALVETIX.Schema.OI;
-    using ZALVETIX.Filters.Interfaces;
-    using ZALVETIX.Filters.Impl;
     /// <remarks/>
     [System.ServiceModel.ServiceContractAttribute(Namespace="http://schemas.microsoft.com/office/infopath/2003/dataFormSolution", ConfigurationName="ZALVETIX.WS.OI.gestioneOISPortType")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]

@@ -1,0 +1,31 @@
+using System.IO;
+using System.Xml;
+using System.Xml.Serialization;
+using RestSharp;
+
+namespace ZALVETIX.Rest.Serialization
+{
+    /// <summary>
+    /// XML bodies of the REST API, in the service namespace with the "ns" prefix.
+    /// </summary>
+    public class XmlSerialization
+    {
+        public const string NAMESPACE = "http://new.webservice.namespace";
+
+        public static XmlSerialization Default { get; } = new XmlSerialization();
+
+        public string Serialize(object obj)
+        {
+            return ZALRANEX.Utils.xmlObjectToString(obj.GetType(), obj, true, "ns", NAMESPACE);
+        }
+
+        public T Deserialize<T>(IRestResponse response)
+        {
+            var serializer = new XmlSerializer(typeof(T), NAMESPACE);
+            using (var reader = XmlReader.Create(new StringReader(response.Content), new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
+            {
+                return (T)serializer.Deserialize(reader);
+            }
+        }
+    }
+}

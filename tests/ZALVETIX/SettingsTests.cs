@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Xunit;
+
+namespace ZALVETIX.Tests.ZALVETIX
+{
+    /// <summary>SettaggiReader is a process-wide singleton: both facts share one settings file, written
+    /// before its first use under a temporary LOCALAPPDATA / XDG_DATA_HOME.</summary>
+    [Collection("SettaggiReader")]
+    public class SettingsTests
+    {
+        static readonly string SettingsFile;
+
+        static SettingsTests()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "settings-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dir);
+            Environment.SetEnvironmentVariable("LOCALAPPDATA", dir);
+            Directory.CreateDirectory(Path.Combine(dir, "ZALRANEX-PIM"));
+            SettingsFile = Path.Combine(dir, "ZALRANEX-PIM", "zalranex-pim.config");
+            File.WriteAllText(SettingsFile,
+                "<settings><server><address>http://127.0.0.1:8099/base</address></server>" +
+                "<app name=\"author\"><add key=\"Mandante\" value=\"M1\" /><add key=\"SearchResultsSize\" value=\"5\" /></app></settings>");
+        }
+
+        [Fact]
+        public void LoadsTheFileFillsDefaultsAndSavesThemBack()
+        {
+            var reader = global::ZALVETIX.SettaggiReader.Instance;
+            Assert.Equal(SettingsFile, reader.SettingsFile);
+            Assert.Equal("M1", reader["Mandante"]);
+            Assert.Equal("5", reader["SearchResultsSize"]);
+            Assert.Equal("PALLET", reader["Tipo_Pallet_Default"]);
+
+            var adds = XDocument.Load(SettingsFile).Descendants("add").ToDictionary(a => (string)a.Attribute("key"), a => (string)a.Attribute("value"));
+            Assert.Equal("5", adds["SearchResultsSize"]);
+            Assert.Equal("PALLET", adds["Tipo_Pallet_Default"]);
+        }
+
+        [Fact]
+        public void ReplaceServerAddressSwapsTheConfiguredPrefix()
+        {
+            var reader = global::ZALVETIX.SettaggiReader.Instance;
+            Assert.Equal("http://127.0.0.1:8099/base/gestioneEKBS",
+                reader.ReplaceServerAddress("http://localhost:8080/axis2-secure/gestioneEKBS"));
+            Assert.Equal("http://127.0.0.1:8099/base/", reader.GetServerRestAPIBase());
+        }
+    }
+}
