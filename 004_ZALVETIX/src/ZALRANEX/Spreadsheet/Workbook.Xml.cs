@@ -341,9 +341,8 @@ namespace ZALRANEX.Spreadsheet
                             var gridcell = ws.Grid[r, c];
                             if (gridcell != null)
                             {
-                                // Only non-empty string values are written. Cells whose value is
-                                // not a string give null from "as string" and are skipped.
-                                if (gridcell.Value != null && !string.IsNullOrEmpty(gridcell.Value as string))
+                                // Only non-empty values are written, numbers included.
+                                if (gridcell.Value != null && !string.IsNullOrEmpty(gridcell.Value.ToString()))
                                 {
                                     // The span minus one gives the extra rows and columns. For
                                     // example, a cell at (2,4) with RowSpan 3 and ColumnSpan 2
@@ -413,7 +412,7 @@ namespace ZALRANEX.Spreadsheet
                                 var gridcell = ws.Grid[r, c];
                                 if (gridcell != null)
                                 {
-                                    if (gridcell.Value != null && !string.IsNullOrEmpty(gridcell.Value as string))
+                                    if (gridcell.Value != null && !string.IsNullOrEmpty(gridcell.Value.ToString()))
                                     {
                                         int rowspn = gridcell.RowSpan - 1;
                                         int colspn = gridcell.ColumnSpan - 1;
@@ -506,15 +505,14 @@ namespace ZALRANEX.Spreadsheet
                 {
                     for (int c = ws.Dimension.Start.Column; c <= ws.Dimension.End.Column; c++)
                     {
-                        // GetMergeRange returns the whole merged block. Its Value is taken from
-                        // the block, so every cell inside a merge first receives the anchor's
-                        // value.
+                        // GetMergeRange returns the whole merged block. Every cell inside a
+                        // merge first receives the value of the block's top-left cell.
                         var cell = ws.Cells[r, c].GetMergeRange(ws);
                         if (cell != null)
                         {
                             if (cell.Value != null)
                             {
-                                worksheet.Grid.SetCellValue(r, c, cell.Value);
+                                worksheet.Grid.SetCellValue(r, c, ws.Cells[cell.Start.Row, cell.Start.Column].Value ?? "");
                             }
                         }                    
                     }
@@ -530,6 +528,8 @@ namespace ZALRANEX.Spreadsheet
                 {
                     int r0 = range.Start.Row;
                     int c0 = range.Start.Column;
+                    // A merge may reach past the sheet's cells: the grid is grown to its end.
+                    worksheet.Grid.SetCellValue(range.End.Row, range.End.Column, "");
 
                     for (int r = range.Start.Row; r <= range.End.Row; r++)
                     {

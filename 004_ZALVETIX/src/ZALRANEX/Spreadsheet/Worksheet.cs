@@ -60,7 +60,7 @@ namespace ZALRANEX.Spreadsheet
             try
             {
                 InitializeComponent();
-                this.Load += new EventHandler(Worksheet_Load);
+                Worksheet_Load(this, EventArgs.Empty);
             }
             catch (Exception)
             {

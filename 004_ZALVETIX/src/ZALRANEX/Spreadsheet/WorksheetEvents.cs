@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using SourceGrid.Grids;
 using SourceGrid;
-using SourceGrid.Cells.Models;
 using System.Collections.Generic;
 using System.Linq;
 

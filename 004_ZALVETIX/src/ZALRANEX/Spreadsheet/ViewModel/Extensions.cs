@@ -41,7 +41,7 @@ namespace ZALRANEX.Spreadsheet.ViewModel {
             } else {
                 var allMergedRanges = GetMergedRanges(sheet);
                 foreach(var range in allMergedRanges) {
-                    if(range.Select(xxxx => xxxx.Address).Contains(cell.Address)) {
+                    if(range.Start.Row <= cell.Start.Row && cell.Start.Row <= range.End.Row && range.Start.Column <= cell.Start.Column && cell.Start.Column <= range.End.Column) {
                         result = range;
                         break;
                     }

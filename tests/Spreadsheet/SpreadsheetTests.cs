@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using OfficeOpenXml;
+using SourceGrid;
+using Xunit;
+using ZALRANEX.Spreadsheet;
+
+namespace ZALVETIX.Tests.Spreadsheet
+{
+    public class SpreadsheetTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "sheets" + Guid.NewGuid().ToString("N"));
+        readonly MainForm form;
+
+        public SpreadsheetTests()
+        {
+            Directory.CreateDirectory(dir);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            form = new MainForm();
+            form.Show();
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            Directory.Delete(dir, true);
+        }
+
+        string Book()
+        {
+            var file = new FileInfo(Path.Combine(dir, "book.xlsx"));
+            using (var p = new ExcelPackage())
+            {
+                var info = p.Workbook.Worksheets.Add("INFO");
+                info.Cells[1, 1].Value = "title";
+                info.Cells[2, 1].Value = 3.5;
+                info.Cells[3, 1].Value = "merged";
+                info.Cells["A3:B4"].Merge = true;
+                var dati = p.Workbook.Worksheets.Add("DATI");
+                dati.Cells[2, 3].Value = "second";
+                dati.Cells[3, 3].Value = 42d;
+                p.SaveAs(file);
+            }
+            return file.FullName;
+        }
+
+        Grid Shown(string sheet)
+        {
+            var tab = form.workbook.TabPages.Single(t => t.Text == sheet);
+            ((TabControl)tab.Parent).SelectedTab = tab;
+            Application.DoEvents();
+            return ((Worksheet)tab.Controls[0]).Grid;
+        }
+
+        [Fact]
+        public void OpeningFillsEverySheetWithValuesAndSpans()
+        {
+            form.workbook.SetExcelPackage(Book());
+
+            var info = Shown("INFO");
+            var dati = Shown("DATI");
+            Assert.Equal("title", info[1, 1].Value);
+            Assert.Equal("merged", info[3, 1].Value);
+            Assert.Equal(2, info[3, 1].RowSpan);
+            Assert.Equal(2, info[3, 1].ColumnSpan);
+            Assert.Null(info[4, 2]);
+            Assert.Equal("second", dati[2, 3].Value);
+            Assert.Equal(42d, dati[3, 3].Value);
+        }
+
+        [Fact]
+        public void EditingInsertsRowsMergesCellsAndAddsSheets()
+        {
+            var sheet = form.workbook.Worksheets.Single();
+            var grid = sheet.Grid;
+            grid[1, 1].Value = "a";
+            var events = new WorksheetEvents(grid) { LastPosition = new Position(1, 1) };
+            int rows = grid.RowsCount;
+
+            events.GetInsertRowItem("").PerformClick();
+            Assert.Equal(rows + 1, grid.RowsCount);
+            Assert.Equal("", grid[2, 1].Value);
+            Assert.Equal(rows, grid[rows, 0].Value);
+
+            grid.Selection.SelectRange(new Range(new Position(1, 1), new Position(1, 2)), true);
+            events.GetMergeSelectionItem("").PerformClick();
+            Assert.Equal(2, grid[1, 1].ColumnSpan);
+            Assert.Equal("a", grid[1, 1].Value);
+            Assert.Null(grid[1, 2]);
+
+            sheet.GetAddNewWorksheetItem().PerformClick();
+            Assert.Equal(2, form.workbook.Worksheets.Count());
+        }
+
+        [Fact]
+        public void SaveWritesValuesNumbersAndMerges()
+        {
+            form.workbook.SetExcelPackage(Book());
+            var file = new FileInfo(Path.Combine(dir, "saved.xlsx"));
+
+            form.workbook.SaveFile(file);
+
+            using (var p = new ExcelPackage(file))
+            {
+                var info = p.Workbook.Worksheets["INFO"];
+                Assert.Equal("title", info.Cells[1, 1].Value);
+                Assert.Equal(3.5, info.Cells[2, 1].Value);
+                Assert.Equal("merged", info.Cells[3, 1].Value);
+                Assert.Contains("A3:B4", info.MergedCells);
+                Assert.Equal(42d, p.Workbook.Worksheets["DATI"].Cells[3, 3].Value);
+            }
+        }
+
+        [Fact]
+        public void AFileThatIsNotXlsxOpensAsAnEmptySheet()
+        {
+            var file = Path.Combine(dir, "notes.xlsx");
+            File.WriteAllText(file, "plain text");
+
+            form.workbook.SetExcelPackage(file);
+
+            var sheet = form.workbook.Worksheets.Single();
+            Assert.Equal("Sheet", sheet.SheetName);
+            Assert.Equal("", sheet.Grid[1, 1].Value);
+        }
+    }
+}
