@@ -497,7 +497,9 @@ namespace ZALVETIX
                         }
                         else
                         {
-                            _tempDir = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.InternetCache));
+                            string cache = Environment.GetFolderPath(Environment.SpecialFolder.InternetCache);
+                            // Mono has no internet cache folder: the system's temporary folder stands in.
+                            _tempDir = new DirectoryInfo(string.IsNullOrEmpty(cache) ? System.IO.Path.GetTempPath() : cache);
                         }
                         if (!_tempDir.Exists) _tempDir.Create();
                     }

@@ -11,6 +11,18 @@ namespace MVVm.Core
         [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 
+        private string _displayName;
+
+        public string DisplayName
+        {
+            get { return _displayName; }
+            set
+            {
+                _displayName = value;
+                OnPropertyChanged("DisplayName");
+            }
+        }
+
         protected virtual void OnPropertyChanged(string propertyName)
         {
             var h = PropertyChanged;

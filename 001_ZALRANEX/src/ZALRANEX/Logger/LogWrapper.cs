@@ -24,7 +24,8 @@ namespace ZALRANEX.Logger {
                 {
                     isSystem = w.IsSystem;
                 }
-                if (isSystem)
+                // Mono counts root as LocalSystem but has no common documents folder.
+                if (isSystem && !String.IsNullOrEmpty(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments)))
                 {
                     // For example, "...\Public\Documents" becomes "...\Public\ZALRANEX".
                     file = Path.Combine(Path.GetDirectoryName(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments)), "ZALRANEX");

@@ -47,6 +47,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
         public static void Main(string[] args)
         {
             System.Threading.Thread.CurrentThread.CurrentCulture = ci;
+            ZALRANEX.Plugin.DI.EntryPoint.Instance.Initialize();
             if (args.Length == 0)
             {
                 string fileName = Directory.GetCurrentDirectory() + "\\tabella_esempio.xlsx";

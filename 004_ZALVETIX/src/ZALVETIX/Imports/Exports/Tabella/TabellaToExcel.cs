@@ -9,15 +9,10 @@ using System.Reflection;
 using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
-using ZALVETIX.Author.ViewModel;
-using ZALVETIX.Author.Plugin;
 using ZALRANEX.Plugin;
 using ZALRANEX.Plugin.DI;
 using System.Xml.XPath;
-using System.Windows.Controls;
 using Microsoft.Win32;
-using ZALVETIX.Author;
-using ZALVETIX.Author.Command;
 using ZALVETIX.Schema.OI;
 
 namespace ZALVETIX.Imports.Exports.Tabella
