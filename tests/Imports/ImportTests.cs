@@ -41,7 +41,7 @@ namespace ZALVETIX.Tests.Imports
 
         string Run(params string[] args)
         {
-            string exe = typeof(ZALVETIX.Imports.Exports.Tabella.Import).Assembly.Location;
+            string exe = typeof(global::ZALVETIX.Imports.Exports.Tabella.Import).Assembly.Location;
             var psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
             {
                 UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = dir
