@@ -8,7 +8,7 @@ runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tool
 export MONO_IOMAP=all
 out=$(mktemp)
 status=0
-xvfb-run -a mono "$runner" tests/bin/Debug/net48/ZALVETIX.Tests.dll -noappdomain -parallel none 2>&1 | tee "$out" || status=$?
+xvfb-run -a mono "$runner" tests/bin/Debug/net48/ZALVETIX.Tests.dll -noshadow -parallel none 2>&1 | tee "$out" || status=$?
 total=$(sed -n 's/.*Total: \([0-9]*\), Errors: \([0-9]*\), Failed: \([0-9]*\).*/\1 \2 \3/p' "$out" | tail -n 1)
 rm -f "$out"
 read -r t e f <<< "${total:-0 1 0}"
