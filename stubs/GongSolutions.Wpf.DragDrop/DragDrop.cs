@@ -31,7 +31,9 @@ namespace GongSolutions.Wpf.DragDrop
         public object SourceItem { get; private set; }
         public IEnumerable SourceCollection { get; private set; }
         public object Data { get; set; }
-        public DragDropEffects Effects { get; set; }
+        // Held as object: under Mono a class with a field of a WPF type fails to load.
+        private object effects = DragDropEffects.None;
+        public DragDropEffects Effects { get { return (DragDropEffects)effects; } set { effects = value; } }
     }
 
     /// <summary>The dragged data (the "DragDrop" format, else text) and the item under the pointer;
@@ -46,7 +48,8 @@ namespace GongSolutions.Wpf.DragDrop
 
         public object Data { get; private set; }
         public object TargetItem { get; private set; }
-        public DragDropEffects Effects { get; set; } = DragDropEffects.None;
+        private object effects = DragDropEffects.None;
+        public DragDropEffects Effects { get { return (DragDropEffects)effects; } set { effects = value; } }
         public DropTargetAdorners? DropTargetAdorner { get; set; }
     }
 

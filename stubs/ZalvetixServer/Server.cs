@@ -17,7 +17,7 @@ namespace ZalvetixServer
         static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
 
         /// <summary>SOAP operations by name: the request's body root (the "IN" element, with or without its namespace) in,
-        /// the children of the "OUT" element out; the reply's body root is always in Ns (Mono's WCF client reads no other).</summary>
+        /// the children of the "OUT" element out (or that whole root); the reply's body root is otherwise in Ns.</summary>
         public readonly Dictionary<string, Func<XElement, IEnumerable<XElement>>> Operations = new Dictionary<string, Func<XElement, IEnumerable<XElement>>>();
         public readonly DocumentStore Store;
         readonly HttpListener listener = new HttpListener();
@@ -26,6 +26,8 @@ namespace ZalvetixServer
         {
             Store = new DocumentStore(folder);
             EkbOperations.Register(this);
+            RicercaOperations.Register(this);
+            PresetsOperations.Register(this);
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         }
 
@@ -57,12 +59,12 @@ namespace ZalvetixServer
             try { root = XDocument.Parse(body).Root.Element(Soap + "Body").Elements().First(); } catch (Exception) { }
             if (root == null) { Reply(ctx, 400, Fault("Client", "Not a SOAP 1.1 envelope")); return; }
             // The operation comes from the SOAPAction ("urn:#op"), else from the body root ("opIN").
-            string op = action.Substring(action.LastIndexOf('#') + 1);
+            string op = action.Substring(Math.Max(action.LastIndexOf('#'), action.LastIndexOf(':')) + 1);
             if (op == "" && root.Name.LocalName.EndsWith("IN")) op = root.Name.LocalName.Substring(0, root.Name.LocalName.Length - 2);
             Func<XElement, IEnumerable<XElement>> handler;
             if (!Operations.TryGetValue(op, out handler)) { Reply(ctx, 500, Fault("Client", "Unknown operation " + op)); return; }
             XElement result;
-            try { result = new XElement(Ns + (op + "OUT"), handler(root)); }
+            try { var items = handler(root).ToList(); result = items.Count == 1 && (items[0].Name == Ns + (op + "Response") || items[0].Name.LocalName == op + "OUT") ? items[0] : new XElement(Ns + (op + "OUT"), items); }
             catch (Exception ex) { Reply(ctx, 500, Fault("Server", ex.Message)); return; }
             Reply(ctx, 200, result);
         }

@@ -14,7 +14,13 @@ namespace ZALVETIX.Tests.Framework
             protected void Hello(object data) { Received = data; }
 
             [MediatorMessageSink("Tests.Mediator.Other")]
-            protected void OnOther(object data) { Other++; }
+            protected virtual void OnOther(object data) { Other++; }
+        }
+
+        class Derived : Colleague
+        {
+            [MediatorMessageSink("Tests.Mediator.Other")]
+            protected override void OnOther(object data) { Other += 10; }
         }
 
         [Fact]
@@ -24,6 +30,14 @@ namespace ZALVETIX.Tests.Framework
             Mediator.Instance.NotifyColleagues<string>("Tests.Mediator.Hello", "payload");
             Assert.Equal("payload", c.Received);
             Assert.Equal(0, c.Other);
+        }
+
+        [Fact]
+        public void OverriddenSinkRunsOnceThroughTheOverride()
+        {
+            var d = new Derived();
+            Mediator.Instance.NotifyColleagues<object>("Tests.Mediator.Other", null);
+            Assert.Equal(10, d.Other);
         }
 
         [Fact]

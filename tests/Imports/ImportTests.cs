@@ -41,7 +41,9 @@ namespace ZALVETIX.Tests.Imports
 
         string Run(params string[] args)
         {
-            string exe = typeof(global::ZALVETIX.Imports.Exports.Tabella.Import).Assembly.Location;
+            // From its own build folder, as a user runs it (the tests' folder also holds the Author's registries).
+            string exe = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(global::ZALVETIX.Imports.Exports.Tabella.Import).Assembly.Location),
+                "../../../../projects/ZALVETIX.Imports/bin/Debug/net48/ZALVETIX.Imports.exe"));
             var psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
             {
                 UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = dir

@@ -34,8 +34,9 @@ namespace MVVm.Core
             {
                 foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    // An override and the method it overrides are one sink: the call dispatches to the override.
                     foreach (MediatorMessageSinkAttribute a in m.GetCustomAttributes(typeof(MediatorMessageSinkAttribute), true))
-                        Add(a.Message, new Sink { Target = new WeakReference(target), Method = m });
+                        Add(a.Message, new Sink { Target = new WeakReference(target), Method = m.GetBaseDefinition() });
                 }
             }
         }

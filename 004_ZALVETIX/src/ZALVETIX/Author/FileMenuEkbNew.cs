@@ -27,7 +27,7 @@ namespace ZALVETIX.Author
                             // The command parameter goes to the EKB control as a string; anything
                             // that is not a string arrives as null.
                             IPluginDocument doc = new ZALVETIX.Author.UserControl.EKB(xx as string);
-                            ZALVETIX.Author.ViewModel.Mediator.Mediator.NotifyColleagues<IPluginDocument>("Add.Document", doc);
+                            Mediator.NotifyColleagues<IPluginDocument>("Add.Document", doc);
                         });
                 }
 

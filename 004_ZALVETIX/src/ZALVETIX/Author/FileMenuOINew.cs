@@ -24,7 +24,7 @@ namespace ZALVETIX.Author
                         (xx) =>
                         {
                             IPluginDocument doc = new ZALVETIX.Author.UserControl.OI(xx as string);
-                            ZALVETIX.Author.ViewModel.Mediator.Mediator.NotifyColleagues<IPluginDocument>("Add.Document", doc);
+                            Mediator.NotifyColleagues<IPluginDocument>("Add.Document", doc);
                         });
                 }
 

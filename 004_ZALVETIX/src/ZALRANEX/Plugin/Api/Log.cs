@@ -13,7 +13,7 @@ namespace ZALRANEX.Plugin.Api
     /// <summary>
     /// All the api entry points (.DATI) regarding Logs are grouped in this class
     /// </summary>
-    public class Log : ZALVETIX.Author.DataModel.AbstractServicesData
+    public class Log : ZALVETIX.Author.Presets.DataModel.AbstractServicesData
     {
         private RestApi _restApi = null;
         private RestApi RestApi

@@ -13,7 +13,7 @@ using ZALVETIX.WS.EKB;
 using MVVm.Core;
 using ZALRANEX.Plugin.DI;
 using System.Text.RegularExpressions;
-using ZALRANEX.Plugin.XML;
+using ZALVETIX.Author.Presets.DataModel;
 
 namespace ZALVETIX.Author.DataModel
 {
@@ -471,8 +471,8 @@ namespace ZALVETIX.Author.DataModel
                 {
                     List<string> args_l = new List<string>();
 
-                    // A missing record and a record without a code both count as not existing; the
-                    // log then shows the word null.
+                    // A missing record, a record without a code and the server's "Nessuno EKB
+                    // trovato." reply all count as not existing; the log then shows the word null.
                     if (e.Result.dettaglioFormEKBSOUT.EKB_piatto == null)
                     {
                         EKBExistsReceived.Invoke(false);
@@ -480,7 +480,7 @@ namespace ZALVETIX.Author.DataModel
                     }
                     else
                     {
-                        if (e.Result.dettaglioFormEKBSOUT.EKB_piatto.codice == null)
+                        if (e.Result.dettaglioFormEKBSOUT.EKB_piatto.codice == null || e.Result.dettaglioFormEKBSOUT.EKB_piatto.codice.Equals("Nessuno EKB trovato."))
                         {
                             EKBExistsReceived.Invoke(false);
                             args_l.Add("null");

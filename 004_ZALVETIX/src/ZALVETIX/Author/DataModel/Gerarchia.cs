@@ -1,10 +1,10 @@
 using ZALRANEX.Plugin;
-using ZALRANEX.Utils;
 using ZALVETIX.Schema.Gerarchia;
 using ZALVETIX.WS.Ger;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using ZALVETIX.Author.Presets.DataModel;
 
 namespace ZALVETIX.Author.DataModel
 {

@@ -1,8 +1,6 @@
 using RestSharp;
 using ZALRANEX.Plugin;
-using ZALRANEX.Plugin.MessageBoxService;
 using ZALRANEX.Plugin.DI;
-using ZALRANEX.Utils;
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -12,6 +10,7 @@ using ZALVETIX.Rest.Serialization;
 using ZALVETIX.Services.Client;
 using ZALVETIX.Schema.Map;
 using ZALVETIX.Schema.OI;
+using ZALVETIX.Author.Presets.DataModel;
 
 namespace ZALVETIX.Author.DataModel
 {

@@ -9,7 +9,6 @@ using RestSharp;
 using RestSharp.Extensions;
 using ZALVETIX.Rest;
 using ZALVETIX.Rest.Serialization;
-using ZALVETIX.zalvetix.schema.OI;
 using System.Collections.ObjectModel;
 using ZALVETIX.Services.Client;
 using ZALVETIX.Schema.History;
@@ -17,6 +16,7 @@ using ZALVETIX.Schema.Ricerca;
 using System.Windows;
 using System.Net;
 using ZALRANEX.Plugin.DI;
+using ZALVETIX.Author.Presets.DataModel;
 
 namespace ZALVETIX.Author.DataModel {
 
@@ -628,7 +628,7 @@ namespace ZALVETIX.Author.DataModel {
 		/// </summary>
 		public bool TryUpdate(riferimento_oi oi) {
 			HttpStatusCode statusCode = Application.Current.Dispatcher.Invoke(delegate {
-				return RestApi.TryUpdateUnit(ZALRANEX.Utils.xmlObjectToString(oi, isFormatted: false, "ns", "http://new.webservice.namespace"),
+				return RestApi.TryUpdateUnit(ZALRANEX.Utils.xmlObjectToString(oi, omitXmlDeclaration: false, "ns", "http://new.webservice.namespace"),
 					"application/xml").StatusCode;
 			});
 			bool result = false;
@@ -648,7 +648,7 @@ namespace ZALVETIX.Author.DataModel {
 		}
 
 		public void UpdateHistory(historyOI history) {
-			var body=ZALRANEX.Utils.xmlObjectToString(history, isFormatted: false, "ns", "http://new.webservice.namespace");
+			var body=ZALRANEX.Utils.xmlObjectToString(history, omitXmlDeclaration: false, "ns", "http://new.webservice.namespace");
 			Action<IRestResponse> itemsAction = delegate (IRestResponse el) {
 				Application.Current.Dispatcher.Invoke(delegate {
 					// Only exactly 200 counts as success here, while other methods accept any
@@ -675,7 +675,7 @@ namespace ZALVETIX.Author.DataModel {
 					}
 				});
 			};
-			RestApi.UpdateHistoryUnit(itemsAction, ZALRANEX.Utils.xmlObjectToString(history, isFormatted: false, "ns", "http://new.webservice.namespace"), "application/xml");
+			RestApi.UpdateHistoryUnit(itemsAction, ZALRANEX.Utils.xmlObjectToString(history, omitXmlDeclaration: false, "ns", "http://new.webservice.namespace"), "application/xml");
 		}
 
 		public void GetRiferimentiEkb(string code) {

@@ -4,6 +4,7 @@ using ZALVETIX.WS.Utils.Parametri;
 using MvvmDialogs;
 using System;
 using System.ComponentModel;
+using ZALVETIX.Author.Presets.DataModel;
 
 namespace ZALVETIX.Author.DataModel
 {

@@ -1,7 +1,7 @@
 using ZALRANEX.Plugin;
-using ZALRANEX.Utils;
 using ZALVETIX.WS.ZalvetixInfo;
 using System;
+using ZALVETIX.Author.Presets.DataModel;
 
 namespace ZALVETIX.Author.DataModel
 {

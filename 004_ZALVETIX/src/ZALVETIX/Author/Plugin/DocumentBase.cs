@@ -17,6 +17,20 @@ namespace ZALVETIX.Author.Plugin
 		/// </summary>
 		public abstract ZALVETIX.Author.Plugin.ViewModel.DocumentViewModelBase DocVM { get; }
 
+		private string _documentName = "...";
+		/// <summary>
+		/// The code of the document shown, "..." while none is loaded; it is the tab's title.
+		/// </summary>
+		public string DocumentName
+		{
+			get { return _documentName; }
+			set
+			{
+				_documentName = value;
+				OnPropertyChanged("DocumentName");
+			}
+		}
+
 		private bool _isDocument = true;
 		/// <summary>
 		/// Starts as true; a change notification is raised only when the value actually differs.

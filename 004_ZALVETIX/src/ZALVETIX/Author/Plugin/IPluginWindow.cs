@@ -1,4 +1,3 @@
-using ZALRANEX.FrameworkW.Train.ViewModel;
 using ZALRANEX.Plugin;
 using ZALVETIX.Author.Plugin.ViewModel;
 using System.Collections.Generic;

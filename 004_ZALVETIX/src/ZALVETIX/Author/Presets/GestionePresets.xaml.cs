@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using ZALRANEX.Plugin.DI;
-using ZALRANEX.Utils.WPF;
 using ZALVETIX.Author.Presets.ViewModel;
 using ZALVETIX.Author.Plugin;
 

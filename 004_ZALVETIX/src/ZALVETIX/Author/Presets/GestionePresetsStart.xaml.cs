@@ -1,19 +1,15 @@
 using System.Windows;
 using System.Windows.Controls;
 using ZALRANEX.Plugin.DI;
-using ZALRANEX.Utils.WPF;
-using ZALVETIX.Author.Presets.Presets.ViewModel;
 using ZALVETIX.Author.Presets.ViewModel;
 using ZALVETIX.Services.Client;
-using ZALRANEX.Utils.GUI;
-using ZALRANEX.Plugin.GUI;
 
 namespace ZALVETIX.Author.Presets
 {
     /// <summary>
     /// Interaction logic for GestionePresetsStart.xaml
     /// </summary>
-    public partial class GestionePresetsStart : UserControl
+    public partial class GestionePresetsStart : System.Windows.Controls.UserControl
     {
         ZALVETIX.Author.Presets.ViewModel.GestionePresetsStart _vm;
 

@@ -16,11 +16,12 @@ namespace ZALVETIX.Author.Registry
             base.For<Parametri>().Singleton();
             base.For<ElencoParametri>().Singleton();
             base.For<Gerarchia>().Singleton();
-            base.For<Presets>().Singleton();
+            base.For<ZALVETIX.Author.Presets.DataModel.Presets>().Singleton();
             base.For<ZalvetixInfo>().Singleton();
             base.For<Translator>().Singleton();
             base.For<User>().Singleton();
             base.For<Glossary>().Singleton();
+            base.For<Map>().Singleton();
         }
 
         #endregion Constructors 

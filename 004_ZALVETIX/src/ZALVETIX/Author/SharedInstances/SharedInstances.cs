@@ -3,6 +3,8 @@ using ZALVETIX.Author.Presets.DataModel;
 using StructureMap;
 using ZALVETIX.WS.Utils.Parametri;
 using MVVm.Core;
+using ZALRANEX;
+using Microsoft.Collections.Extensions;
 
 
 namespace ZALVETIX.Author.SharedInstances {

@@ -4,13 +4,14 @@ using System.Linq;
 using ZALVETIX.Author.Plugin.Artifacts;
 using ZALVETIX.WS.Utils;
 using MVVm.Core;
+using ZALRANEX;
 using ZALRANEX.Plugin.DI;
 using System.Windows;
 using ZALVETIX.WS.Utils.ElencoParametri;
 using System.Collections.ObjectModel;
 using System.Xml;
 using System.Collections;
-using ZALVETIX.Author.Utils;
+using Microsoft.Collections.Extensions;
 
 namespace ZALVETIX.Author.SharedInstances
 {

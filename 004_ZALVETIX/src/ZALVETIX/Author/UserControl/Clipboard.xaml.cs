@@ -1,4 +1,3 @@
-using ZALRANEX.Utils.Log;
 using ZALVETIX.Author.ViewModel;
 using ICSharpCode.AvalonEdit.Editing;
 using ICSharpCode.AvalonEdit.Highlighting;

@@ -248,7 +248,7 @@ namespace ZALVETIX.Author.UserControl
         {
             try
             {
-                if (val != null) ws.Cells[row, col].SetValue(val);
+                if (val != null) ws.SetValue(row, col, val);
             }
             catch (Exception e) { Console.WriteLine("WARN:\t{0}", e.Message); }
         }
@@ -261,6 +261,7 @@ namespace ZALVETIX.Author.UserControl
         private void ctlRange_HasErrorsChanged(object sender, BoolValueChangedEventArgs e)
         {
             this.VM.DateRangeHasErrors = e.NewValue;
+            ((MVVm.Core.RelayCommand)this.VM.SearchForEKBCommand).RaiseCanExecuteChanged();
         }
     }
 }

@@ -9,7 +9,6 @@ using ZALVETIX.Imports.Exports.Tabella;
 using ZALVETIX.Schema.EKB;
 using ZALVETIX.Schema.Gerarchia;
 using ZALVETIX.Schema.OI;
-using ZALVETIX.Schema.Tabella;
 using ZALVETIX.Author.ViewModel.ViewModelHelper;
 using MVVm.Core;
 using OfficeOpenXml;
@@ -755,7 +754,7 @@ namespace ZALVETIX.Author.ViewModel
                 ZALVETIX.Author.DataModel.DataForAdvancedUnitLog logData = (ZALVETIX.Author.DataModel.DataForAdvancedUnitLog)data;
                 // Save-log messages apply only when both the source type and the reference code
                 // match this document.
-                if (logData.SourceType == ZALVETIX.Author.DataModel.SourceType.EKB && logData.ReferenceId == Codice)
+                if (logData.SourceType == ZALVETIX.Author.DataModel.DataForAdvancedUnitLog.SourceTypeEnum.isEKB && logData.ReferenceId == Codice)
                 {
                     base.SetOIsSaved(logData.OIs);
                 }
@@ -768,7 +767,7 @@ namespace ZALVETIX.Author.ViewModel
             if (data is ZALVETIX.Author.DataModel.DataForAdvancedUnitLog)
             {
                 ZALVETIX.Author.DataModel.DataForAdvancedUnitLog logData = (ZALVETIX.Author.DataModel.DataForAdvancedUnitLog)data;
-                if (logData.SourceType == ZALVETIX.Author.DataModel.SourceType.EKB && logData.ReferenceId == Codice)
+                if (logData.SourceType == ZALVETIX.Author.DataModel.DataForAdvancedUnitLog.SourceTypeEnum.isEKB && logData.ReferenceId == Codice)
                 {
                     base.SetOIsNotSaved(logData.OIs);
                 }
@@ -781,7 +780,7 @@ namespace ZALVETIX.Author.ViewModel
             if (data is ZALVETIX.Author.DataModel.DataForAdvancedUnitLog)
             {
                 ZALVETIX.Author.DataModel.DataForAdvancedUnitLog logData = (ZALVETIX.Author.DataModel.DataForAdvancedUnitLog)data;
-                if (logData.SourceType == ZALVETIX.Author.DataModel.SourceType.EKB && logData.ReferenceId == Codice)
+                if (logData.SourceType == ZALVETIX.Author.DataModel.DataForAdvancedUnitLog.SourceTypeEnum.isEKB && logData.ReferenceId == Codice)
                 {
                     UpdateEKBCompleted(true, logData.EKB.codice, false);
                 }
@@ -794,7 +793,7 @@ namespace ZALVETIX.Author.ViewModel
             if (data is ZALVETIX.Author.DataModel.DataForAdvancedUnitLog)
             {
                 ZALVETIX.Author.DataModel.DataForAdvancedUnitLog logData = (ZALVETIX.Author.DataModel.DataForAdvancedUnitLog)data;
-                if (logData.SourceType == ZALVETIX.Author.DataModel.SourceType.EKB && logData.ReferenceId == Codice)
+                if (logData.SourceType == ZALVETIX.Author.DataModel.DataForAdvancedUnitLog.SourceTypeEnum.isEKB && logData.ReferenceId == Codice)
                 {
                     UpdateEKBCompleted(false, logData.EKB.codice, false);
                 }

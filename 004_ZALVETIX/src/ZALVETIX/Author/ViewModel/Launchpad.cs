@@ -1,8 +1,6 @@
 namespace ZALVETIX.Author.ViewModel
 {
     using ZALRANEX.Plugin;
-    using ZALVETIX.Author.Plugin.DataModel;
-    using ZALVETIX.Author.Plugin.Settings;
     using ZALVETIX.Author.Plugin.ViewModel;
     using MVVm.Core;
     using System;

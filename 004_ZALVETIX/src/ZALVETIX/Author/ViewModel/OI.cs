@@ -1,13 +1,11 @@
 namespace ZALVETIX.Author.ViewModel
 {
     using ZALRANEX.Plugin.DI;
-    using ZALRANEX.Utils;
     using ZALVETIX.Author.DataModel;
     using ZALVETIX.Author.Plugin.ViewModel;
     using ZALVETIX.Imports.Exports.Tabella;
     using ZALVETIX.Schema;
     using ZALVETIX.Schema.OI;
-    using ZALVETIX.Templates;
     using MVVm.Core;
     using Microsoft.Win32;
     using OfficeOpenXml;

@@ -2,7 +2,7 @@
 using ZALRANEX.Logger;
 using ZALRANEX.Plugin.DI;
 using ZALVETIX.Author.DataModel;
-using ZALVETIX.Author.Plugin.Artifacts.XML.Manager;
+using static ZALVETIX.Author.Plugin.Artifacts.XML.Manager;
 using ZALVETIX.Author.Plugin.ViewModel;
 using ZALVETIX.Schema.ConfigurationPallet;
 using ZALVETIX.Schema.Ricerca;
@@ -19,7 +19,6 @@ using ZALRANEX.Plugin;
 using System.Windows.Threading;
 using ZALRANEX.GUI.Utils;
 using ZALVETIX.Author.ViewModel.DragDrop;
-using ZALVETIX.Author.View;
 #endregion
 
 namespace ZALVETIX.Author.ViewModel
@@ -1150,6 +1149,7 @@ namespace ZALVETIX.Author.ViewModel
 			}
 
 			codiciEKB = _oiDM.ListaEKBDoveUsato(codice, versione);
+			if (codiciEKB != null && codiciEKB.Count == 1) codiciEKB[0] = codiciEKB[0].Replace("{0}", codice).Replace("{1}", versione);
 			if (codiciEKB != null && codiciEKB.Count > 0)
 			{
 				string risultato = "";
@@ -1695,6 +1695,7 @@ namespace ZALVETIX.Author.ViewModel
 				_resultsCount = value;
 				OnPropertyChanged("ResultsCount");
 				this.OnPropertyChanged("HasResults");
+				if (_exportResultsExcelCommand != null) _exportResultsExcelCommand.RaiseCanExecuteChanged();
 			}
 		}
 		int _resultsCount;
@@ -2110,6 +2111,7 @@ namespace ZALVETIX.Author.ViewModel
 				_waitingForSearch = value;
 				this.OnPropertyChanged("WaitingForSearch");
 				this.OnPropertyChanged("CanSearch");
+				if (_searchForEKBCommand != null) _searchForEKBCommand.RaiseCanExecuteChanged();
 			}
 		}
 		bool _waitingForSearch;

@@ -20,22 +20,12 @@ namespace ZALVETIX.Author.ViewModel
     using ZALVETIX.Schema.EKB;
     using ZALVETIX.Schema.OI;
     using ZALVETIX.Author.Plugin.ViewModel;
-    using ZALVETIX.Author.DataModel.FTP;
     using ZALVETIX.Author.DataModel;
     using ZALVETIX.Author.ViewModel.ViewModelHelper;
     using ZALVETIX.Imports.Exports.Tabella;
 
     using OfficeOpenXml;
-    using ZALVETIX.Services.Client.VM_EMU;
-    using ZALVETIX.Services.Client.VM_EMU.Entity;
-    using ZALVETIX.Services.Client.VM_EMU.FileSystem;
-    using ZALVETIX.Services.Client.VM_EMU.FileSystem.ePub;
-    using ZALVETIX.Services.Client.VM_EMU.FileSystem.FileSystemObjects;
     using MvvmDialogs;
-    using MvvmDialogs.FrameworkDialogs.OpenFile;
-    using MvvmDialogs.FrameworkDialogs.OpenFolder;
-    using MvvmDialogs.FrameworkDialogs.SaveFile;
-    using ZALVETIX.Author.Plugin.View;
 
     public partial class SharedEkbsOis : XmlMementoBase
     {

@@ -4,19 +4,13 @@ using System.Windows;
 using System.Xml;
 using ZALRANEX;
 using ZALRANEX.Plugin;
-using ZALVETIX.Author.ManagementServices;
 using MVVm.Core;
 using ZALVETIX.Author.ViewModel;
 using System.Linq;
 using ZALVETIX.Author.DataModel;
-using ZALVETIX.Author.Main;
-using MVVm.Core.TranslatableResources;
 using ZALVETIX.Author.ViewModel.ViewModelHelper;
 using System.Windows.Controls;
 using System.Xml.Xsl;
-using ZALRANEX.Utils.MVVM.Enumerations;
-using MVVm.Services;
-using ZALRANEX.Utils;
 
 namespace ZALVETIX.Author.ViewModel
 {
@@ -52,7 +46,7 @@ namespace ZALVETIX.Author.ViewModel
         {
             // Unsubscribe first so one check request runs this handler once. Whoever starts the
             // next check must subscribe again.
-            EKB.EKBExistsReceived -= EKBExists_Received;
+            DataModel.EKB.EKBExistsReceived -= EKBExists_Received;
 
             bool alwaysduplicateonduplicate = false;
             // A missing or non-boolean setting leaves the flag false, so the change-IDs question

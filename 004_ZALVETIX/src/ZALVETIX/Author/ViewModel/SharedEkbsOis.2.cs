@@ -1,4 +1,3 @@
-using ZALRANEX.Utils;
 using ZALRANEX.Plugin.DI;
 using MVVm.Core;
 using MvvmDialogs;
@@ -10,11 +9,10 @@ using System.Timers;
 using System.Windows.Input;
 using System.Windows.Threading;
 using System.Xml;
-using ZALRANEX.Plugin.Model.Resources;
 using ZALVETIX.Services.Client;
 using ZALVETIX.Author.Dialog;
 using ZALVETIX.Author.Plugin.Artifacts.XML;
-using ZALVETIX.Author.Plugin.Logging;
+using Artifacts = ZALVETIX.Author.Plugin.Artifacts;
 using ZALVETIX.Author.Plugin.ViewModel;
 using ZALVETIX.Author.ViewModel.ViewModelHelper;
 using System.Windows.Controls;

@@ -4,14 +4,10 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using MVVm.Core;
-using ZALRANEX.Utils;
 using System.Windows.Forms;
-using ZALVETIX.Author.Model;
-using ZALRANEX.GUI.Support.View.Windows;
 using ZALVETIX.Author.ViewModel.ViewModelHelper;
 using System.Windows.Input;
 using ZALVETIX.Author.Plugin.Artifacts.XML;
-using ZALVETIX.Author.Plugin.Support.CustomObservables;
 using System.Windows.Documents;
 using System.Linq.Expressions;
 using System.Windows.Controls;
@@ -25,12 +21,8 @@ using System.Drawing.Imaging;
 using ZALVETIX.Services.Client;
 using System.ServiceModel;
 using System.Windows.Threading;
-using ZALVETIX.Author.Plugin.Support;
 using System.Runtime.Serialization.Json;
 using System.Reflection.Emit;
-using NHunspell;
-using ZALVETIX.Voc.Services.Client;
-using ZALVETIX.Author.Plugin.Support.View.Dialogs;
 
 namespace ZALVETIX.Author.ViewModel
 {

@@ -14,14 +14,10 @@ using ZALRANEX.Plugin.Api;
 using ZALVETIX.Author.DataModel;
 using ZALVETIX.Author.Plugin;
 using ZALVETIX.Author.UserControl;
-using ZALVETIX.Author.ViewModel.Browser;
 using ZALVETIX.Author.ViewModel.ViewModelHelper;
 using ZALVETIX.Schema.EKB;
 using ZALVETIX.Schema.OI;
-using ZALVETIX.Schema.OIC;
-using ZALVETIX.Client;
 using MVVm.Core;
-using ZALVETIX.Client.OI_Manager;
 
 namespace ZALVETIX.Author.ViewModel
 {
@@ -33,6 +29,9 @@ namespace ZALVETIX.Author.ViewModel
         private bool _advancedUnitHistoryEnabled = true;
         private ObservableCollectionWithCurrent<string> _oiCanvas = new ObservableCollectionWithCurrent<string>();
         private string _translatedText = "";
+        private string _sourceText;
+        private XmlNamespaceManager wm() { return NSMan; }
+        private XmlDocument wn() { return Document; }
         private object lockHandle = new object();
 
         public System.Windows.Input.ICommand MoveDownItemCommand

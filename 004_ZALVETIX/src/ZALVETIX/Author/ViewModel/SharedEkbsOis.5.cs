@@ -10,17 +10,13 @@ using System.Xml;
 
 using ZALRANEX;
 using ZALRANEX.Logger;
-using ZALRANEX.Mediator;
 using ZALRANEX.GUI.Utils;
 
 using ZALVETIX.Author.DataModel;
 using ZALVETIX.Author.ViewModel.ViewModelHelper;
 
-using ZALVETIX.Author.WsBaseServicesClient;
 using ZALVETIX.Schema.EKB;
-using ZALVETIX.Schema.NodeRef;
 using ZALVETIX.Schema.OI;
-using ZALVETIX.Schema.Versioning;
 
 namespace ZALVETIX.Author.ViewModel
 {
@@ -717,7 +713,7 @@ namespace ZALVETIX.Author.ViewModel
 			{
 				List<ZALVETIX.Schema.OI.OI> list = new List<ZALVETIX.Schema.OI.OI>();
 				list.Add(oi);
-				DataForAdvancedUnitLog dataForAdvancedUnitLog = new DataForAdvancedUnitLog(referenceId, DataForAdvancedUnitLog.SourceTypeEnum.isEKB, list, null);
+				DataForAdvancedUnitLog dataForAdvancedUnitLog = new DataForAdvancedUnitLog(referenceId, IsOI ? DataForAdvancedUnitLog.SourceTypeEnum.isOI : DataForAdvancedUnitLog.SourceTypeEnum.isEKB, list, null);
 				try
 				{
 					if (_oiDM.TryUpdate(((RiferimentoOITipo)oi.riferimento_oi)))
@@ -732,7 +728,7 @@ namespace ZALVETIX.Author.ViewModel
 				}
 				else
 				{
-					this._oiDM.RestUpdateOIAsync(oi, null);
+					this._oiDM.RestUpdateOIAsync(oi);
 				}
 			}
 			catch (Exception ex)

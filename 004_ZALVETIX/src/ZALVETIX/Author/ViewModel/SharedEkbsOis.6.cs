@@ -13,7 +13,7 @@ using ZALRANEX.Logger;
 using ZALVETIX.Author.DataModel;
 using ZALVETIX.Author.Plugin;
 using ZALVETIX.Author.Plugin.Artifacts.XML;
-using ZALVETIX.Author.Plugin.Artifacts.XML.Manager;
+using static ZALVETIX.Author.Plugin.Artifacts.XML.Manager;
 using ZALVETIX.Author.Plugin.ViewModel;
 using ZALVETIX.Author.ViewModel.ViewModelHelper;
 using ZALVETIX.Schema.EKB;

@@ -2,11 +2,7 @@ using ZALVETIX.Author.Converter.General;
 using ZALVETIX.Author.DataModel;
 using ZALVETIX.Author.Plugin;
 using ZALVETIX.Author.Plugin.Artifacts.XML;
-using ZALVETIX.Author.Plugin.Enum;
 using ZALVETIX.Author.Plugin.ViewModel;
-using ZALVETIX.Author.Services.Glossario;
-using ZALVETIX.Author.Services.GB;
-using ZALVETIX.Author.View;
 using ZALVETIX.Author.ViewModel;
 using ZALVETIX.Author.ViewModel.ViewModelHelper;
 using System;
@@ -170,8 +166,7 @@ namespace ZALVETIX.Author.ViewModel
                         }
                         else if (this.IsOI)
                         {
-                            // In unit mode, the snapshot is taken of the wn() node and not of
-                            // Document.
+                            // In unit mode, the snapshot is taken of the whole wn() document.
                             this.History.Do(new Memento(wn()));
 
                             // The parser shares the name table of the wm() manager and has no

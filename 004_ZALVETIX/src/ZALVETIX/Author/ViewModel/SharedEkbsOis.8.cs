@@ -1,12 +1,7 @@
 namespace ZALVETIX.Author.ViewModel
 {
     using ZALRANEX;
-    using ZALRANEX.Enums;
-    using ZALRANEX.Services;
-    using ZALVETIX.Author.Communication;
     using ZALVETIX.Author.Plugin.Artifacts.XML;
-    using ZALVETIX.Author.Plugin.Artifacts.XML.Exceptions;
-    using ZALVETIX.Author.Plugin.Interfaces;
     using ZALVETIX.Author.Plugin.ViewModel;
     using ZALVETIX.Author.ViewModel.ViewModelHelper;
     using ZALVETIX.Services.Client;

@@ -11,6 +11,7 @@ using System.ServiceModel;
 using ZALRANEX.Logger;
 using ZALVETIX.Author.Plugin;
 using ZALVETIX.Author.Plugin.ViewModel;
+using Artifacts = ZALVETIX.Author.Plugin.Artifacts;
 using System.Windows.Threading;
 
 namespace ZALVETIX.Author.ViewModel

@@ -6,36 +6,24 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ICSharpCode.AvalonEdit.Utils;
 using MvvmDialogs;
 using MVVm.Core;
 using System.Xml;
 using ZALRANEX.Plugin;
 using ZALRANEX.Plugin.DI;
-using ZALRANEX.Plugin.ExtensionMethods;
-using ZALVETIX.Author.Commands.ContentModels;
-using ZALVETIX.Author.Commands.EKBModels;
-using ZALVETIX.Author.Commands.OIModels;
 
 using ZALVETIX.Author.DataModel;
 using ZALVETIX.Author.Plugin;
 using ZALVETIX.Author.Plugin.ViewModel;
 using ZALVETIX.Author.SharedInstances;
-using ZALVETIX.Author.ViewModel.AvalonDock;
 using ZALVETIX.Author.ViewModel.DragDrop;
-using ZALVETIX.Author.ViewModel.Popup;
-using ZALVETIX.Author.ViewModel.Popup.Import;
 using ZALVETIX.Author.ViewModel.Spreadsheet;
 using ZALVETIX.Author.ViewModel.ViewModelHelper;
-using ZALVETIX.Author.Views;
-using ZALVETIX.Author.Wizards;
 using ZALVETIX.Schema.EKB;
-using Zalranex.Infrastructure.Utils;
 using ZALVETIX.Schema;
-using ZALVETIX.Schema.ClipboardService;
 using ZALVETIX.Schema.ConfigurationPallet;
+using Microsoft.Collections.Extensions;
 using ZALVETIX.Schema.OI;
-using Settings = ZALRANEX.Plugin.Settings;
 
 namespace ZALVETIX.Author.ViewModel
 {
@@ -458,7 +446,7 @@ namespace ZALVETIX.Author.ViewModel
             }
         }
 
-        public OI OiDM
+        public DataModel.OI OiDM
         {
             get
             {
@@ -466,11 +454,11 @@ namespace ZALVETIX.Author.ViewModel
             }
         }
 
-        protected OI _oiDM
+        protected DataModel.OI _oiDM
         {
             get
             {
-                return EntryPoint.Instance.Container.GetInstance<OI>();
+                return EntryPoint.Instance.Container.GetInstance<DataModel.OI>();
             }
         }
 

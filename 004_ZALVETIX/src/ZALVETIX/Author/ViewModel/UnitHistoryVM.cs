@@ -473,15 +473,15 @@ namespace ZALVETIX.Author.ViewModel
                 successMessage = "ZALVETIX.Author.ViewModel.EKB.SetEKBSaved";
                 failureMessage = "ZALVETIX.Author.ViewModel.EKB.SetEKBNotSaved";
             } 
-            else if (_savingMode == AulSavingMode.isOIs)
+            else if (_savingMode == AulSavingMode.isOIs || logData.SourceType == DataForAdvancedUnitLog.SourceTypeEnum.isEKB)
             {
                 successMessage = "ZALVETIX.Author.ViewModel.EKB.SetOIsSaved";
                 failureMessage = "ZALVETIX.Author.ViewModel.EKB.SetOIsNotSaved";
             }
             else if (_savingMode == AulSavingMode.isOI)
             {
-                successMessage = "ZALVETIX.Author.ViewModel.OI.SetOISaved";
-                failureMessage = "ZALVETIX.Author.ViewModel.OI.SetOINotSaved";
+                successMessage = "ZALVETIX.Author.ViewModel.EKB.SetOISaved";
+                failureMessage = "ZALVETIX.Author.ViewModel.EKB.SetOINotSaved";
             }
             if (result)
             {

@@ -1,6 +1,6 @@
 using System.Xml.XPath;
 using MVVm.Core;
-using ZALRANEX.Utils;
+using ZALRANEX;
 
 namespace ZALVETIX.Author.ViewModel
 {

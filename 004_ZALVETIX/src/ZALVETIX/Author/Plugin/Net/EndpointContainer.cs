@@ -1,8 +1,6 @@
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.Windows;
-using ZALRANEX.Wpf;
-using ZALVETIX.WS.Infopath.WSEditViewModel;
 namespace ZALVETIX.Author.Plugin.Net
 {
 	/// <summary>

@@ -1,7 +1,6 @@
 using ZALRANEX.Logger;
 using ZALRANEX.Plugin;
 using ZALRANEX.Plugin.DI;
-using ZALVETIX.Services.Client.WCFGetTexts;
 using MVVm.Core;
 using System;
 using System.Resources;

@@ -10,7 +10,7 @@ namespace ZALVETIX.Author.Presets.DataModel
 	using System.Xml.Serialization;
 	
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-	[System.ServiceModel.ServiceContractAttribute(Namespace="http://schemas.microsoft.com/office/infopath/2003/dataFormSolution", ConfigurationName="ZALVETIX.WS.Utils.Presets.gestionePresetsPortType")]
+	[System.ServiceModel.ServiceContractAttribute(Namespace="http://schemas.microsoft.com/office/infopath/2003/dataFormSolution", ConfigurationName="ZALVETIX.Author.Presets.DataModel.gestionePresetsPortType")]
 	public interface gestionePresetsPortType : EndpointContainer
 	{
 		[System.ServiceModel.OperationContractAttribute(Action="urn:#ricercaPresets", ReplyAction="*")]

@@ -5,7 +5,7 @@ using System.ServiceModel;
 namespace ZALVETIX.Author.Presets.DataModel
 {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    public class gestionePresetsPortTypeClient : System.ServiceModel.ClientBase<ZALVETIX.Author.Presets.DataModel.gestionePresetsPortType>, ZALVETIX.Author.Presets.DataModel.gestionePresetsPortType, ZALRANEX.EndpointContainer {
+    public class gestionePresetsPortTypeClient : System.ServiceModel.ClientBase<ZALVETIX.Author.Presets.DataModel.gestionePresetsPortType>, ZALVETIX.Author.Presets.DataModel.gestionePresetsPortType, ZALVETIX.EndpointContainer {
         private System.ServiceModel.ClientBase<gestionePresetsPortType>.BeginOperationDelegate onBeginricercaPresetsDelegate;
         
         private System.ServiceModel.ClientBase<gestionePresetsPortType>.EndOperationDelegate onEndricercaPresetsDelegate;
@@ -48,31 +48,31 @@ namespace ZALVETIX.Author.Presets.DataModel
 
         public gestionePresetsPortTypeClient()
         {
-            ZALRANEX.ZALRANEXClientEndpointBehavior.SetZalranexBehavior(this.Endpoint);
+            ZALVETIX.ZALRANEXClientEndpointBehavior.SetZalranexBehavior(this.Endpoint);
         }
 
         public gestionePresetsPortTypeClient(string endpointConfigurationName) : 
                 base(endpointConfigurationName)
         {
-            ZALRANEX.ZALRANEXClientEndpointBehavior.SetZalranexBehavior(this.Endpoint);
+            ZALVETIX.ZALRANEXClientEndpointBehavior.SetZalranexBehavior(this.Endpoint);
         }
         
         public gestionePresetsPortTypeClient(string endpointConfigurationName, string remoteAddress) : 
                 base(endpointConfigurationName, remoteAddress)
         {
-            ZALRANEX.ZALRANEXClientEndpointBehavior.SetZalranexBehavior(this.Endpoint);
+            ZALVETIX.ZALRANEXClientEndpointBehavior.SetZalranexBehavior(this.Endpoint);
         }
         
         public gestionePresetsPortTypeClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(endpointConfigurationName, remoteAddress)
         {
-            ZALRANEX.ZALRANEXClientEndpointBehavior.SetZalranexBehavior(this.Endpoint);
+            ZALVETIX.ZALRANEXClientEndpointBehavior.SetZalranexBehavior(this.Endpoint);
         }
         
         public gestionePresetsPortTypeClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress)
         {
-            ZALRANEX.ZALRANEXClientEndpointBehavior.SetZalranexBehavior(this.Endpoint);
+            ZALVETIX.ZALRANEXClientEndpointBehavior.SetZalranexBehavior(this.Endpoint);
         }
 
         public ricercaPresetsResponse ricercaPresets(ricercaPresetsRequest request) {
@@ -395,7 +395,7 @@ namespace ZALVETIX.Author.Presets.DataModel
                         request}, this.onEnddettaglioPresetsExportDelegate, this.ondettaglioPresetsExportCompletedDelegate, userState);
         }
     
-        System.ServiceModel.Description.ServiceEndpoint ZALRANEX.EndpointContainer.Endpoint
+        System.ServiceModel.Description.ServiceEndpoint ZALVETIX.EndpointContainer.Endpoint
         {
             get
             {

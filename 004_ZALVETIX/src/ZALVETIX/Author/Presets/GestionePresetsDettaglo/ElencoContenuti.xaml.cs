@@ -7,7 +7,7 @@ namespace ZALVETIX.Author.Presets.GestionePresetsDettaglo
     /// <summary>
     /// Interaction logic for ElencoContenuti.xaml
     /// </summary>
-    public partial class ElencoContenuti : UserControl
+    public partial class ElencoContenuti : System.Windows.Controls.UserControl
     {
         /// <summary>
         /// Shares the GestionePresetsDettaglio resolved from the container, so all detail panels
@@ -19,6 +19,6 @@ namespace ZALVETIX.Author.Presets.GestionePresetsDettaglo
             this.DataContext = VM;
         }
 
-        public GestionePresetsDettaglio VM{ get { return EntryPoint.Instance.Container.GetInstance<GestionePresetsDettaglio>(); } }
+        public ViewModel.GestionePresetsDettaglio VM{ get { return EntryPoint.Instance.Container.GetInstance<ViewModel.GestionePresetsDettaglio>(); } }
     }
 }

@@ -7,7 +7,7 @@ namespace ZALVETIX.Author.Presets.GestionePresetsDettaglo
     /// <summary>
     /// Interaction logic for ElencoStiliCara.xaml
     /// </summary>
-    public partial class ElencoStiliCara : UserControl
+    public partial class ElencoStiliCara : System.Windows.Controls.UserControl
     {
         /// <summary>
         /// Binds to the GestionePresetsDettaglio resolved from the container, shared with the other
@@ -18,6 +18,6 @@ namespace ZALVETIX.Author.Presets.GestionePresetsDettaglo
             InitializeComponent();
             this.DataContext = VM;
         }
-        public GestionePresetsDettaglio VM { get { return EntryPoint.Instance.Container.GetInstance<GestionePresetsDettaglio>(); } }
+        public ViewModel.GestionePresetsDettaglio VM { get { return EntryPoint.Instance.Container.GetInstance<ViewModel.GestionePresetsDettaglio>(); } }
     }
 }

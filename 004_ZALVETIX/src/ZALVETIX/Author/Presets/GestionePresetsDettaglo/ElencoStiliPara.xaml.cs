@@ -7,7 +7,7 @@ namespace ZALVETIX.Author.Presets.GestionePresetsDettaglo
     /// <summary>
     /// Interaction logic for ElencoStiliPara.xaml
     /// </summary>
-    public partial class ElencoStiliPara : UserControl
+    public partial class ElencoStiliPara : System.Windows.Controls.UserControl
     {
         /// <summary>
         /// Binds to the GestionePresetsDettaglio resolved from the container, shared with the other
@@ -19,6 +19,6 @@ namespace ZALVETIX.Author.Presets.GestionePresetsDettaglo
             this.DataContext = VM;
         }
 
-        public GestionePresetsDettaglio VM { get { return EntryPoint.Instance.Container.GetInstance<GestionePresetsDettaglio>(); } }
+        public ViewModel.GestionePresetsDettaglio VM { get { return EntryPoint.Instance.Container.GetInstance<ViewModel.GestionePresetsDettaglio>(); } }
     }
 }

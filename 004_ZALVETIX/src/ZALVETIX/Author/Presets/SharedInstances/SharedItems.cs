@@ -4,7 +4,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using MVVm.Core;
 using ZALVETIX.Author.Plugin.ViewModel;
-using ZALVETIX.Services.Client.WCFGetTexts;
+using ZALRANEX;
 using ZALRANEX.Logger;
 
 namespace ZALVETIX.Author.Presets.SharedInstances

@@ -5,8 +5,7 @@ using MVVm.Core;
 using Microsoft.Win32;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Xml;
-using System.Xml.Linq;
+using ZALVETIX.WS.Utils.Presets;
 using System;
 using ZALVETIX.Author.Plugin.ViewModel;
 
@@ -55,7 +54,7 @@ namespace ZALVETIX.Author.Presets.ViewModel
         }
 
         /// <summary>
-        /// The getter returns the detail view model whichever flag is set, and overwrites any value
+        /// The getter returns the start or detail view model by the flag, and overwrites any value
         /// assigned through the setter.
         /// </summary>
         public ViewModelBase CurrentViewModel
@@ -64,7 +63,7 @@ namespace ZALVETIX.Author.Presets.ViewModel
             {
                 if (IsGestionePresetsStart)
                 {
-                    _currenViewModel = PresetDettaglioVM;
+                    _currenViewModel = PresetsStartVM;
                 }
                 else
                 {
@@ -159,16 +158,7 @@ namespace ZALVETIX.Author.Presets.ViewModel
                        
                         if (sfd.ShowDialog() == true)
                         {
-                            // The single preset is serialized with the given namespace, then
-                            // wrapped in a presets root in the same namespace, so the file has the
-                            // shape the open command searches: preset elements under that
-                            // namespace.
-                            string xmlString = ZALRANEX.Utils.xmlObjectToString(typeof(Presets.DataModel.preset), this.PresetDettaglioVM.Preset, true, "ns", "http://new.webservice.namespace");
-                            xmlString = string.Format("<presets xmlns=\"http://new.webservice.namespace\">{0}</presets>", xmlString);
-                            // Parsing the wrapped string before saving means text that is not
-                            // well-formed XML throws here and no file is written.
-                            XDocument xDoc = XDocument.Parse(xmlString);
-                            xDoc.Save(sfd.FileName);
+                            Presets.DataModel.Presets.SavePresetToFile(this.PresetDettaglioVM.Preset, sfd.FileName);
                         }
                     });
                 }
@@ -191,25 +181,11 @@ namespace ZALVETIX.Author.Presets.ViewModel
 
                         if (ofd.ShowDialog() == true)
                         {
-                            XmlDocument xdoc = new XmlDocument();
-                            // With no resolver, loading does not fetch external entities or DTDs
-                            // named in the chosen file.
-                            xdoc.XmlResolver = null;
-                            xdoc.Load(ofd.FileName);
-                            // Only the first matching preset element is read; a file with several
-                            // presets loads just the first, and a file with none leaves the
-                            // current preset unchanged.
-                            XmlNodeList result = xdoc.DocumentElement.GetElementsByTagName("preset", "http://new.webservice.namespace");
-
-                            if (result.Count > 0)
+                            // A file with no preset leaves the current preset unchanged.
+                            preset tmp_obj = Presets.DataModel.Presets.LoadPresetFromFile(ofd.FileName);
+                            if (tmp_obj != null)
                             {
-                                object tmp_obj = ZALRANEX.Utils.DeserializeObject(result[0].OuterXml, typeof(preset), "http://new.webservice.namespace");
-                                // Deserialization may return null or another type; in either case
-                                // the current preset is kept.
-                                if ((tmp_obj != null) && (tmp_obj is preset))
-                                {
-                                    PresetDettaglioVM.Preset = (tmp_obj as preset);
-                                }
+                                PresetDettaglioVM.Preset = tmp_obj;
                             }
                         }
                     });
@@ -300,12 +276,16 @@ namespace ZALVETIX.Author.Presets.ViewModel
         {
             IsGestionePresetsStart = true;
             PresetDettaglioVM.IsGestionePresetsDettaglio = false;
+            _goToGestionePresetsStartCommand?.RaiseCanExecuteChanged();
+            _goToGestionePresetsDettaglioCommand?.RaiseCanExecuteChanged();
         }
 
         private void GoToGestionePresetsDettaglio()
         {
             IsGestionePresetsStart = false;
             PresetDettaglioVM.IsGestionePresetsDettaglio = true;
+            _goToGestionePresetsStartCommand?.RaiseCanExecuteChanged();
+            _goToGestionePresetsDettaglioCommand?.RaiseCanExecuteChanged();
         }
 
         private void SwitchCurrentVM(object param)
@@ -320,7 +300,7 @@ namespace ZALVETIX.Author.Presets.ViewModel
         /// </summary>
         void PresetsDM_PresetReceived(preset obj)
         {
-            IsGestionePresetsStart = false;
+            GoToGestionePresetsDettaglio();
         }
 
         /// <summary>

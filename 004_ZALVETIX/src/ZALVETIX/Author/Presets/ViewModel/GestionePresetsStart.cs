@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Win32;
-using AvalonDock.Layout;
 using System.ComponentModel;
 using System.Windows.Media.TextFormatting;
 using System.Collections.ObjectModel;
@@ -9,6 +8,7 @@ using System.Linq;
 using MVVm.Core;
 using System.Windows.Input;
 using ZALVETIX.Author.Presets.DataModel;
+using ZALVETIX.WS.Utils.Presets;
 using ZALVETIX.Author.Presets.SharedInstances;
 using ZALRANEX.Logger;
 using System.Windows.Controls;
@@ -142,6 +142,7 @@ namespace ZALVETIX.Author.Presets.ViewModel
                 {
                     _canSearchPreset = value;
                     OnPropertyChanged("CanSearchPreset");
+                    _ricercaPresetsCommand?.RaiseCanExecuteChanged();
                 }
                 
             }

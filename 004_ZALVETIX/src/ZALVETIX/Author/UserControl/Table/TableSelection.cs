@@ -583,9 +583,10 @@ namespace ZALVETIX.Author.UserControl.Table
         /// </summary>
         public TableCell Cell
         {
-            get;
-            private set;
+            get { return _cell as TableCell; }
+            private set { _cell = value; }
         }
+        private object _cell; // object: Mono cannot load a class with a WPF-typed field
         /// <summary>
         /// Gets a value indicating whether the cell is horizontally and/or vertically spanned with another cell
         /// </summary>

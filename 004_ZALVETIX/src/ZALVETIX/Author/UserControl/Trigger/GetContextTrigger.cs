@@ -1,5 +1,4 @@
 using ZALVETIX.Author.ViewModel.ViewModelHelper;
-using MVVm.ViewModel;
 using System.Windows;
 using System.Windows.Interactivity;
 using System.Xml;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using ZALRANEX.Plugin;
 using ZALRANEX.Plugin.DI;
-using ZALVETIX.Author.Plugin.Web.Client;
 
 namespace ZALVETIX.Author.ViewModel.Gerarchia
 {

@@ -7,7 +7,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using MVVm.Core;
-using ZALRANEX.Utils;
 using ZALRANEX.Plugin;
 using ZALRANEX.Logger;
 
@@ -32,7 +31,7 @@ namespace ZALVETIX.Author.ViewModel.Mediator
 
         private ZALRANEX.Logger.ILogWrapper _l;
         [StructureMap.Attributes.SetterProperty]
-        protected ZALRANEX.Logger.ILogWrapper l
+        public ZALRANEX.Logger.ILogWrapper l
         {
             get { return _l; }
             set { _l = value; }

@@ -1,4 +1,4 @@
-using ZALRANEX.Utils;
+using ZALRANEX;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Xml;

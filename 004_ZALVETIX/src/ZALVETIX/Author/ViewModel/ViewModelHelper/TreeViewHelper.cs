@@ -11,8 +11,6 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
 	using System.Windows.Input;
 	using System.Windows.Media;
 	using System.Xml;
-	using ZALVETIX.Model;
-	using ZALVETIX.ViewModel;
 	using ZALRANEX.GUI.Utils;
 	using MVVm.Core;
 
@@ -33,7 +31,7 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
 		/// <summary>
 		/// The TreeView that this class wraps.
 		/// </summary>
-		private ItemsControl _itemsControl;
+		private object _itemsControl; // object, List<object>: Mono cannot load a class with WPF-typed fields
 
 		/// <summary>
 		/// The command used to close all nodes under an item in the TreeView.
@@ -55,13 +53,13 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
 		/// </summary>
 		private Dictionary<string, KeyValuePair<int, bool>> _treeState;
 		private Dictionary<string, XmlNode> _treeItemsToExpand;
-		private List<TreeViewItem> _treeItemsToExpandList;
+		private List<object> _treeItemsToExpandList;
 		/// <summary>
 		/// Static, so once set from one document it is reused for every later document and every
 		/// instance.
 		/// </summary>
 		private static XmlNamespaceManager _nsman;
-		private List<ItemsControl> _items;
+		private List<object> _items;
 
 		#endregion // FIELDS
 
@@ -96,7 +94,7 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
 		{
 			get
 			{
-				return this._itemsControl;
+				return this._itemsControl as ItemsControl;
 			}
 
 			set
@@ -324,7 +322,7 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
 			// The expand lists are rebuilt on every call, so this is safe to call repeatedly. With
 			// no saved state, nothing is expanded.
 			icInstance._treeItemsToExpand = new Dictionary<string, XmlNode>();
-			icInstance._treeItemsToExpandList = new List<TreeViewItem>();
+			icInstance._treeItemsToExpandList = new List<object>();
 			if (icInstance._treeState != null && icInstance._treeState.Count > 0)
 			{
 				var maxLevel = 0;
@@ -348,7 +346,7 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
 					}
 				}
 
-				icInstance._items = new List<ItemsControl>();
+				icInstance._items = new List<object>();
 				icInstance._items.Add(itemsControl);
 				// Levels are opened from the top down. A child's container only exists once its
 				// parent has been expanded and the dispatcher has run. For example, with maxLevel

@@ -1,6 +1,6 @@
 using System;
 using System.Xml;
-using ZALRANEX.Utils;
+using ZALRANEX;
 using MVVm.Core;
 
 namespace ZALVETIX.Author.ViewModel.ViewModelHelper

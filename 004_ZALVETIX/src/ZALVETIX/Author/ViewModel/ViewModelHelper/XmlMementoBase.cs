@@ -9,7 +9,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Xml;
 using System.Xml.Schema;
-using ZALRANEX.Utils;
+using ZALRANEX;
 using ZALVETIX.Author.Plugin.Artifacts.XML;
 using Environment = System.Environment;
 using System.Windows.Threading;
@@ -455,7 +455,7 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
             }
         }
 
-        private System.Windows.Data.XmlDataProvider _xmlDataProvider;
+        private object _xmlDataProvider; // object: Mono cannot load a class with a WPF-typed field
         public System.Windows.Data.XmlDataProvider XmlDataProvider
         {
             get
@@ -464,7 +464,7 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
                 {
                     _xmlDataProvider = new XmlDataProvider();
                 }
-                return _xmlDataProvider;
+                return (XmlDataProvider)_xmlDataProvider;
             }
             private set {
                 _xmlDataProvider = value;

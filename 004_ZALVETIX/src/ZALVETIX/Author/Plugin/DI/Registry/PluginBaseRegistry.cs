@@ -1,17 +1,7 @@
-using ZALRANEX.Behaviour.DataContext;
-using ZALRANEX.Behaviour.Logic;
-using ZALRANEX.Behaviour.Nexus;
-using ZALRANEX.Behaviour.UI;
-using ZALRANEX.Database.Common.Structure.Interface;
 using ZALRANEX.Logger;
 using ZALRANEX.Plugin;
-using ZALRANEX.Plugin.ACL;
 using ZALRANEX.Plugin.DI;
-using ZALRANEX.Plugin.DI.Registry;
-using ZALRANEX.Plugin.DI.RegistrationConventions;
-using ZALVETIX.Author.Plugin.Properties;
 using ZALVETIX.Author.ViewModel.Mediator;
-using ZALVETIX.Services.EntryPackage.Connection;
 using StructureMap;
 using StructureMap.Configuration.DSL;
 using StructureMap.Graph.Scanning;
@@ -39,25 +29,15 @@ namespace ZALVETIX.Author.Plugin.DI.Registry
 
 				For<ExternalCommunicator>().Singleton();
 
-				Container container = EntryPoint.Instance.Container;
-				// The embedded translations are loaded and merged into the container's existing
-				// ITranslationItems. They are registered as a singleton only when that lookup
-				// returns null.
-				container.Configure(x =>
+				// The embedded translations are loaded and merged into every ITranslationItems the
+				// container builds, whichever implementation is registered later.
+				For<ITranslationItems>().OnCreationForAll("embedded translations", (c, i) =>
 				{
-					TranslationtemsText tr = new TranslationtemsText(container.GetInstance<ISettings>());
+					TranslationtemsText tr = new TranslationtemsText(c.GetInstance<ISettings>());
 
 					tr.Load(typeof(WindowBase).Assembly.GetManifestResourceStream("ZALVETIX.Author.Plugin.Resources.translations.loc"));
-					var i = container.GetInstance<ITranslationItems>();
 
-					if (i == null)
-					{
-						For<ITranslationItems>().Singleton().Use(tr);
-					}
-					else
-					{
-						i.Merge(tr);
-					}
+					i.Merge(tr);
 
 				});
 			}

@@ -14,7 +14,7 @@ namespace ZALVETIX.Author.Plugin.Dock.AvalonDockMVVM
 	/// <summary>
 	/// Interaction logic for AvalonDockHost.xaml
 	/// </summary>
-	public partial class AvalonDockHost : UserControl
+	public partial class AvalonDockHost : System.Windows.Controls.UserControl
 	{
 		/// <summary>
 		/// Panes and Documents share one change handler. Replacing a list closes the old list's

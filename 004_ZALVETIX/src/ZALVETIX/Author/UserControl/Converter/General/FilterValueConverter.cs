@@ -20,7 +20,7 @@ namespace ZALVETIX.Author.UserControl.Converter.General
         {
             if (values != null && values.Count() > 1)
             {
-                System.Collections.Generic.MultiValueDictionary<string, string> inXMLTaggedTexts = values[0] as System.Collections.Generic.MultiValueDictionary<string, string>;
+                Microsoft.Collections.Extensions.MultiValueDictionary<string, string> inXMLTaggedTexts = values[0] as Microsoft.Collections.Extensions.MultiValueDictionary<string, string>;
                 ICollection<XmlNode> oiTags = values[1] as ICollection<XmlNode>;
                 // Force to use only if oi contain one tag
                 if (oiTags != null && oiTags.Count == 1)

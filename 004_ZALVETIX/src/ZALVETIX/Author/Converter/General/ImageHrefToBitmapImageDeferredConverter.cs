@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Windows.Data;
+using System.Windows.Media.Imaging;
+
+namespace ZALVETIX.Author.Converter.General
+{
+    /// <summary>
+    /// Turns an image href (absolute URI or file path) into a bitmap, loaded once and kept in a
+    /// cache shared by all instances until RemoveImageFromCache drops it.
+    /// </summary>
+    public class ImageHrefToBitmapImageDeferredConverter : IValueConverter
+    {
+        private static readonly Dictionary<string, BitmapImage> cache = new Dictionary<string, BitmapImage>();
+
+        public static void RemoveImageFromCache(string href)
+        {
+            if (href != null)
+                lock (cache) { cache.Remove(href); }
+        }
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            string href = value as string;
+            if (string.IsNullOrEmpty(href))
+                return null;
+            lock (cache)
+            {
+                BitmapImage img;
+                if (cache.TryGetValue(href, out img))
+                    return img;
+                try
+                {
+                    img = new BitmapImage();
+                    img.BeginInit();
+                    // OnLoad reads the whole image now, so the file is not kept locked.
+                    img.CacheOption = BitmapCacheOption.OnLoad;
+                    img.UriSource = File.Exists(href) ? new Uri(Path.GetFullPath(href)) : new Uri(href, UriKind.Absolute);
+                    img.EndInit();
+                }
+                catch (Exception)
+                {
+                    return null;
+                }
+                cache[href] = img;
+                return img;
+            }
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}
