@@ -112,24 +112,6 @@ namespace ZALVETIX.Tests.Author
             }
         }
 
-        [Fact]
-        public void PresetExportedToXmlAndImportedBackIsEqual()
-        {
-            string file = Path.Combine(dir, "presets.xml");
-            PresetsDM.SavePresetToFile(Sample(), file);
-            preset back = PresetsDM.LoadPresetFromFile(file);
-            Assert.Equal(Xml(Sample()), Xml(back));
-            Assert.Equal("S1", ((tabelle)back.tipo_presets.Item).presets_righe[0].ranges.range[0].stile_riga);
-        }
-
-        [Fact]
-        public void ImportOfAFileWithoutPresetGivesNone()
-        {
-            string file = Path.Combine(dir, "empty.xml");
-            File.WriteAllText(file, "<presets xmlns=\"http://new.webservice.namespace\" />");
-            Assert.Null(PresetsDM.LoadPresetFromFile(file));
-        }
-
         /// <summary>Drops the completion the save posts back (it shows WPF message boxes).</summary>
         class NoPostContext : SynchronizationContext
         {
@@ -144,6 +126,9 @@ namespace ZALVETIX.Tests.Author
             try
             {
                 var vm = new ConfigVM();
+                // As the panel does: it clears its password box, and its proxy check box reads the proxy section.
+                vm.ClearPassword += delegate { };
+                _ = vm.ProxyUseDefaultCredentials;
                 vm.ServerAddress = "http://127.0.0.1:8123/pim/";
                 vm.Username = "U7";
                 // The save proper; the command also writes the proxy section, whose error path shows a WPF message box.

@@ -1,6 +1,4 @@
 using System.Collections.ObjectModel;
-using System.Xml;
-using System.Xml.Linq;
 using ZALVETIX.WS.Utils.Presets;
 
 namespace ZALVETIX.Author.Presets.DataModel
@@ -241,47 +239,6 @@ namespace ZALVETIX.Author.Presets.DataModel
                 PresetDeleted("Preset non è stata cancellata.");
                 l.error("Preset non è stata cancellata.");
             }
-        }
-
-        /// <summary>
-        /// Writes the preset to fileName as the only child of a presets root.
-        /// </summary>
-        public static void SavePresetToFile(preset p, string fileName)
-        {
-            // The single preset is serialized with the given namespace, then
-            // wrapped in a presets root in the same namespace, so the file has the
-            // shape the open command searches: preset elements under that
-            // namespace.
-            string xmlString = ZALRANEX.Utils.xmlObjectToString(typeof(preset), p, true, "ns", "http://new.webservice.namespace");
-            xmlString = string.Format("<presets xmlns=\"http://new.webservice.namespace\">{0}</presets>", xmlString);
-            // Parsing the wrapped string before saving means text that is not
-            // well-formed XML throws here and no file is written.
-            XDocument xDoc = XDocument.Parse(xmlString);
-            xDoc.Save(fileName);
-        }
-
-        /// <summary>
-        /// The first preset in the file, or null when it holds none.
-        /// </summary>
-        public static preset LoadPresetFromFile(string fileName)
-        {
-            XmlDocument xdoc = new XmlDocument();
-            // With no resolver, loading does not fetch external entities or DTDs
-            // named in the chosen file.
-            xdoc.XmlResolver = null;
-            xdoc.Load(fileName);
-            // Only the first matching preset element is read; a file with several
-            // presets loads just the first.
-            XmlNodeList result = xdoc.DocumentElement.GetElementsByTagName("preset", "http://new.webservice.namespace");
-
-            if (result.Count > 0)
-            {
-                object tmp_obj = ZALRANEX.Utils.DeserializeObject(result[0].OuterXml, typeof(preset), "http://new.webservice.namespace");
-                // Deserialization may return null or another type; in either case
-                // no preset is returned.
-                return tmp_obj as preset;
-            }
-            return null;
         }
     }
 

@@ -5,6 +5,8 @@ using MVVm.Core;
 using Microsoft.Win32;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Xml;
+using System.Xml.Linq;
 using ZALVETIX.WS.Utils.Presets;
 using System;
 using ZALVETIX.Author.Plugin.ViewModel;
@@ -158,7 +160,16 @@ namespace ZALVETIX.Author.Presets.ViewModel
                        
                         if (sfd.ShowDialog() == true)
                         {
-                            Presets.DataModel.Presets.SavePresetToFile(this.PresetDettaglioVM.Preset, sfd.FileName);
+                            // The single preset is serialized with the given namespace, then
+                            // wrapped in a presets root in the same namespace, so the file has the
+                            // shape the open command searches: preset elements under that
+                            // namespace.
+                            string xmlString = ZALRANEX.Utils.xmlObjectToString(typeof(preset), this.PresetDettaglioVM.Preset, true, "ns", "http://new.webservice.namespace");
+                            xmlString = string.Format("<presets xmlns=\"http://new.webservice.namespace\">{0}</presets>", xmlString);
+                            // Parsing the wrapped string before saving means text that is not
+                            // well-formed XML throws here and no file is written.
+                            XDocument xDoc = XDocument.Parse(xmlString);
+                            xDoc.Save(sfd.FileName);
                         }
                     });
                 }
@@ -181,11 +192,25 @@ namespace ZALVETIX.Author.Presets.ViewModel
 
                         if (ofd.ShowDialog() == true)
                         {
-                            // A file with no preset leaves the current preset unchanged.
-                            preset tmp_obj = Presets.DataModel.Presets.LoadPresetFromFile(ofd.FileName);
-                            if (tmp_obj != null)
+                            XmlDocument xdoc = new XmlDocument();
+                            // With no resolver, loading does not fetch external entities or DTDs
+                            // named in the chosen file.
+                            xdoc.XmlResolver = null;
+                            xdoc.Load(ofd.FileName);
+                            // Only the first matching preset element is read; a file with several
+                            // presets loads just the first, and a file with none leaves the
+                            // current preset unchanged.
+                            XmlNodeList result = xdoc.DocumentElement.GetElementsByTagName("preset", "http://new.webservice.namespace");
+
+                            if (result.Count > 0)
                             {
-                                PresetDettaglioVM.Preset = tmp_obj;
+                                object tmp_obj = ZALRANEX.Utils.DeserializeObject(result[0].OuterXml, typeof(preset), "http://new.webservice.namespace");
+                                // Deserialization may return null or another type; in either case
+                                // the current preset is kept.
+                                if ((tmp_obj != null) && (tmp_obj is preset))
+                                {
+                                    PresetDettaglioVM.Preset = (tmp_obj as preset);
+                                }
                             }
                         }
                     });

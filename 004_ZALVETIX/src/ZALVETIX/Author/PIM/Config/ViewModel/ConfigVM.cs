@@ -216,11 +216,12 @@ namespace ZALVETIX.Author.PIM.Config.ViewModel
             set
             {
                 // A different user name invalidates the stored password: the model value is
-                // emptied and the view's PasswordBox cleared.
+                // emptied and the view's PasswordBox cleared. ClearPassword is raised without a
+                // null check, so a handler must be attached before the name changes.
                 if (pimConfig.authentication.credentials.username != value)
                 {
                     Password = "";
-                    ClearPassword?.Invoke(this, new EventArgs());
+                    ClearPassword(this, new EventArgs());
                 }
                 pimConfig.authentication.credentials.username = value;
                 OnPropertyChanged("Username");
@@ -556,9 +557,12 @@ namespace ZALVETIX.Author.PIM.Config.ViewModel
             _proxySection = (DefaultProxySection)_config.GetSection("system.net/defaultProxy");
         }
 
+        /// <summary>
+        /// Relies on OpenProxySettings having run through ProxyUseDefaultCredentials; otherwise
+        /// _proxySection is null here.
+        /// </summary>
         private void SaveProxySettings()
         {
-            if (_config == null || _proxySection == null) OpenProxySettings();
             Console.WriteLine(_proxySection.UseDefaultCredentials);
             if (!_proxySection.IsReadOnly())
             {
