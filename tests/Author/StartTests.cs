@@ -106,8 +106,11 @@ namespace ZALVETIX.Tests.Author
                 x.For<ISettings>().Use(new PortSettings(port));
                 x.For<ILogWrapper>().Use(new LogWrapper("tests.author." + Guid.NewGuid(), logFile, LogLevel.Info, false, false));
             });
-            // Built off the test's synchronization context, which would wait for the listener's never-ending async operation.
-            System.Threading.Tasks.Task.Run(() => c.GetInstance<ExternalCommunicator>()).Wait();
+            // Built on a thread of its own, with no synchronization context: the test's would wait for the listener's
+            // never-ending async operation, and a pool thread may hold the WinForms one of an earlier test.
+            var t = new Thread(() => c.GetInstance<ExternalCommunicator>());
+            t.Start();
+            t.Join();
             return port;
         }
 
