@@ -68,5 +68,26 @@ namespace ZALVETIX.Tests.ZALVETIX
             unitDoc.LoadXml(XmlSerialization.Default.Serialize(backUnit));
             Assert.Equal("riferimento_oi", unitDoc.DocumentElement.LocalName);
         }
+
+        [Fact]
+        public void EditorElementsSurviveTheRoundTripOfASave()
+        {
+            const string ns = "http://new.webservice.namespace";
+            string unit = "<riferimento_oi xmlns='" + ns + "'><id>U1</id><natura_OI><flusso>"
+                + "<componente><spaziatore tipo='None'/></componente>"
+                + "<componente><box_ancorato larghezza='50' altezza='40'/></componente>"
+                + "<box_contenuto_atipico><x/></box_contenuto_atipico></flusso></natura_OI></riferimento_oi>";
+            var back = (riferimento_oi)ZALRANEX.Utils.DeserializeObject(unit, typeof(riferimento_oi), ns);
+            var doc = new XmlDocument();
+            doc.LoadXml(XmlSerialization.Default.Serialize(back));
+            var nsman = Ns(doc);
+            Assert.NotNull(doc.SelectSingleNode("//ns:flusso/ns:componente/ns:spaziatore[@tipo='None']", nsman));
+            Assert.NotNull(doc.SelectSingleNode("//ns:flusso/ns:componente/ns:box_ancorato[@larghezza='50' and @altezza='40']", nsman));
+            Assert.NotNull(doc.SelectSingleNode("//ns:flusso/ns:box_contenuto_atipico/ns:x", nsman));
+
+            string mapUnit = "<riferimento_oi xmlns='" + ns + "'><natura_OI><map><item key='k'><value>v</value></item></map></natura_OI></riferimento_oi>";
+            var mapped = (riferimento_oi)ZALRANEX.Utils.DeserializeObject(mapUnit, typeof(riferimento_oi), ns);
+            Assert.IsType<map>(mapped.natura_OI.Item);
+        }
     }
 }

@@ -72,6 +72,7 @@ namespace ZALVETIX.Schema.OI
     {
         [XmlElement("flusso", typeof(flusso))]
         [XmlElement("spaziale", typeof(spaziale))]
+        [XmlElement("map", typeof(map))]
         public object Item { get; set; }
 
         [XmlIgnore]
@@ -89,6 +90,9 @@ namespace ZALVETIX.Schema.OI
     {
         [XmlElement("componente")]
         public ObservableCollection<flussoComponente> componente { get; set; }
+
+        [XmlAnyElement("box_contenuto_atipico", Namespace = "http://new.webservice.namespace")]
+        public XmlElement[] box_contenuto_atipico { get; set; }
     }
 
     [XmlType(AnonymousType = true, Namespace = "http://new.webservice.namespace")]
@@ -104,6 +108,7 @@ namespace ZALVETIX.Schema.OI
         [XmlElement("blocco_testo", typeof(blocco_testo))]
         [XmlElement("tabella", typeof(tabella))]
         [XmlElement("box_ancorato", typeof(box_ancorato))]
+        [XmlElement("spaziatore", typeof(spaziatore))]
         public object Item { get; set; }
 
         [XmlIgnore]
@@ -314,6 +319,19 @@ namespace ZALVETIX.Schema.OI
     public class box_ancorato
     {
         public box_ancoratoContenuto contenuto { get; set; }
+
+        [XmlAttribute]
+        public string larghezza { get; set; }
+
+        [XmlAttribute]
+        public string altezza { get; set; }
+    }
+
+    [XmlType(AnonymousType = true, Namespace = "http://new.webservice.namespace")]
+    public class spaziatore
+    {
+        [XmlAttribute]
+        public string tipo { get; set; }
     }
 
     [XmlType(AnonymousType = true, Namespace = "http://new.webservice.namespace")]
