@@ -115,6 +115,21 @@ namespace ZALVETIX.Tests.Spreadsheet
         }
 
         [Fact]
+        public void OpeningAfterACellWasFocusedShowsTheNewFile()
+        {
+            form.workbook.SetExcelPackage(Book());
+            var grid = Shown("DATI");
+            grid.Controls[0].Focus();
+            Application.DoEvents();
+            Assert.True(grid.ContainsFocus);
+
+            form.workbook.OpenFile(new FileInfo(Book()));
+
+            Assert.Equal(new[] { "INFO", "DATI" }, form.workbook.TabPages.Select(t => t.Text));
+            Assert.Equal("second", Shown("DATI")[2, 3].Value);
+        }
+
+        [Fact]
         public void AFileThatIsNotXlsxOpensAsAnEmptySheet()
         {
             var file = Path.Combine(dir, "notes.xlsx");

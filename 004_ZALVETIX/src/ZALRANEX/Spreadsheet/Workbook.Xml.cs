@@ -633,7 +633,9 @@ namespace ZALRANEX.Spreadsheet
         {
             if (e.PropertyName.Equals("ExcelPackage"))
             {
-                // The tabs are rebuilt from scratch, which also drops any WPF tabs.
+                // The tabs are rebuilt from scratch, which also drops any WPF tabs. The focus leaves
+                // the pages first: Mono moves it while the collection is half cleared and throws.
+                this.ActiveControl = this.tabControl1;
                 this.tabControl1.TabPages.Clear();
                 foreach (ExcelWorksheet ws in this.ExcelPackage.Workbook.Worksheets)
                 {
