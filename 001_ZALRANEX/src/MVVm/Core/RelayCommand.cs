@@ -4,14 +4,22 @@ using System.Windows.Input;
 namespace MVVm.Core
 {
     /// <summary>
-    /// A command that runs a delegate, optionally guarded by a predicate.
+    /// A command that runs a delegate, optionally guarded by a predicate. Its view asks CanExecute
+    /// again whenever WPF requeries (CommandManager.RequerySuggested) and on RaiseCanExecuteChanged;
+    /// WPF is loaded only once a handler is attached (WinForms and console programs attach none).
     /// </summary>
     public class RelayCommand : ICommand
     {
         private readonly Action<object> _execute;
         private readonly Predicate<object> _canExecute;
 
-        public event EventHandler CanExecuteChanged;
+        private EventHandler _canExecuteChanged;
+
+        public event EventHandler CanExecuteChanged
+        {
+            add { _canExecuteChanged += value; CommandManager.RequerySuggested += value; }
+            remove { _canExecuteChanged -= value; CommandManager.RequerySuggested -= value; }
+        }
 
         public RelayCommand(Action<object> execute) : this(execute, null)
         {
@@ -37,7 +45,7 @@ namespace MVVm.Core
 
         public void RaiseCanExecuteChanged()
         {
-            var h = CanExecuteChanged;
+            var h = _canExecuteChanged;
             if (h != null)
                 h(this, EventArgs.Empty);
         }

@@ -261,7 +261,6 @@ namespace ZALVETIX.Author.UserControl
         private void ctlRange_HasErrorsChanged(object sender, BoolValueChangedEventArgs e)
         {
             this.VM.DateRangeHasErrors = e.NewValue;
-            ((MVVm.Core.RelayCommand)this.VM.SearchForEKBCommand).RaiseCanExecuteChanged();
         }
     }
 }

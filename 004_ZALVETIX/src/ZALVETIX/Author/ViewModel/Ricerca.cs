@@ -1695,7 +1695,6 @@ namespace ZALVETIX.Author.ViewModel
 				_resultsCount = value;
 				OnPropertyChanged("ResultsCount");
 				this.OnPropertyChanged("HasResults");
-				if (_exportResultsExcelCommand != null) _exportResultsExcelCommand.RaiseCanExecuteChanged();
 			}
 		}
 		int _resultsCount;
@@ -2111,7 +2110,6 @@ namespace ZALVETIX.Author.ViewModel
 				_waitingForSearch = value;
 				this.OnPropertyChanged("WaitingForSearch");
 				this.OnPropertyChanged("CanSearch");
-				if (_searchForEKBCommand != null) _searchForEKBCommand.RaiseCanExecuteChanged();
 			}
 		}
 		bool _waitingForSearch;

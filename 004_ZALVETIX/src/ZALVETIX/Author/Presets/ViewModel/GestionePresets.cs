@@ -301,16 +301,12 @@ namespace ZALVETIX.Author.Presets.ViewModel
         {
             IsGestionePresetsStart = true;
             PresetDettaglioVM.IsGestionePresetsDettaglio = false;
-            _goToGestionePresetsStartCommand?.RaiseCanExecuteChanged();
-            _goToGestionePresetsDettaglioCommand?.RaiseCanExecuteChanged();
         }
 
         private void GoToGestionePresetsDettaglio()
         {
             IsGestionePresetsStart = false;
             PresetDettaglioVM.IsGestionePresetsDettaglio = true;
-            _goToGestionePresetsStartCommand?.RaiseCanExecuteChanged();
-            _goToGestionePresetsDettaglioCommand?.RaiseCanExecuteChanged();
         }
 
         private void SwitchCurrentVM(object param)

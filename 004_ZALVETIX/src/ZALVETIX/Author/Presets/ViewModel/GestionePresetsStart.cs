@@ -142,7 +142,6 @@ namespace ZALVETIX.Author.Presets.ViewModel
                 {
                     _canSearchPreset = value;
                     OnPropertyChanged("CanSearchPreset");
-                    _ricercaPresetsCommand?.RaiseCanExecuteChanged();
                 }
                 
             }
