@@ -636,7 +636,7 @@ namespace ZALVETIX
                         _pimSettings = new SettingsPim();
 
                         // devo controllare se esiste un file di installazione
-                        // se esiste uso il server e le credentials come preset di default
+                        // se esiste uso il server, le credentials e le impostazioni app come preset di default
                         if (File.Exists(InstallConfigFile))
                         {
                             // The install file sits next to the assembly and is read only on the

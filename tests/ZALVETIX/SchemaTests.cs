@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using RestSharp;
 using System.Xml;
 using Xunit;
 using ZALVETIX.Rest.Serialization;
@@ -88,6 +89,24 @@ namespace ZALVETIX.Tests.ZALVETIX
             string mapUnit = "<riferimento_oi xmlns='" + ns + "'><natura_OI><map><item key='k'><value>v</value></item></map></natura_OI></riferimento_oi>";
             var mapped = (riferimento_oi)ZALRANEX.Utils.DeserializeObject(mapUnit, typeof(riferimento_oi), ns);
             Assert.IsType<map>(mapped.natura_OI.Item);
+        }
+
+        [Fact]
+        public void AReplyBodyOfAnotherKindGivesNoObject()
+        {
+            foreach (string body in new[] { "", "<html><body>502 Bad Gateway</body></html>",
+                "<s:Envelope xmlns:s='http://schemas.xmlsoap.org/soap/envelope/'><s:Body><s:Fault/></s:Body></s:Envelope>" })
+                Assert.Null(XmlSerialization.Default.Deserialize<Error>(new RestResponse { Content = body }));
+
+            var code = XmlSerialization.Default.Deserialize<NextCodice>(new RestResponse { Content = "<NextCodice xmlns='http://new.webservice.namespace'><Codice>P0002</Codice></NextCodice>" });
+            Assert.Equal("P0002", code.Codice);
+        }
+
+        [Fact]
+        public void AMapReplyWithNoItemsHoldsAnEmptyList()
+        {
+            Assert.Empty(new map().item);
+            Assert.Empty(XmlSerialization.Default.Deserialize<map>(new RestResponse { Content = "<map xmlns='http://new.webservice.namespace'/>" }).item);
         }
     }
 }

@@ -19,12 +19,22 @@ namespace ZALVETIX.Rest.Serialization
             return ZALRANEX.Utils.xmlObjectToString(obj.GetType(), obj, true, "ns", NAMESPACE);
         }
 
+        /// <summary>
+        /// A body that is not of type T (none, an HTML page, a SOAP fault) gives default(T).
+        /// </summary>
         public T Deserialize<T>(IRestResponse response)
         {
             var serializer = new XmlSerializer(typeof(T), NAMESPACE);
-            using (var reader = XmlReader.Create(new StringReader(response.Content), new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
+            try
             {
-                return (T)serializer.Deserialize(reader);
+                using (var reader = XmlReader.Create(new StringReader(response.Content ?? ""), new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
+                {
+                    return serializer.CanDeserialize(reader) ? (T)serializer.Deserialize(reader) : default(T);
+                }
+            }
+            catch (XmlException)
+            {
+                return default(T);
             }
         }
     }

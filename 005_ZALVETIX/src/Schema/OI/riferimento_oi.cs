@@ -353,7 +353,7 @@ namespace ZALVETIX.Schema.OI
     public class map
     {
         [XmlElement("item")]
-        public ObservableCollection<mapItem> item { get; set; }
+        public ObservableCollection<mapItem> item { get; set; } = new ObservableCollection<mapItem>();
     }
 
     [XmlType(AnonymousType = true, Namespace = "http://new.webservice.namespace")]

@@ -32,7 +32,8 @@ namespace ZALRANEX.Spreadsheet.ViewModel {
             return result;
         }
         /// <summary>
-        /// Does the same as GetMergeRangeBase, typed for ExcelRange.
+        /// Like GetMergeRangeBase, typed for ExcelRange, but the merged range is found by the cell's
+        /// row and column, so a cell without a value inside a merge is found too.
         /// </summary>
         public static ExcelRange GetMergeRange(this ExcelRange cell, ExcelWorksheet sheet) {
             ExcelRange result = null;

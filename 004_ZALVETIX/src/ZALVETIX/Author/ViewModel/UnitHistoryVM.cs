@@ -461,8 +461,10 @@ namespace ZALVETIX.Author.ViewModel
         }
 
         /// <summary>
-        /// Each mode maps to its own success and failure message. On success the rows are cleared
-        /// and the dialog closes; on failure the data stays for a retry.
+        /// The pallet mode sends the pallet's messages; the units mode, and any save started from a
+        /// pallet, the units' messages; the single unit mode the unit's. All of them reach the
+        /// sinks by their "ViewModel.EKB" names. On success the rows are cleared and the dialog
+        /// closes; on failure the data stays for a retry.
         /// </summary>
         private void _UpdateHistoryFinished(bool result)
         {
