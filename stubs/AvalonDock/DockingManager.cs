@@ -4,6 +4,9 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using System.Windows.Input;
 
 namespace AvalonDock
 {
@@ -162,6 +165,23 @@ namespace AvalonDock
     public class DocumentContent : ManagedContent
     {
         public event EventHandler<CancelEventArgs> Closing;
+
+        /// <summary>The tab's header shows its title and a close button (ApplicationCommands.Close), which closes the document.</summary>
+        public DocumentContent()
+        {
+            CommandBindings.Add(new CommandBinding(ApplicationCommands.Close, (s, e) => Close()));
+            var title = new FrameworkElementFactory(typeof(TextBlock));
+            title.SetBinding(TextBlock.TextProperty, new Binding());
+            var close = new FrameworkElementFactory(typeof(Button));
+            close.SetValue(ContentControl.ContentProperty, "x");
+            close.SetValue(ButtonBase.CommandProperty, ApplicationCommands.Close);
+            close.SetValue(MarginProperty, new Thickness(6, 0, 0, 0));
+            var header = new FrameworkElementFactory(typeof(StackPanel));
+            header.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            header.AppendChild(title);
+            header.AppendChild(close);
+            HeaderTemplate = new DataTemplate { VisualTree = header };
+        }
 
         protected override bool OnClosing()
         {

@@ -41,6 +41,17 @@ namespace ZALVETIX.Tests.Framework
         }
 
         [Fact]
+        public void AnUnregisteredColleagueNoLongerReceives()
+        {
+            var closed = new Colleague();
+            var open = new Colleague();
+            Mediator.Instance.Unregister(closed);
+            Mediator.Instance.NotifyColleagues<string>("Tests.Mediator.Hello", "after");
+            Assert.Null(closed.Received);
+            Assert.Equal("after", open.Received);
+        }
+
+        [Fact]
         public void DeliversToRegisteredHandler()
         {
             string got = null;

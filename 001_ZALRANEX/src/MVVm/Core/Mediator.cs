@@ -41,6 +41,18 @@ namespace MVVm.Core
             }
         }
 
+        /// <summary>
+        /// Drops every sink of the object: it receives no more messages.
+        /// </summary>
+        public void Unregister(object target)
+        {
+            lock (_sinks)
+            {
+                foreach (var list in _sinks.Values)
+                    list.RemoveAll(s => s.Handler == null && ReferenceEquals(s.Target.Target, target));
+            }
+        }
+
         public void RegisterHandler(string message, Delegate handler)
         {
             Add(message, new Sink { Handler = handler });

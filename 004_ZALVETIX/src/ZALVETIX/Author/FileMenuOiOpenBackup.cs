@@ -61,9 +61,9 @@ namespace ZALVETIX.Author
                         xx =>
                         {
 
-                            // Selecting the entry sends the "BACKUP" argument on the shared open
-                            // message, so whatever handles "MF_MENU_FILE_OI_OPEN" also handles
-                            // opening from backup.
+                            // Selecting the entry brings a "..." OI document forward, then sends the
+                            // "BACKUP" argument on the shared open message to it, as the EKB entry does.
+                            Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", new object[] { "OI", "..." });
                             Mediator.NotifyColleagues("MF_MENU_FILE_OI_OPEN", "BACKUP");
 
                         }

@@ -32,8 +32,14 @@ namespace ZALVETIX.Author
                 foreach (var panel in _vm.Controls.OfType<UserControlBase>().Where(c => c.Activate))
                     dockHost.ShowPanel(panel);
             };
-            // A closed document leaves the list once its tab is gone.
-            dockHost.DocumentClosing += (s, e) => Dispatcher.BeginInvoke(new Action(() => _vm.Documents.Remove(e.Document as IPluginDocument)));
+            // A closed document leaves the list once its tab is gone, and its view model stops
+            // acting on messages.
+            dockHost.DocumentClosing += (s, e) => Dispatcher.BeginInvoke(new Action(() =>
+            {
+                var doc = e.Document as IPluginDocument;
+                _vm.Documents.Remove(doc);
+                doc?.DocVM?.Release();
+            }));
             Loaded += (s, e) =>
             {
                 try

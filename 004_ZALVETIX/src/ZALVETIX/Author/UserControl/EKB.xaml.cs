@@ -11,7 +11,7 @@ namespace ZALVETIX.Author.UserControl
 
         public EKB(string code)
         {
-            DocumentName = code ?? "...";
+            DocumentName = string.IsNullOrEmpty(code) ? "..." : code;
             _vm.DocumentControl = this;
             InitializeComponent();
             DataContext = _vm;

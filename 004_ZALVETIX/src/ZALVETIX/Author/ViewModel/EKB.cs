@@ -170,6 +170,13 @@ namespace ZALVETIX.Author.ViewModel
             }
         }
 
+        public override void Release()
+        {
+            _ekbDM.UpdateEKBCompleted -= new Action<bool, string, bool>(UpdateEKBCompleted);
+            _oiDM.DettaglioOIReceived -= new Action<object, riferimento_oi>(OIReceived);
+            base.Release();
+        }
+
         /// <summary>
         /// <br>Richiesta apertura Excel</br>  
         /// <br>Ordine di esecuzione: 1</br>

@@ -75,7 +75,7 @@ namespace ZALVETIX.Author.ViewModel
                 IsNew = true;
                 // This handler gets every save result. It reacts only when the code matches this
                 // OI, or when the code is empty and this is the current document.
-                _oiDM.UpdateOIFinishedMessage += (obj, oiCode) =>
+                _oiDM.UpdateOIFinishedMessage += _updateOIFinished = (obj, oiCode) =>
                 {
                     var serverOICodeVersionDiv = "";
                     if (Settings.ContainsKey("ServerOICodeVersionDiv"))
@@ -165,6 +165,15 @@ namespace ZALVETIX.Author.ViewModel
         }
 
         #endregion Constructors
+
+        private Action<bool, string> _updateOIFinished;
+
+        public override void Release()
+        {
+            _oiDM.UpdateOIFinishedMessage -= _updateOIFinished;
+            _oiDM.DettaglioOIReceived -= OIReceived;
+            base.Release();
+        }
 
 
         #region Mediator messages
@@ -342,6 +351,8 @@ namespace ZALVETIX.Author.ViewModel
         [MediatorMessageSink("MF_MENU_FILE_OI_OPEN")]
         protected void OpenFileOI(object input)
         {
+            // The menu entry first brings a "..." document forward; only that one opens the file.
+            if (!IsCurrentDocument) { return; }
             if (input != null && input is string)
             {
                 if ((input as string).ToLower().Equals("backup"))

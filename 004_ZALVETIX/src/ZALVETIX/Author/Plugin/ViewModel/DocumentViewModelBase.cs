@@ -67,5 +67,14 @@ namespace ZALVETIX.Author.Plugin.ViewModel
                 }
             }
         }
+
+        /// <summary>
+        /// Its document was closed: the view model leaves the mediator, and each kind drops the
+        /// data models' events it follows.
+        /// </summary>
+        public virtual void Release()
+        {
+            Mediator.Unregister(this);
+        }
     }
 }

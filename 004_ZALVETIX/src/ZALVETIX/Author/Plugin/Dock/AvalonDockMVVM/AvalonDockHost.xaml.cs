@@ -342,6 +342,9 @@ namespace ZALVETIX.Author.Plugin.Dock.AvalonDockMVVM
 			ManagedContent content = (ManagedContent)sender;
 			object panel = content.DataContext;
 			content.Closed -= this.managedContent_Closed;
+			// The entry is removed before Panes.Remove or Documents.Remove. The collection event
+			// that follows then finds nothing in the map, so Close is not called a second time.
+			this.contentMap.Remove(panel);
 			// A closing document only clears ActiveDocument when it matches.
 			if (content is DocumentContent)
 			{
@@ -350,9 +353,6 @@ namespace ZALVETIX.Author.Plugin.Dock.AvalonDockMVVM
 			}
 			else
 			{
-				// The entry is removed before Panes.Remove. The collection event that follows then
-				// finds nothing in the map, so Close is not called a second time.
-				this.contentMap.Remove(panel);
 				DockableContent dockableContent = content as DockableContent;
 				if (dockableContent != null)
 				{
