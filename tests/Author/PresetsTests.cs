@@ -112,6 +112,45 @@ namespace ZALVETIX.Tests.Author
             }
         }
 
+        [Fact]
+        public void StylesPercentagesAndRangesComeBackUnchangedThroughDetailAndSave()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            using (var server = new Server(port, Path.Combine(dir, "docs")))
+            {
+                server.Start();
+                reader.PimSettings.server.address = "http://127.0.0.1:" + port + "/axis2-secure/";
+                var doc = XElement.Parse(Xml(Sample()));
+                var tab = doc.Descendants(Ns + "tabelle").Single();
+                tab.Element(Ns + "presets_contenuti_colonne").Add(new XElement(Ns + "preset", new XAttribute("nome", "CC1"),
+                    new XElement(Ns + "ranges", new XElement(Ns + "range", new XAttribute("intervalli", "1-2"), new XAttribute("contenuto", "C1")))));
+                tab.Element(Ns + "presets_precentuali_colonne").Add(new XElement(Ns + "preset", new XAttribute("nome", "PC1"), new XElement(Ns + "percentuale", "40")));
+                foreach (var name in new[] { "elenco_stili_tabella", "elenco_stili_cella", "elenco_stili_paragrafo", "elenco_stili_carattere" })
+                    tab.Element(Ns + name).Add(new XElement(Ns + "stile", new XAttribute("nome", name), new XElement(Ns + "bordo", new XAttribute("spessore", "1"))));
+                tab.Element(Ns + "elenco_stili_riga").Add(new XElement(Ns + "stile_riga", new XAttribute("nome", "SR1"), new XElement(Ns + "altezza", "5")));
+                server.Operations["aggiornaPresets"](new XElement(Ns + "aggiornaPresetsIN", doc));
+                string file = server.Store.PathOf("PRESET", "M1", "P1"), before = File.ReadAllText(file);
+
+                var dm = EntryPoint.Instance.Container.GetInstance<PresetsDM>();
+                var vm = new GestionePresetsDettaglio();
+                var received = new ManualResetEventSlim();
+                vm.PropertyChanged += (o, e) => received.Set();
+                dm.GetPresetDetails(new ricercaPresetsOUTPresetsPreset { campi = new campi { nome = "P1", supertemplate = "ST1" } });
+                Assert.True(received.Wait(30000), "no detail");
+                var saved = new ManualResetEventSlim();
+                Action<string> done = s => saved.Set();
+                dm.PresetAggiornato += done;
+                File.Delete(file);
+                dm.AggiornaPreset(vm.Preset);
+                Assert.True(saved.Wait(30000), "no save");
+                dm.PresetAggiornato -= done;
+                Assert.Equal(before, File.ReadAllText(file));
+            }
+        }
+
         /// <summary>Drops the completion the save posts back (it shows WPF message boxes).</summary>
         class NoPostContext : SynchronizationContext
         {

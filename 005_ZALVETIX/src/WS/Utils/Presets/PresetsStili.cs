@@ -1,37 +1,66 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+
 namespace ZALVETIX.WS.Utils.Presets
 {
+    /// <summary>
+    /// A style, a column percentage preset or a column content range, whatever elements and attributes it holds: kept as
+    /// read and written back as is, and shown as text (name=value, nested ones in brackets) by the presets detail panels.
+    /// </summary>
+    public abstract class presets_contenuto
+    {
+        [System.Xml.Serialization.XmlAnyAttributeAttribute()]
+        public XmlAttribute[] AnyAttr { get; set; }
+
+        [System.Xml.Serialization.XmlAnyElementAttribute()]
+        public XmlElement[] Any { get; set; }
+
+        public override string ToString()
+        {
+            return Testo(AnyAttr, Any);
+        }
+
+        static string Testo(IEnumerable<XmlAttribute> attributi, IEnumerable<XmlElement> elementi)
+        {
+            return string.Join(" ", (attributi ?? new XmlAttribute[0]).Select(a => a.LocalName + "=" + a.Value).Concat((elementi ?? new XmlElement[0]).Select(e =>
+                e.Attributes.Count == 0 && !e.ChildNodes.OfType<XmlElement>().Any() ? e.LocalName + "=" + e.InnerText
+                : e.LocalName + "[" + Testo(e.Attributes.Cast<XmlAttribute>(), e.ChildNodes.OfType<XmlElement>()) + "]")));
+        }
+    }
+
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://new.webservice.namespace")]
-    public class presets_precentuali_colonnePreset
+    public class presets_precentuali_colonnePreset : presets_contenuto
     {
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://new.webservice.namespace")]
-    public class presets_contenuti_colonnePresetRanges
+    public class presets_contenuti_colonnePresetRanges : presets_contenuto
     {
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://new.webservice.namespace")]
-    public class elenco_stili_tabellaStile
+    public class elenco_stili_tabellaStile : presets_contenuto
     {
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://new.webservice.namespace")]
-    public class elenco_stili_rigaStile_riga
+    public class elenco_stili_rigaStile_riga : presets_contenuto
     {
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://new.webservice.namespace")]
-    public class elenco_stili_cellaStile
+    public class elenco_stili_cellaStile : presets_contenuto
     {
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://new.webservice.namespace")]
-    public class elenco_stili_paragrafoStile
+    public class elenco_stili_paragrafoStile : presets_contenuto
     {
     }
 
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://new.webservice.namespace")]
-    public class elenco_stili_carattereStile
+    public class elenco_stili_carattereStile : presets_contenuto
     {
     }
 }
