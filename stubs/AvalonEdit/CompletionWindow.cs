@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -26,7 +27,8 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
         public IList<ICompletionData> CompletionData { get; } = new ObservableCollection<ICompletionData>();
     }
 
-    /// <summary>The completed segment runs from the caret when the window opened to the caret when an item is chosen (Enter, Tab or double-click).</summary>
+    /// <summary>The completed segment runs from the caret when the window opened to the caret when an item is chosen (Enter, Tab or double-click).
+    /// While it is open the first item whose text starts with the word typed at the caret is selected; once none does, it closes.</summary>
     public class CompletionWindow : Window
     {
         private readonly TextArea textArea;
@@ -52,8 +54,10 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
             list.MouseDoubleClick += (s, e) => Choose(e);
             textArea.PreviewKeyDown += TextArea_PreviewKeyDown;
             textArea.LostKeyboardFocus += TextArea_LostKeyboardFocus;
+            textArea.TextChanged += TextArea_TextChanged;
             Closed += (s, e) =>
             {
+                textArea.TextChanged -= TextArea_TextChanged;
                 textArea.PreviewKeyDown -= TextArea_PreviewKeyDown;
                 textArea.LostKeyboardFocus -= TextArea_LostKeyboardFocus;
             };
@@ -63,8 +67,26 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
 
         public new void Show()
         {
-            if (list.SelectedIndex < 0 && list.Items.Count > 0) list.SelectedIndex = 0;
-            base.Show();
+            if (SelectTyped()) base.Show();
+        }
+
+        /// <summary>
+        /// Selects the first item whose text starts with the word at the caret (the letters and digits before it, so a
+        /// letter that opened the list counts with those typed before it: "e" offers ELEM, "due" nothing), else closes.
+        /// </summary>
+        private bool SelectTyped()
+        {
+            int start = textArea.CaretIndex;
+            while (start > 0 && char.IsLetterOrDigit(textArea.Text[start - 1])) start--;
+            string word = textArea.Text.Substring(start, textArea.CaretIndex - start);
+            var item = CompletionList.CompletionData.FirstOrDefault(d => d.Text.StartsWith(word, StringComparison.OrdinalIgnoreCase));
+            if (item == null) Close(); else list.SelectedItem = item;
+            return item != null;
+        }
+
+        private void TextArea_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            SelectTyped();
         }
 
         private void TextArea_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
