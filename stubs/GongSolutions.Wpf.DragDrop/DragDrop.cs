@@ -3,7 +3,9 @@ using System;
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace GongSolutions.Wpf.DragDrop
 {
@@ -113,10 +115,13 @@ namespace GongSolutions.Wpf.DragDrop
             return context == (sender as FrameworkElement)?.DataContext ? null : context;
         }
 
+        /// <summary>A press inside a text box or a document viewer selects text there and starts no drag.</summary>
         private static void MouseDown(object sender, MouseButtonEventArgs e)
         {
             dragStart = e.GetPosition((IInputElement)sender);
             dragItem = ItemAt(sender, e.OriginalSource);
+            for (var o = e.OriginalSource as DependencyObject; o != null && o != sender; o = o is Visual ? VisualTreeHelper.GetParent(o) : LogicalTreeHelper.GetParent(o))
+                if (o is TextBoxBase || o is FlowDocumentReader) dragStart = null;
         }
 
         private static void MouseMove(object sender, MouseEventArgs e)

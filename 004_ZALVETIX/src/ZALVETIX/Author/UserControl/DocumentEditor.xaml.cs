@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -42,6 +43,52 @@ namespace ZALVETIX.Author.UserControl
             translation.IsOpen = true;
         }
 
+        private static void Run(ICommand command, object parameter)
+        {
+            if (command != null && command.CanExecute(parameter))
+                command.Execute(parameter);
+        }
+
+        /// <summary>
+        /// A map gets an item with the key chosen or typed beside the button, as a facet when
+        /// checked (AddNewItemCommand: { key, facet, map }).
+        /// </summary>
+        private void AddMapItem_Click(object sender, RoutedEventArgs e)
+        {
+            var row = (Panel)((FrameworkElement)sender).Parent;
+            var key = row.Children.OfType<ComboBox>().First();
+            var facet = row.Children.OfType<CheckBox>().First();
+            Run((DataContext as SharedEkbsOis)?.AddNewItemCommand, new object[] { key.Text, facet.IsChecked, row.DataContext });
+        }
+
+        /// <summary>
+        /// A map item's key becomes a facet key, or a facet key a plain one (FacetsCommand:
+        /// { key, facet, item }).
+        /// </summary>
+        private void Facet_Click(object sender, RoutedEventArgs e)
+        {
+            var item = ((FrameworkElement)sender).DataContext as XmlElement;
+            if (item == null)
+                return;
+            string key = item.GetAttribute("key");
+            Run((DataContext as SharedEkbsOis)?.FacetsCommand, new object[] { key, !key.StartsWith("faccette-"), item });
+        }
+
+        /// <summary>
+        /// A map value takes the text chosen or typed beside the button (SetNewValueCommand:
+        /// { text, value }).
+        /// </summary>
+        private void SetMapValue_Click(object sender, RoutedEventArgs e)
+        {
+            var row = (Panel)((FrameworkElement)sender).Parent;
+            Run((DataContext as SharedEkbsOis)?.SetNewValueCommand, new object[] { row.Children.OfType<ComboBox>().First().Text, row.DataContext });
+        }
+
+        private void MeaningDescription_GotFocus(object sender, RoutedEventArgs e)
+        {
+            Run((DataContext as SharedEkbsOis)?.MeaningDescriptionFocus, ((FrameworkElement)sender).DataContext);
+        }
+
         private void CanvasList_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             var vm = DataContext as SharedEkbsOis;
@@ -52,7 +99,9 @@ namespace ZALVETIX.Author.UserControl
     }
 
     /// <summary>
-    /// A tabella is shown as its table document, every other node as its name and value.
+    /// A node is shown with the template named after it ("tabellaTemplate": its table document;
+    /// units, text elements and the parts of a map have their own editors), any other as its name
+    /// and value ("nodeTemplate").
     /// </summary>
     public class XmlNodeTemplateSelector : DataTemplateSelector
     {
@@ -62,7 +111,7 @@ namespace ZALVETIX.Author.UserControl
             var node = item as XmlNode;
             if (element == null || node == null)
                 return null;
-            return element.FindResource(node.LocalName == "tabella" ? "tableTemplate" : "nodeTemplate") as DataTemplate;
+            return (element.TryFindResource(node.LocalName + "Template") ?? element.FindResource("nodeTemplate")) as DataTemplate;
         }
     }
 }

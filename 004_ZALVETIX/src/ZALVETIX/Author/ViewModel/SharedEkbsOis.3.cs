@@ -357,6 +357,10 @@ namespace ZALVETIX.Author.ViewModel
                     _ChangeOITagCommand = new RelayCommand(
                         param =>
                         {
+                            // The new tag is asked of the user, starting from the last one given.
+                            string tag = NewOITag;
+                            if (ZALVETIX.Author.Dialog.DialogHelper.InputBox("Tag", "Tag (categoria)", ref tag, true, false) != DialogResult.OK) { return; }
+                            NewOITag = tag;
                             IsBusy = true;
                             ChangeOITag(param);
                             IsBusy = false;
@@ -379,6 +383,9 @@ namespace ZALVETIX.Author.ViewModel
                     _ChangeLangCommand = new RelayCommand(
                         param =>
                         {
+                            string lang = NewLang;
+                            if (ZALVETIX.Author.Dialog.DialogHelper.InputBox("Language", "Language (xml:lang)", ref lang, true, false) != DialogResult.OK) { return; }
+                            NewLang = lang;
                             IsBusy = true;
                             ChangeLang(param);
                             IsBusy = false;

@@ -9,9 +9,10 @@ namespace ZALVETIX.Author.Converter.General
 {
     /// <summary>
     /// Turns an image href (absolute URI or file path) into a bitmap, loaded once and kept in a
-    /// cache shared by all instances until RemoveImageFromCache drops it.
+    /// cache shared by all instances until RemoveImageFromCache drops it. As a multi-value converter
+    /// it takes the href first; the other values only make the binding convert again.
     /// </summary>
-    public class ImageHrefToBitmapImageDeferredConverter : IValueConverter
+    public class ImageHrefToBitmapImageDeferredConverter : IValueConverter, IMultiValueConverter
     {
         private static readonly Dictionary<string, BitmapImage> cache = new Dictionary<string, BitmapImage>();
 
@@ -49,7 +50,17 @@ namespace ZALVETIX.Author.Converter.General
             }
         }
 
+        public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+        {
+            return Convert(values[0], targetType, parameter, culture);
+        }
+
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
             throw new NotSupportedException();
         }
