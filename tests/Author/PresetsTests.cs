@@ -76,6 +76,19 @@ namespace ZALVETIX.Tests.Author
             return p;
         }
 
+        /// <summary>The stand-in server on a free port, with the settings pointing at it.</summary>
+        Server StartServer()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var server = new Server(port, Path.Combine(dir, "docs"));
+            server.Start();
+            reader.PimSettings.server.address = "http://127.0.0.1:" + port + "/axis2-secure/";
+            return server;
+        }
+
         static string Xml(preset p)
         {
             return ZALRANEX.Utils.xmlObjectToString(typeof(preset), p);
@@ -84,14 +97,8 @@ namespace ZALVETIX.Tests.Author
         [Fact]
         public void SearchSendsMandanteSupertemplateAndNameAndTheReplyFillsTheList()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            using (var server = new Server(port, Path.Combine(dir, "docs")))
+            using (var server = StartServer())
             {
-                server.Start();
-                reader.PimSettings.server.address = "http://127.0.0.1:" + port + "/axis2-secure/";
                 server.Operations["aggiornaPresets"](new XElement(Ns + "aggiornaPresetsIN", XElement.Parse(Xml(Sample()))));
                 XElement asked = null;
                 var search = server.Operations["ricercaPresets"];
@@ -115,14 +122,8 @@ namespace ZALVETIX.Tests.Author
         [Fact]
         public void StylesPercentagesAndRangesComeBackUnchangedThroughDetailAndSave()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            using (var server = new Server(port, Path.Combine(dir, "docs")))
+            using (var server = StartServer())
             {
-                server.Start();
-                reader.PimSettings.server.address = "http://127.0.0.1:" + port + "/axis2-secure/";
                 var doc = XElement.Parse(Xml(Sample()));
                 var tab = doc.Descendants(Ns + "tabelle").Single();
                 tab.Element(Ns + "presets_contenuti_colonne").Add(new XElement(Ns + "preset", new XAttribute("nome", "CC1"),
