@@ -1,6 +1,9 @@
+using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Xml;
 using System.Xml.Linq;
+using OfficeOpenXml;
 using Xunit;
 using ZALRANEX.Plugin.DI;
 using ZALVETIX.Imports.Exports.Tabella;
@@ -20,11 +23,17 @@ namespace ZALVETIX.Tests.Author
                 + text + "</ns:UNI></ns:testo></ns:elemento></ns:paragrafo></ns:blocco_testo></ns:componente></ns:flusso></ns:cella>";
         }
 
+        public TableExcelTests()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(global::ZALVETIX.Tests.ZALVETIX.SettingsTests).TypeHandle);
+            EntryPoint.Instance.Container.Configure(x => x.AddRegistry<RestApiRegistry>());
+        }
+
+        static string Here([CallerFilePath] string here = "") { return here; }
+
         [Fact]
         public void ExportedTableComesBackWithTheSameRowsAndSpans()
         {
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(global::ZALVETIX.Tests.ZALVETIX.SettingsTests).TypeHandle);
-            EntryPoint.Instance.Container.Configure(x => x.AddRegistry<RestApiRegistry>());
             var doc = new XmlDocument();
             doc.LoadXml("<ns:riferimento_oi xmlns:ns='" + Ns + "'><ns:id>OI1</ns:id><ns:tipo>TABELLA</ns:tipo><ns:natura_OI><ns:flusso><ns:componente>"
                 + "<ns:tabella id='T1' tipo='STANDARD'>"
@@ -44,6 +53,24 @@ namespace ZALVETIX.Tests.Author
             Assert.Equal(new[] { "intestazione", "None", "None" }, rows.Select(r => (string)r.Attribute("extra_stile_riga")));
             Assert.Equal(new[] { "Caratteristiche|2|1", "Peso|1|2", "12 kg|1|1", "13 kg|1|1" }, rows.SelectMany(r => r.Elements(XName.Get("cella", Ns)))
                 .Select(c => c.Descendants(XName.Get("UNI", Ns)).Single().Value + "|" + (string)c.Attribute("col_span") + "|" + (string)c.Attribute("row_span")));
+        }
+
+        /// <summary>"To pallet" (EKB.GetExcelPackage): the table's codes are read, then the same package is imported.</summary>
+        [Fact]
+        public void CodesReadBeforeTheImportLeaveThePackageOpen()
+        {
+            var package = new ExcelPackage(new MemoryStream(File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(Here()), "..", "Imports", "table.xlsx"))));
+            var codes = ExcelToTabella.GetGLAndOIFromTabella(package);
+            Assert.Equal("OI1", codes["COD. OI:"]);
+            var doc = new XmlDocument();
+            doc.LoadXml("<ns:riferimento_oi xmlns:ns='" + Ns + "'><ns:id>OI1</ns:id><ns:tipo>TABELLA</ns:tipo><ns:natura_OI><ns:flusso><ns:componente>"
+                + "<ns:tabella id='" + codes["COD. TABELLA:"] + "' tipo='STANDARD'><ns:riga extra_stile_riga='None'>" + Cell("old") + "</ns:riga></ns:tabella>"
+                + "</ns:componente></ns:flusso></ns:natura_OI></ns:riferimento_oi>");
+
+            doc = ExcelToTabella.ImportOISTabella(package, doc, true);
+
+            Assert.Equal(new[] { "Caratteristiche", "Peso", "12 kg" }, XElement.Parse(doc.OuterXml).Descendants(XName.Get("tabella", Ns)).Single()
+                .Descendants(XName.Get("UNI", Ns)).Select(u => u.Value));
         }
     }
 }

@@ -93,9 +93,8 @@ namespace ZALVETIX.Author.ViewModel
         public Dictionary<string, string> GetGLAndOIFromTabella(ExcelPackage xlIn)
         {
             var returnInfoDic = new Dictionary<string, string>();
-            // The using block disposes the caller's package, so xlIn is unusable after this call;
-            // callers must not use it again.
-            using (ExcelPackage p = xlIn)
+            // The caller's package stays open: the import that follows reads and disposes it.
+            ExcelPackage p = xlIn;
             {
                 // If the workbook has no INFO sheet this is null and the loop throws on first
                 // access.
@@ -145,8 +144,6 @@ namespace ZALVETIX.Author.ViewModel
                 {
                     ExcelPackage xlPackage = new ExcelPackage(new MemoryStream(bytesArray));
                     var infoDictionary = GetGLAndOIFromTabella(xlPackage);
-                    // GetGLAndOIFromTabella has already disposed xlPackage here, yet the same
-                    // instance is sent on below.
                     string codeOI = infoDictionary["COD. OI:"].ToString().Trim();
                     Mediator.NotifyColleagues<object[]>("ZALRANEX.SendExcelPackage.OI", new object[] { xlPackage, codeOI });
                     Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", new object[] { "OI", codeOI });

@@ -272,7 +272,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 		public static Dictionary<string, string> GetGLAndOIFromTabella(ExcelPackage xlIn)
 		{
 			Dictionary<string, string> infos = new Dictionary<string, string>();
-			using (ExcelPackage excel = xlIn)
+			ExcelPackage excel = xlIn;
 			{
 				ExcelWorksheet sheetI = excel.Workbook.Worksheets["INFO"];
 				for(int i=1;i<18;i++)
