@@ -28,7 +28,8 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
     }
 
     /// <summary>The completed segment runs from the caret when the window opened to the caret when an item is chosen (Enter, Tab or double-click).
-    /// While it is open the first item whose text starts with the word typed at the caret is selected; once none does, it closes.</summary>
+    /// While it is open the first item whose text starts with the word typed at the caret is selected; once none does, or the text
+    /// before its start changes, it closes.</summary>
     public class CompletionWindow : Window
     {
         private readonly TextArea textArea;
@@ -86,7 +87,8 @@ namespace ICSharpCode.AvalonEdit.CodeCompletion
 
         private void TextArea_TextChanged(object sender, TextChangedEventArgs e)
         {
-            SelectTyped();
+            // A change before the list's start (another list's completion replacing the whole text) closes it.
+            if (e.Changes.Any(c => c.Offset < startOffset)) Close(); else SelectTyped();
         }
 
         private void TextArea_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)

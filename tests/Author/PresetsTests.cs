@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Xml;
 using System.Xml.Linq;
 using Xunit;
 using ZALRANEX.Logger;
@@ -141,6 +142,11 @@ namespace ZALVETIX.Tests.Author
                 vm.PropertyChanged += (o, e) => received.Set();
                 dm.GetPresetDetails(new ricercaPresetsOUTPresetsPreset { campi = new campi { nome = "P1", supertemplate = "ST1" } });
                 Assert.True(received.Wait(30000), "no detail");
+                // Esporta then Importa (GestionePresets' commands, past their file dialogs): the detail panels' text of an imported preset.
+                var exported = new XmlDocument();
+                exported.LoadXml("<presets xmlns=\"" + Ns.NamespaceName + "\">" + ZALRANEX.Utils.xmlObjectToString(typeof(preset), vm.Preset, true, "ns", Ns.NamespaceName) + "</presets>");
+                var imported = (preset)ZALRANEX.Utils.DeserializeObject(exported.DocumentElement.GetElementsByTagName("preset", Ns.NamespaceName)[0].OuterXml, typeof(preset), Ns.NamespaceName);
+                Assert.Equal("nome=PC1 percentuale=40", ((tabelle)imported.tipo_presets.Item).presets_precentuali_colonne.Single().ToString());
                 var saved = new ManualResetEventSlim();
                 Action<string> done = s => saved.Set();
                 dm.PresetAggiornato += done;

@@ -382,6 +382,8 @@ namespace ZALVETIX.Author.ViewModel
                     }), System.Windows.Threading.DispatcherPriority.Background);
                 }
                 this.IsBusy = false;
+                // The reply came with no user input, so WPF is asked to ask the commands again.
+                CommandManager.InvalidateRequerySuggested();
             }
             else
             {
@@ -426,6 +428,7 @@ namespace ZALVETIX.Author.ViewModel
                 this.ResponseUpdateEKB = string.Format("{0:t} - Salvataggio non completato!", DateTime.Now);
             }
             this.IsBusy = false;
+            CommandManager.InvalidateRequerySuggested();
         }
 
         [MVVm.Core.MediatorMessageSink("OI.Received.Detail")]

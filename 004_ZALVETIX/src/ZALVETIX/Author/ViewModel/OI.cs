@@ -113,6 +113,8 @@ namespace ZALVETIX.Author.ViewModel
                     { ResponseUpdateOI = String.Format("{0:t} - Salvataggio non completato!", DateTime.Now); }
                     // The busy flag is released on both success and failure.
                     IsBusy = false;
+                    // The reply came with no user input, so WPF is asked to ask the commands again.
+                    System.Windows.Input.CommandManager.InvalidateRequerySuggested();
                 };
                 _oiDM.DettaglioOIReceived += OIReceived;
                 this.PropertyChanged += (sender, e) =>
@@ -235,6 +237,7 @@ namespace ZALVETIX.Author.ViewModel
                         }
                     }
                     IsBusy = false;
+                    System.Windows.Input.CommandManager.InvalidateRequerySuggested();
                 }
             }
             else

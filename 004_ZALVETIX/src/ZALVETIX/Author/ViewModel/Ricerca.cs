@@ -778,6 +778,8 @@ namespace ZALVETIX.Author.ViewModel
 
 			WaitingForSearch = false;
 			IsBusy = false;
+			// The reply came with no user input, so WPF is asked to ask the commands again.
+			CommandManager.InvalidateRequerySuggested();
 		}
 		
 		public void SearchFullText(string tipo)
@@ -913,6 +915,7 @@ namespace ZALVETIX.Author.ViewModel
 			}
 			WaitingForSearch = false;
 			IsBusy = false;
+			CommandManager.InvalidateRequerySuggested();
 		}
 		
 		private void _oiDM_RicercaResultsReceived(ricercaResponseRicercaResultsRicercaResult[] obj, int count, int start, int end)
@@ -976,6 +979,7 @@ namespace ZALVETIX.Author.ViewModel
 
 			WaitingForSearch = false;
 			IsBusy = false;
+			CommandManager.InvalidateRequerySuggested();
 		}
 
 		public void GetDetails(string param)

@@ -23,8 +23,10 @@ namespace ZALVETIX.WS.Utils.Presets
 
         static string Testo(IEnumerable<XmlAttribute> attributi, IEnumerable<XmlElement> elementi)
         {
-            return string.Join(" ", (attributi ?? new XmlAttribute[0]).Select(a => a.LocalName + "=" + a.Value).Concat((elementi ?? new XmlElement[0]).Select(e =>
-                e.Attributes.Count == 0 && !e.ChildNodes.OfType<XmlElement>().Any() ? e.LocalName + "=" + e.InnerText
+            // Namespace declarations (an imported element keeps its own xmlns) are not content.
+            attributi = (attributi ?? new XmlAttribute[0]).Where(a => a.NamespaceURI != "http://www.w3.org/2000/xmlns/");
+            return string.Join(" ", attributi.Select(a => a.LocalName + "=" + a.Value).Concat((elementi ?? new XmlElement[0]).Select(e =>
+                !e.Attributes.Cast<XmlAttribute>().Any(a => a.NamespaceURI != "http://www.w3.org/2000/xmlns/") && !e.ChildNodes.OfType<XmlElement>().Any() ? e.LocalName + "=" + e.InnerText
                 : e.LocalName + "[" + Testo(e.Attributes.Cast<XmlAttribute>(), e.ChildNodes.OfType<XmlElement>()) + "]")));
         }
     }

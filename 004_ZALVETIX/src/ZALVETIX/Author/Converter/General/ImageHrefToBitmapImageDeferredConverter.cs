@@ -38,6 +38,8 @@ namespace ZALVETIX.Author.Converter.General
                     img.BeginInit();
                     // OnLoad reads the whole image now, so the file is not kept locked.
                     img.CacheOption = BitmapCacheOption.OnLoad;
+                    // WPF's own image cache would hand back the bitmap already shown for this Uri.
+                    img.CreateOptions = BitmapCreateOptions.IgnoreImageCache;
                     img.UriSource = File.Exists(href) ? new Uri(Path.GetFullPath(href)) : new Uri(href, UriKind.Absolute);
                     img.EndInit();
                 }
