@@ -21,12 +21,14 @@ namespace ZALVETIX.WS.Utils.Presets
             return Testo(AnyAttr, Any);
         }
 
+        const string XmlnsNamespace = "http://www.w3.org/2000/xmlns/";
+
         static string Testo(IEnumerable<XmlAttribute> attributi, IEnumerable<XmlElement> elementi)
         {
             // Namespace declarations (an imported element keeps its own xmlns) are not content.
-            attributi = (attributi ?? new XmlAttribute[0]).Where(a => a.NamespaceURI != "http://www.w3.org/2000/xmlns/");
+            attributi = (attributi ?? new XmlAttribute[0]).Where(a => a.NamespaceURI != XmlnsNamespace);
             return string.Join(" ", attributi.Select(a => a.LocalName + "=" + a.Value).Concat((elementi ?? new XmlElement[0]).Select(e =>
-                !e.Attributes.Cast<XmlAttribute>().Any(a => a.NamespaceURI != "http://www.w3.org/2000/xmlns/") && !e.ChildNodes.OfType<XmlElement>().Any() ? e.LocalName + "=" + e.InnerText
+                !e.Attributes.Cast<XmlAttribute>().Any(a => a.NamespaceURI != XmlnsNamespace) && !e.ChildNodes.OfType<XmlElement>().Any() ? e.LocalName + "=" + e.InnerText
                 : e.LocalName + "[" + Testo(e.Attributes.Cast<XmlAttribute>(), e.ChildNodes.OfType<XmlElement>()) + "]")));
         }
     }
