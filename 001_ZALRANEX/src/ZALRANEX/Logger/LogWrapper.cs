@@ -15,7 +15,7 @@ namespace ZALRANEX.Logger {
                 LogLevel level = LogLevel.Info, bool isServiceLog = false,
                 bool isConsoleAttached = true) {
             if (String.IsNullOrEmpty(file) && isServiceLog == true) {
-                _log = LogManager.GetLogger(loggerName, null, LogLevel.Info, isServiceLog, isConsoleAttached);
+                _log = LogManager.GetLogger(loggerName, null, level, isServiceLog, isConsoleAttached);
             } else if (String.IsNullOrEmpty(file)) {
                 // A process running as LocalSystem has no ordinary user profile, so its logs go
                 // beside the common documents folder instead.
@@ -36,9 +36,9 @@ namespace ZALRANEX.Logger {
                 }
                 // For example, loggerName "App" gives <profile>\ZALRANEX\App.log.
                 file = Path.Combine(file, loggerName + ".log");
-                _log = LogManager.GetLogger(loggerName, file, LogLevel.Info, isServiceLog, isConsoleAttached);
+                _log = LogManager.GetLogger(loggerName, file, level, isServiceLog, isConsoleAttached);
             } else{
-                _log = LogManager.GetLogger(loggerName, file, LogLevel.Info, isServiceLog, isConsoleAttached);
+                _log = LogManager.GetLogger(loggerName, file, level, isServiceLog, isConsoleAttached);
             }
         }
 
