@@ -256,13 +256,22 @@ namespace ZALRANEX
 
         public static bool SafeLoad(this XDocument xdoc, string file)
         {
-            return SafeLoad(file, out xdoc);
+            XDocument loaded;
+            if (!SafeLoad(file, out loaded)) return false;
+            xdoc.RemoveNodes();
+            xdoc.Declaration = loaded.Declaration;
+            xdoc.Add(loaded.Nodes());
+            return true;
         }
 
 
         public static bool SafeLoad(this XmlDocument xdoc, string file)
         {
-            return SafeLoad(file, out xdoc);
+            XmlDocument loaded;
+            if (!SafeLoad(file, out loaded)) return false;
+            xdoc.RemoveAll();
+            foreach (XmlNode child in loaded.ChildNodes) xdoc.AppendChild(xdoc.ImportNode(child, true));
+            return true;
         }
 
 
@@ -737,6 +746,13 @@ namespace ZALRANEX
         private static Dictionary<string, string> GetNamespaceDeclarationsFromXmlNode(XmlNode node)
         {
             Dictionary<string, string> nsInScope = new Dictionary<string,string>();
+            if (node.Attributes != null)
+            {
+                foreach (XmlAttribute attr in node.Attributes)
+                {
+                    if (attr.Name.StartsWith("xmlns:") && !nsInScope.ContainsKey(attr.LocalName)) nsInScope.Add(attr.LocalName, attr.Value);
+                }
+            }
             foreach (XmlNode childNode in node.ChildNodes)
             {
                 if (childNode.NodeType.Equals(XmlNodeType.Attribute) && childNode.Name.StartsWith("xmlns:")){
@@ -745,7 +761,10 @@ namespace ZALRANEX
 
                 if (childNode.NodeType.Equals(XmlNodeType.Element))
                 {
-                    nsInScope = nsInScope.Concat(GetNamespaceDeclarationsFromXmlNode(childNode)).ToDictionary(x => x.Key, x => x.Value);
+                    foreach (KeyValuePair<string, string> kv in GetNamespaceDeclarationsFromXmlNode(childNode))
+                    {
+                        if (!nsInScope.ContainsKey(kv.Key)) nsInScope.Add(kv.Key, kv.Value);
+                    }
                 }
             }
 
@@ -925,8 +944,8 @@ namespace ZALRANEX
 
 
                 // Non-zero bytes from index 3 up to that point are collected, so the list also
-                // holds data[3] and data[4]. bufferlist[5] must exist or this throws
-                // ArgumentOutOfRangeException.
+                // holds data[3] and data[4]. The text field's length in characters is the
+                // four-byte little-endian value that ends the fixed part.
                 for (int i = 3; i < cleanupTo; i++)
                 {
                     byte item = data[i];
@@ -938,10 +957,11 @@ namespace ZALRANEX
                 }
 
 
-                int dataStarts = beforeDataEnds + (bufferlist[5] * 2) - 1;
-                // The text field is bufferlist[5] * 2 bytes long. With bufferlist[5] = 10 it spans
+                int nameLength = data[cleanupTo - 4] | (data[cleanupTo - 3] << 8) | (data[cleanupTo - 2] << 16) | (data[cleanupTo - 1] << 24);
+                int dataStarts = beforeDataEnds + (nameLength * 2) - 1;
+                // The text field is nameLength * 2 bytes long. With nameLength = 10 it spans
                 // indices 24 to 43, and data must reach that far or BlockCopy throws.
-                byte[] dataStartarr = new byte[bufferlist[5] * 2];
+                byte[] dataStartarr = new byte[nameLength * 2];
 
                 System.Buffer.BlockCopy(data, cleanupTo, dataStartarr, 0, dataStartarr.Length);
 
@@ -951,7 +971,7 @@ namespace ZALRANEX
 
                 // The payload starts right after the text field. In the example above it starts at
                 // index 44 and runs to the end of data.
-                beforeDataEnds = beforeDataEnds + (bufferlist[5] * 2);
+                beforeDataEnds = beforeDataEnds + (nameLength * 2);
 
                 output = new byte[data.Length - beforeDataEnds];
                 System.Buffer.BlockCopy(data, beforeDataEnds, output, 0, output.Length);
