@@ -140,8 +140,8 @@ namespace ZALRANEX.Plugin.Api
 
         /// <summary>
         /// The stream is opened before the request and handed to the client to write into. It is
-        /// never closed here, so the FileReceived handler owns it. On a non-OK status no event is
-        /// raised and the stream stays open.
+        /// not closed here on success, so the FileReceived handler owns it. On a non-OK status no
+        /// event is raised and the stream is closed.
         /// </summary>
         public void GetFile(string param, string destFilePathAndName)
         {
@@ -151,6 +151,10 @@ namespace ZALRANEX.Plugin.Api
                 if (res.StatusCode == HttpStatusCode.OK)
                 {
                     FileReceived(writer);
+                }
+                else
+                {
+                    writer.Dispose();
                 }
             },
             param,
@@ -247,6 +251,10 @@ namespace ZALRANEX.Plugin.Api
                 if (res.StatusCode == HttpStatusCode.OK)
                 {
                     FileReceived(writer);
+                }
+                else
+                {
+                    writer.Dispose();
                 }
             };
 
@@ -367,9 +375,9 @@ namespace ZALRANEX.Plugin.Api
             {
                 if (res.StatusCode == HttpStatusCode.OK)
                 {
-                    // This looks up a lowercase "location" header, unlike the add callback, and
-                    // the match is case-sensitive. A 200 without it throws.
-                    FileEdited(res.Headers.ToList().Find(x => x.Name == "location").Value.ToString());
+                    // This looks up the "location" header with a case-insensitive match. A 200
+                    // without it throws.
+                    FileEdited(res.Headers.ToList().Find(x => string.Equals(x.Name, "location", StringComparison.OrdinalIgnoreCase)).Value.ToString());
                 }
             };
 
