@@ -59,11 +59,11 @@ namespace ZALRANEX.Plugin.Api
                 {
                     if (res.StatusCode == HttpStatusCode.OK)
                     {
-                        LogSaved(res.Content);
+                        LogSaved?.Invoke(res.Content);
                     }
                     else
                     {
-                        LogSavingError(res.Content);
+                        LogSavingError?.Invoke(res.Content);
                     }
                 },
                 table,
