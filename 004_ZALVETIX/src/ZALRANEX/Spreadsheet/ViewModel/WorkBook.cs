@@ -84,9 +84,9 @@ namespace ZALRANEX.Spreadsheet.ViewModel
         {
             try
             {
+                this.File = file;
                 if (file.Exists)
                 {
-                    this.File = file;
                     this.ExcelPackage = new ExcelPackage(this.File);
                 }
                 else
