@@ -45,13 +45,17 @@ namespace ZALVETIX.Author.Converter.EKB
                 {
                     res = FontWeights.Bold;
                 }
-                else if (node.ParentNode.ParentNode.Attributes.Count > 0
+                else if (node.ParentNode != null && node.ParentNode.ParentNode != null
+                         && node.ParentNode.ParentNode.Attributes != null
+                         && node.ParentNode.ParentNode.Attributes.Count > 0
                          && node.ParentNode.ParentNode.Attributes["tipo"] != null
                          && node.ParentNode.ParentNode.Attributes["tipo"].Value.ToUpper().Contains("TITOLO"))
                 {
                     res = FontWeights.Bold;
                 }
-                else if (node.ParentNode.ParentNode.Attributes.Count > 0
+                else if (node.ParentNode != null && node.ParentNode.ParentNode != null
+                         && node.ParentNode.ParentNode.Attributes != null
+                         && node.ParentNode.ParentNode.Attributes.Count > 0
                          && node.ParentNode.ParentNode.Attributes["tipo"] != null
                          && node.ParentNode.ParentNode.Attributes["tipo"].Value.ToUpper().Contains("TITOLETTO"))
                 {
