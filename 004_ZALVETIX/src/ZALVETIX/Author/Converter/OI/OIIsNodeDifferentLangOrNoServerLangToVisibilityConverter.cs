@@ -31,7 +31,7 @@ namespace ZALVETIX.Author.Converter.OI
             // values[2] is indexed later, so three values are required.
             if (values != null && values[0] != null && values[1] != null)
             {
-                if (values[1] is XmlNode)
+                if (values[1] is XmlNode && values[0] is SharedEkbsOis)
                 {
                     // UnsetValue appears while the binding is unresolved, and showAll then stays
                     // false.
@@ -40,8 +40,8 @@ namespace ZALVETIX.Author.Converter.OI
                         showAll = (bool)values[2];
                     }
 
-                    // If values[0] is not a SharedEkbsOis, it becomes null and the next line
-                    // throws.
+                    // values[0] has been checked to be a SharedEkbsOis, so the cast does not
+                    // give null.
                     var sharedEkbsOis = values[0] as SharedEkbsOis;
                     if (string.IsNullOrEmpty(sharedEkbsOis.ServerLang))
                     {
