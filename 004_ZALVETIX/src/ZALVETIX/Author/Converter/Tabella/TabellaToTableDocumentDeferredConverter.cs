@@ -146,12 +146,14 @@ namespace ZALVETIX.Author.Converter.Tabella {
 						where row.LocalName == "riga"
 						select row;
 				TableRowGroup trg = new TableRowGroup();
+				table.RowGroups.Add(trg);
 				foreach (XmlElement tableRow in _tableRows) {
 					IEnumerable<XmlElement> _tableRowsCells =
 							from c in tableRow.ChildNodes.OfType<XmlElement>()
 							where c.LocalName == "cella"
 							select c;
 					TableRow tr = new TableRow();
+					trg.Rows.Add(tr);
 					foreach (XmlElement tableCell in _tableRowsCells) {
 						TableCell tc = new TableCell();
 						tc.Tag = tableCell;
@@ -201,9 +203,7 @@ namespace ZALVETIX.Author.Converter.Tabella {
 
 						tr.Cells.Add(tc);
 					}
-					trg.Rows.Add(tr);
 				}
-				table.RowGroups.Add(trg);
 
 			} catch (NullReferenceException) {
 			}
