@@ -250,7 +250,7 @@ namespace ZALVETIX.Author.DataModel
         {
             // Unsubscribe first so this handler runs once per request even if a later branch
             // throws.
-            _ekbClient.ricercaCodiceEKBSCompleted -= _ekbClient_ricercaCodiceEKBSCompleted;
+            ((gestioneEKBSPortTypeClient)sender).ricercaCodiceEKBSCompleted -= _ekbClient_ricercaCodiceEKBSCompleted;
 
             if (!e.Cancelled)
             {
@@ -382,7 +382,7 @@ namespace ZALVETIX.Author.DataModel
 
         void _ekbClient_dettaglioFormEKBSCompleted(object sender, dettaglioFormEKBSCompletedEventArgs e)
         {
-            _ekbClient.dettaglioFormEKBSCompleted -= _ekbClient_dettaglioFormEKBSCompleted;
+            ((gestioneEKBSPortTypeClient)sender).dettaglioFormEKBSCompleted -= _ekbClient_dettaglioFormEKBSCompleted;
 
             if (!e.Cancelled)
             {
@@ -455,7 +455,7 @@ namespace ZALVETIX.Author.DataModel
         /// </summary>
         void _ekbClient_EKBExistsCompleted(object sender, dettaglioFormEKBSCompletedEventArgs e)
         {
-            _ekbClient.dettaglioFormEKBSCompleted -= _ekbClient_EKBExistsCompleted;
+            ((gestioneEKBSPortTypeClient)sender).dettaglioFormEKBSCompleted -= _ekbClient_EKBExistsCompleted;
 
             if (!e.Cancelled)
             {
@@ -628,7 +628,7 @@ namespace ZALVETIX.Author.DataModel
 
         void _ekbClient_aggiornaFormEKBSCompleted(object sender, aggiornaFormEKBSCompletedEventArgs e)
         {
-            _ekbClient.aggiornaFormEKBSCompleted -= _ekbClient_aggiornaFormEKBSCompleted;
+            ((gestioneEKBSPortTypeClient)sender).aggiornaFormEKBSCompleted -= _ekbClient_aggiornaFormEKBSCompleted;
 
             if (!e.Cancelled)
             {
@@ -710,7 +710,7 @@ namespace ZALVETIX.Author.DataModel
 
         void _ekbClient_cancellaEKBSCompleted(object sender, cancellaEKBSCompletedEventArgs e)
         {
-            _ekbClient.cancellaEKBSCompleted -= _ekbClient_cancellaEKBSCompleted;
+            ((gestioneEKBSPortTypeClient)sender).cancellaEKBSCompleted -= _ekbClient_cancellaEKBSCompleted;
 
             if (!e.Cancelled)
             {
