@@ -71,8 +71,8 @@ namespace ZALVETIX.Author.DataModel
                 inEnt.ricerca.stringaRicerca = new ObservableCollection<string>(ricerche);
                 lista_Gerarchia_flatRequest req = new lista_Gerarchia_flatRequest(inEnt);
 
-                // The handler detaches itself on completion. Overlapping searches each swap in a
-                // new client, so the handler reads _gerarchiaClient, which may by then be a
+                // The handler detaches itself from the sending client on completion. Overlapping
+                // searches each swap in a new client, so _gerarchiaClient may by then be a
                 // different instance.
                 _gerarchiaClient.lista_Gerarchia_flatCompleted += new EventHandler<lista_Gerarchia_flatCompletedEventArgs>(_gerarchiaClient_lista_GerarchiaCompleted);
 
@@ -85,7 +85,7 @@ namespace ZALVETIX.Author.DataModel
 
         private void _gerarchiaClient_lista_GerarchiaCompleted(object sender, lista_Gerarchia_flatCompletedEventArgs e)
         {
-            _gerarchiaClient.lista_Gerarchia_flatCompleted -= new EventHandler<lista_Gerarchia_flatCompletedEventArgs>(_gerarchiaClient_lista_GerarchiaCompleted);
+            ((gestioneGerarchiaPortTypeClient)sender).lista_Gerarchia_flatCompleted -= new EventHandler<lista_Gerarchia_flatCompletedEventArgs>(_gerarchiaClient_lista_GerarchiaCompleted);
 
             // GerarchiaReceived has no null check. On error or cancel it receives an empty
             // collection, so consumers can always iterate.
@@ -176,7 +176,7 @@ namespace ZALVETIX.Author.DataModel
 
         private void _gerarchiaClient_crea_Elementi_GerarchiaCompleted(object sender, crea_Elementi_GerarchiaCompletedEventArgs e)
         {
-            _gerarchiaClient.crea_Elementi_GerarchiaCompleted -= new EventHandler<crea_Elementi_GerarchiaCompletedEventArgs>(_gerarchiaClient_crea_Elementi_GerarchiaCompleted);
+            ((gestioneGerarchiaPortTypeClient)sender).crea_Elementi_GerarchiaCompleted -= new EventHandler<crea_Elementi_GerarchiaCompletedEventArgs>(_gerarchiaClient_crea_Elementi_GerarchiaCompleted);
 
             // On error or cancel the listener gets an empty message list, so it cannot tell these
             // cases apart from a reply with no messages.
