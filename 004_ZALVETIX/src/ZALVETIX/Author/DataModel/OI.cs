@@ -248,7 +248,7 @@ namespace ZALVETIX.Author.DataModel {
 		void _oiClient_aggiornaOISCompleted(object sender, WS.OI.aggiornaOISCompletedEventArgs e) {
 			// The handler detaches itself so the next call on the same client does not raise it
 			// twice.
-			_oiClient.aggiornaOISCompleted -= _oiClient_aggiornaOISCompleted;
+			((WS.OI.gestioneOISPortTypeClient)sender).aggiornaOISCompleted -= _oiClient_aggiornaOISCompleted;
 			if(!e.Cancelled) {
 				if(e.Error == null) {
 					if(e.Result.aggiornaOISOUT.stringa != null) {
@@ -373,7 +373,7 @@ namespace ZALVETIX.Author.DataModel {
 		}
 
 		void _oiClient_cancellaOISCompleted(object sender, WS.OI.cancellaOISCompletedEventArgs e) {
-			_oiClient.cancellaOISCompleted -= _oiClient_cancellaOISCompleted;
+			((WS.OI.gestioneOISPortTypeClient)sender).cancellaOISCompleted -= _oiClient_cancellaOISCompleted;
 			if(!e.Cancelled) {
 				if(e.Error == null) {
 					l.info(e.Result.cancellaOISOUT.stringa.val);
@@ -446,12 +446,17 @@ namespace ZALVETIX.Author.DataModel {
 		}
 
 		void _oiClient_listaOIS_CanvasCompleted(object sender, WS.OI.listaOIS_CanvasCompletedEventArgs e) {
-			_oiClient.listaOIS_CanvasCompleted -= _oiClient_listaOIS_CanvasCompleted;
+			((WS.OI.gestioneOISPortTypeClient)sender).listaOIS_CanvasCompleted -= _oiClient_listaOIS_CanvasCompleted;
 			if(!e.Cancelled) {
 				if(e.Error == null) {
 					// Duplicate names are removed here, but the list is not sorted, unlike the
 					// synchronous version.
-					ListaOICanvasReceived(e.Result.OIListOUT.Select(p => p).Distinct().ToArray());
+					if(e.Result.OIListOUT != null) {
+						ListaOICanvasReceived(e.Result.OIListOUT.Select(p => p).Distinct().ToArray());
+					}
+					else {
+						ListaOICanvasReceived(new[] { "Nessun Canvas" });
+					}
 				}
 				else {
 					string msg = e.Error.Message;
