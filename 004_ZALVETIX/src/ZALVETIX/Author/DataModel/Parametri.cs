@@ -113,7 +113,7 @@ namespace ZALVETIX.Author.DataModel
 					if (e.Error == null && e.Result != null && e.Result is ricercaParametriResponse)
 					{
 						ricercaParametriResponse res = e.Result as ricercaParametriResponse;
-						if (res != null && res.ricercaParametriOUT.parametri != null && res.ricercaParametriOUT.parametri.parametro != null && res.ricercaParametriOUT.parametri.parametro.Length > 0)
+						if (res != null && res.ricercaParametriOUT != null && res.ricercaParametriOUT.parametri != null && res.ricercaParametriOUT.parametri.parametro != null && res.ricercaParametriOUT.parametri.parametro.Length > 0)
 						{
 							Params = res.ricercaParametriOUT.parametri.parametro;
 							l.info("Parametri received");
@@ -150,7 +150,7 @@ namespace ZALVETIX.Author.DataModel
 		{
 			// The handler removes itself first, so each subscription is used for one reply at
 			// most.
-			_parametriClient.ricercaParametriCompleted -= _parametriClient_ricercaParametriCompleted;
+			((gestioneParametriPortTypeClient)sender).ricercaParametriCompleted -= _parametriClient_ricercaParametriCompleted;
 			if (!e.Cancelled)
 			{
 				if (e.Error == null)
@@ -278,7 +278,7 @@ namespace ZALVETIX.Author.DataModel
 
         private void _parametriClient_ricercaParametriCompletedNames(object sender, ricercaParametriCompletedEventArgs e)
 		{
-			_parametriClient.ricercaParametriCompleted -= _parametriClient_ricercaParametriCompletedNames;
+			((gestioneParametriPortTypeClient)sender).ricercaParametriCompleted -= _parametriClient_ricercaParametriCompletedNames;
 			if (!e.Cancelled)
 			{
 				if (e.Error == null)
@@ -312,7 +312,7 @@ namespace ZALVETIX.Author.DataModel
 
         /// <summary>
         /// Sends the whole array in a single update request; "ParametriUpdated" is sent when the
-        /// worker ends, whether or not the call succeeded.
+        /// worker ends, only if the call succeeded.
         /// </summary>
         public void UpdateParametri(parametro[] paramsAr)
 		{
@@ -332,13 +332,14 @@ namespace ZALVETIX.Author.DataModel
 
                 worker.DoWork += (object sender, DoWorkEventArgs e) =>
                 {
-                    // An exception here only goes to e.Error, which the completion handler does
-                    // not check.
+                    // An exception here only goes to e.Error, which the completion handler
+                    // checks.
                     var res = _parametriClient.aggiornaParametri(aggParamsReq);
                 };
 
                 worker.RunWorkerCompleted += (object sender, RunWorkerCompletedEventArgs e) =>
                 {
+                    if (e.Error != null) { l.error(e.Error, "{0}", e.Error.Message); return; }
                     NotifyParametriUpdated();
                 };
 
@@ -349,7 +350,7 @@ namespace ZALVETIX.Author.DataModel
 
         private void _parametriClient_aggiornaParametriCompleted(object sender, aggiornaParametriCompletedEventArgs e)
 		{
-			_parametriClient.aggiornaParametriCompleted -= _parametriClient_aggiornaParametriCompleted;
+			((gestioneParametriPortTypeClient)sender).aggiornaParametriCompleted -= _parametriClient_aggiornaParametriCompleted;
 			if (!e.Cancelled)
 			{
 				if (e.Error != null)
@@ -375,7 +376,7 @@ namespace ZALVETIX.Author.DataModel
 
         /// <summary>
         /// With no try block, an error while building the request goes straight to the caller;
-        /// deletion is reported when the worker ends, even after a failure.
+        /// deletion is reported when the worker ends, only if the call succeeded.
         /// </summary>
         public void DeleteParametro(parametro p)
 		{
@@ -396,6 +397,7 @@ namespace ZALVETIX.Author.DataModel
 
 			worker.RunWorkerCompleted += (object sender, RunWorkerCompletedEventArgs e) =>
 			{
+				if (e.Error != null) { l.error(e.Error, "{0}", e.Error.Message); return; }
 				NotifyParametriDeleted();
 			};
 
@@ -404,7 +406,7 @@ namespace ZALVETIX.Author.DataModel
 
 		private void _parametriClient_cancellaParametriCompleted(object sender, cancellaParametriCompletedEventArgs e)
 		{
-			_parametriClient.cancellaParametriCompleted -= _parametriClient_cancellaParametriCompleted;
+			((gestioneParametriPortTypeClient)sender).cancellaParametriCompleted -= _parametriClient_cancellaParametriCompleted;
 			if (!e.Cancelled)
 			{
 				if (e.Error != null)
