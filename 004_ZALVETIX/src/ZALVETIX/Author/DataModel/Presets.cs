@@ -139,7 +139,7 @@ namespace ZALVETIX.Author.DataModel
 
         private void _presetsClient_ricercaPresetsCompleted(object sender, ricercaPresetsCompletedEventArgs e)
 		{
-			_presetsClient.ricercaPresetsCompleted -= _presetsClient_ricercaPresetsCompleted;
+			((gestionePresetsPortTypeClient)sender).ricercaPresetsCompleted -= _presetsClient_ricercaPresetsCompleted;
 			if (!e.Cancelled)
 			{
 				if (e.Error == null)
