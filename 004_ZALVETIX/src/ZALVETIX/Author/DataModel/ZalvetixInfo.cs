@@ -92,12 +92,17 @@ namespace ZALVETIX.Author.DataModel
                 _zalvetixInfoClient.getInfoAsync(req);
             }
             catch (Exception)
-            { }
+            {
+                if (ZalvetixInfoReceived != null)
+                {
+                    ZalvetixInfoReceived(new zalvetixInfoOUTInfo());
+                }
+            }
         }
 
         private void _zalvetixInfoClient_getInfoCompleted(object sender, getInfoCompletedEventArgs e)
         {
-            _zalvetixInfoClient.getInfoCompleted -= new EventHandler<getInfoCompletedEventArgs>(_zalvetixInfoClient_getInfoCompleted);
+            ((zalvetixInfoPortTypeClient)sender).getInfoCompleted -= new EventHandler<getInfoCompletedEventArgs>(_zalvetixInfoClient_getInfoCompleted);
 
             // Listeners always get exactly one event: the real info on success, and an empty
             // zalvetixInfoOUTInfo on error or cancel.
