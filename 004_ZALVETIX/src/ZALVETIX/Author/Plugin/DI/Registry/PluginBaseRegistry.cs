@@ -43,7 +43,7 @@ namespace ZALVETIX.Author.Plugin.DI.Registry
 			}
 			catch (Exception ex)
 			{
-
+				System.Diagnostics.Trace.TraceError("PluginBaseRegistry construction failed: " + ex);
 			}
 		}
 	}
