@@ -357,7 +357,8 @@ namespace ZALVETIX.Author.Plugin.Dock.AvalonDockMVVM
 				if (dockableContent != null)
 				{
 					dockableContent.StateChanged -= this.dockableContent_StateChanged;
-					this.Panes.Remove(panel);
+					if (!this.disableClosingEvent && this.Panes != null)
+						this.Panes.Remove(panel);
 					if (this.ActivePane == panel)
 						this.ActivePane = null;
 				}
