@@ -27,10 +27,11 @@ namespace ZALVETIX.Author.Plugin
 		{
 			lock (synclock)
 			{
-				// The lock only covers queuing; the change itself runs later on this thread's
+				// The lock covers queuing and the change itself, which runs later on this thread's
 				// dispatcher.
 				Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
 					{
+						lock (synclock)
 						if (key_list is KeyValuePair<string, ObservableCollection<string>>)
 						{
 							var a = (KeyValuePair<string, ObservableCollection<string>>)key_list;
