@@ -71,6 +71,8 @@ namespace ZALVETIX.Author.Plugin
 		
 		private void ParseTransDb(string file)
 		{
+			if (file == null)
+				return;
 			try
 			{
 				using (FileStream s = new FileStream(file, FileMode.Open))
@@ -131,7 +133,7 @@ namespace ZALVETIX.Author.Plugin
 					}
 				}
 			}
-			return fileInfo.FullName;
+			return fileInfo == null ? null : fileInfo.FullName;
 		}
 	}
 }
