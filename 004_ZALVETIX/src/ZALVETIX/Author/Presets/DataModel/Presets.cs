@@ -46,7 +46,7 @@ namespace ZALVETIX.Author.Presets.DataModel
 
         private void _presetsClient_aggiornaPresetsCompleted(object sender, aggiornaPresetsCompletedEventArgs e)
         {
-            _presetsClient.aggiornaPresetsCompleted -= _presetsClient_aggiornaPresetsCompleted;
+            ((gestionePresetsPortTypeClient)sender).aggiornaPresetsCompleted -= _presetsClient_aggiornaPresetsCompleted;
             if (!e.Cancelled)
             {
                 if (e.Error == null)
@@ -101,7 +101,7 @@ namespace ZALVETIX.Author.Presets.DataModel
 
         private void _presetsClient_ricercaPresetsCompleted(object sender, ricercaPresetsCompletedEventArgs e)
         {
-            _presetsClient.ricercaPresetsCompleted -= _presetsClient_ricercaPresetsCompleted;
+            ((gestionePresetsPortTypeClient)sender).ricercaPresetsCompleted -= _presetsClient_ricercaPresetsCompleted;
             if (!e.Cancelled)
             {
                 if (e.Error == null)
@@ -156,7 +156,7 @@ namespace ZALVETIX.Author.Presets.DataModel
 
         private void _presetsClient_dettaglioPresetsCompleted(object sender, dettaglioPresetsCompletedEventArgs e)
         {
-            _presetsClient.dettaglioPresetsCompleted -= _presetsClient_dettaglioPresetsCompleted;
+            ((gestionePresetsPortTypeClient)sender).dettaglioPresetsCompleted -= _presetsClient_dettaglioPresetsCompleted;
             if (!e.Cancelled)
             {
                 if (e.Error == null)
@@ -210,7 +210,7 @@ namespace ZALVETIX.Author.Presets.DataModel
 
         private void _presetsClient_cancellaPresetsCompleted(object sender, cancellaPresetsCompletedEventArgs e)
         {
-            _presetsClient.cancellaPresetsCompleted -= _presetsClient_cancellaPresetsCompleted;
+            ((gestionePresetsPortTypeClient)sender).cancellaPresetsCompleted -= _presetsClient_cancellaPresetsCompleted;
             if (!e.Cancelled)
             {
                 if (e.Error == null)
