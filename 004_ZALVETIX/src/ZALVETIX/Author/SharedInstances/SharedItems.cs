@@ -396,7 +396,7 @@ namespace ZALVETIX.Author.SharedInstances
         }
 
         /// <summary>
-        /// A map with one item or none leaves the previous items in place. The ready message is
+        /// A map with no items leaves the previous items in place. The ready message is
         /// still sent for any map object.
         /// </summary>
         [MediatorMessageSink("MapItemsReceived")]
@@ -408,7 +408,7 @@ namespace ZALVETIX.Author.SharedInstances
                 ZALVETIX.Schema.OI.map map = dummy as ZALVETIX.Schema.OI.map;
                 // When refreshing, the old items are cleared first so keys removed on the server
                 // do not remain.
-                if (map.item.Count > 1)
+                if (map.item.Count > 0)
                 {
                     if (_mapItemsDropDownItems.Count > 0)
                     {
