@@ -115,9 +115,15 @@ namespace ZALVETIX.Author.UserControl
                     {
                         var excelworkbook = exPackage.Workbook;
                         string wsName = "Results";
-                        // The sheet is named after the searched code when there is one, otherwise
-                        // "Results".
-                        if (!string.IsNullOrEmpty(VM.SearchCodice)) wsName = (string)VM.SearchCodice;
+                        // The sheet is named after the searched code, reduced to a valid sheet name,
+                        // when there is one, otherwise "Results".
+                        if (!string.IsNullOrEmpty(VM.SearchCodice))
+                        {
+                            string cleanName = new string(((string)VM.SearchCodice).Where(ch => "\\/?*[]:".IndexOf(ch) < 0).ToArray());
+                            if (cleanName.Length > 31) cleanName = cleanName.Substring(0, 31);
+                            cleanName = cleanName.Trim(' ', '\t', '\r', '\n', '\'');
+                            if (cleanName.Length > 0) wsName = cleanName;
+                        }
 
                         // A new package starts with no worksheets, so this adds the only sheet,
                         // and First() below returns it.
