@@ -127,7 +127,7 @@ namespace ZALVETIX.Author.UserControl.Table
 						  //if colum span is bigger than 0, we decrease the column index by 1 because the selection
 						  //end does not belong to the last cell, but to an empty cell right after, so the last
 						  //one is at the index minus 1
-						  if(colEndPos != null && rowEndPos != null && colEndPos.Value > 0 && colEndPos.Value != rowStartPos.Value)
+						  if(colEndPos != null && rowEndPos != null && colEndPos.Value > 0 && colEndPos.Value != rowStartPos)
 						  {
 							  colEndPos = colEndPos - 1;
 						  }
@@ -227,7 +227,7 @@ namespace ZALVETIX.Author.UserControl.Table
         public void MergeCells()
         {
             // The rest of the method uses Start, so a null Start stops here.
-            if (Start == null && End == null)
+            if (Start == null || End == null)
                 return;
             //get positions
             List<RowColPosition> list = new List<RowColPosition>();
@@ -290,15 +290,14 @@ namespace ZALVETIX.Author.UserControl.Table
             int c1 = 0, r1 = 0;
             int.TryParse(colspanCell.Value, out c1);
             int.TryParse(rowspanCell.Value, out r1);
-            // A span of 0, from a failed parse, is treated as 1 so the sums below are not short by
-            // one.
+            // A span of 0, from a failed parse, is treated as 1.
             if (c1 == 0)
                 c1++;
             if (r1 == 0)
                 r1++;
             //update values
-            colspanCell.Value = ((SelectedColumns + c1) - 1).ToString();
-            rowspanCell.Value = ((SelectedRows + r1) - 1).ToString();
+            colspanCell.Value = SelectedColumns.ToString();
+            rowspanCell.Value = SelectedRows.ToString();
             ClearSelection();
         }
 
@@ -310,7 +309,7 @@ namespace ZALVETIX.Author.UserControl.Table
         public void SplitCells()
         {
             // Splitting needs exactly one selected cell, and that cell must be merged.
-            if (IsEmpty || IsRange || !Start.IsMerged) return;
+            if (Start == null || IsRange || !Start.IsMerged) return;
             XmlElement xe = (XmlElement)Start.Cell.Tag;
             XmlNode colspanCell = xe.Attributes.GetNamedItem("col_span");
             int c1 = 0;
@@ -362,7 +361,7 @@ namespace ZALVETIX.Author.UserControl.Table
         public void AddRowAfter()
         {
             // Row and column insertion apply only to a single-cell selection.
-            if (IsRange)
+            if (Start == null || IsRange)
                 return;
             _createNewXmlRow(_insertPosition.After);
         }
@@ -371,7 +370,7 @@ namespace ZALVETIX.Author.UserControl.Table
         /// </summary>
         public void AddRowBefore()
         {
-            if (IsRange)
+            if (Start == null || IsRange)
                 return;
             _createNewXmlRow(_insertPosition.Before);
         }
@@ -380,7 +379,7 @@ namespace ZALVETIX.Author.UserControl.Table
         /// </summary>
         public void AddColumnAfter()
         {
-            if (IsRange)
+            if (Start == null || IsRange)
                 return;
             _createNewXmlColumn(_insertPosition.After);
         }
@@ -389,7 +388,7 @@ namespace ZALVETIX.Author.UserControl.Table
         /// </summary>
         public void AddColumnBefore()
         {
-            if (IsRange)
+            if (Start == null || IsRange)
                 return;
             _createNewXmlColumn(_insertPosition.Before);
         }
@@ -398,7 +397,7 @@ namespace ZALVETIX.Author.UserControl.Table
         /// </summary>
         public void DeleteRow()
         {
-            if (IsEmpty || IsRange)
+            if (Start == null || IsRange)
                 return;
             // Cells that span downward from the deleted row would leave holes in the rows below,
             // so those slots are gathered first.
@@ -425,7 +424,7 @@ namespace ZALVETIX.Author.UserControl.Table
             XmlNode current = row.NextSibling;
             body.RemoveChild(row);
             int? lastRow = null;
-            foreach (RowColPosition pos in cells)
+            foreach (RowColPosition pos in cells.OrderBy(p => p.Row).ThenBy(p => p.Col))
             {
                 // Positions are grouped by row, so the XML row pointer advances when the row
                 // number grows.
@@ -445,11 +444,13 @@ namespace ZALVETIX.Author.UserControl.Table
         /// </summary>
         public void DeleteColumn()
         {
-            if (IsEmpty || IsRange)
+            if (Start == null || IsRange)
                 return;
-            // Removes the cell at the start column from every row in the row group.
+            // Removes the cell at the start column from every row in the row group that has one.
             foreach (TableRow tbr in ((Start.Cell.Parent as TableRow).Parent as TableRowGroup).Rows)
             {
+                if (Start.Position.Col >= tbr.Cells.Count)
+                    continue;
                 TableCell tbc = tbr.Cells[Start.Position.Col];
                 // The span is read before removal. It is used to put back span - 1 empty cells so
                 // the other columns keep their alignment. Example: a cell with ColumnSpan 3 is
@@ -458,13 +459,13 @@ namespace ZALVETIX.Author.UserControl.Table
                 XmlElement xe = (XmlElement)tbc.Tag;
                 XmlNode node = xe.ParentNode;
                 node.RemoveChild(xe);
-                // If the removed cell was the last in its row, the filler cells are appended after
-                // the new last child.
+                // If the removed cell was the last in its row, the filler cells are appended at
+                // the end of the row.
                 if (Start.Position.Col >= node.ChildNodes.Count)
                 {
-                    System.Xml.XPath.XPathNavigator reference = node.LastChild.CreateNavigator();
+                    System.Xml.XPath.XPathNavigator reference = node.CreateNavigator();
                     for (int i = 1; i < span; i++)
-                        reference.InsertAfter(_emptyCell);
+                        reference.AppendChild(_emptyCell);
                 }
                 else
                 {
@@ -537,6 +538,11 @@ namespace ZALVETIX.Author.UserControl.Table
             XmlNode body = (Start.Cell.Tag as XmlElement).ParentNode.ParentNode;
             for (int r = 0; r < body.ChildNodes.Count; r++)
             {
+                if (c >= body.ChildNodes[r].ChildNodes.Count)
+                {
+                    body.ChildNodes[r].CreateNavigator().AppendChild(_emptyCell);
+                    continue;
+                }
                 System.Xml.XPath.XPathNavigator reference = body.ChildNodes[r].ChildNodes[c].CreateNavigator();
                 if (insPos == _insertPosition.Before)
                     reference.InsertBefore(_emptyCell);

@@ -155,7 +155,7 @@ namespace ZALVETIX.Author.UserControl.Table
 				if (_commandSplitCells == null)
 					_commandSplitCells = new RelayCommand(
 						param => TableSelection.SplitCells(),
-						param => (!TableSelection.IsEmpty && !TableSelection.IsRange && TableSelection.Start.IsMerged));
+						param => (TableSelection.Start != null && !TableSelection.IsRange && TableSelection.Start.IsMerged));
 				return _commandSplitCells;
 			}
 		}
