@@ -448,7 +448,7 @@ namespace ZALVETIX.Author.ViewModel.DragDrop
             {
                 if (dropInfo.Data is XmlNode)
                 {
-                    if (!MoveTo(Utils.NodeFromString((dropInfo.Data as string)), (dropInfo.TargetItem as XmlNode)))
+                    if (!MoveTo((dropInfo.Data as XmlNode), (dropInfo.TargetItem as XmlNode)))
                     {
                         RollbackDrop();
                         return;
