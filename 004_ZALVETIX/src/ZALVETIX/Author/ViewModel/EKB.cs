@@ -208,8 +208,8 @@ namespace ZALVETIX.Author.ViewModel
                 XmlNodeList originalOIs = Document.SelectNodes(string.Format("descendant::ns:riferimento_oi[ns:id='{0}']", oiId), NSMan);
                 // If the code is empty or has no matches, notFound stays false with firstOI null,
                 // so the worker's OuterXml access throws and the import fails. If every match is
-                // read-only, nothing happens and the busy state and import buttons are left as
-                // they are.
+                // read-only, nothing is imported and the busy state and import buttons are
+                // restored.
                 if (oiId != "" && (originalOIs != null && originalOIs.Count > 0))
                 {
                     notFound = true;
@@ -276,16 +276,16 @@ namespace ZALVETIX.Author.ViewModel
                                 }
                                 else
                                 {
-                                    // The leading // searches the whole document, not just this
-                                    // object, so with several occurrences the first table with
-                                    // this id is found each time.
-                                    XmlNode replacedTable = originalOI.SelectSingleNode(string.Format("//ns:tabella[@id='{0}']", tabId), NSMan);
+                                    // The search is limited to this occurrence of the object,
+                                    // so each occurrence has its own table replaced.
+                                    XmlNode replacedTable = originalOI.SelectSingleNode(string.Format("descendant::ns:tabella[@id='{0}']", tabId), NSMan);
                                     if (replacedTable != null && newTable != null)
                                     {
                                         this.RemoveTableFromHistory(tabId);
-                                        // Replacing the parent's InnerXml drops any sibling nodes
-                                        // of the table.
-                                        replacedTable.ParentNode.InnerXml = newTable.OuterXml;
+                                        // Only the table itself is replaced; its sibling nodes
+                                        // are kept.
+                                        XmlNode importedTable = replacedTable.OwnerDocument.ImportNode(newTable, true);
+                                        replacedTable.ParentNode.ReplaceChild(importedTable, replacedTable);
                                     }
                                     else
                                     {
@@ -318,6 +318,12 @@ namespace ZALVETIX.Author.ViewModel
 
                     worker.RunWorkerAsync(xlPackage);
 
+                }
+                else
+                {
+                    CanValidate = true;
+                    IsBusy = false;
+                    Mediator.NotifyColleagues("ZALRANEX.Spreadsheet.Workbook.EnableImportButtons", "");
                 }
             }
         }
