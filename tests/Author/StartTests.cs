@@ -145,6 +145,16 @@ namespace ZALVETIX.Tests.Author
             object code;
             Assert.True(received.TryTake(out code, 10000));
             Assert.Equal("EKB-42", code);
+
+            // Padded so that the end tag, then the "è", falls across the server's 256-byte reads.
+            string head = "<ekrpemsg><sender>selector</sender><receiver>author</receiver><command name=\"load_pallet\"><parameter name=\"code\" value=\"";
+            Func<int, string> padded = n => head + new string(' ', n) + "EKB-è\"/></command></ekrpemsg>";
+            foreach (string message in new[] { padded(261 - Encoding.UTF8.GetByteCount(padded(0))), padded(255 - Encoding.UTF8.GetByteCount(head + "EKB-")) })
+            {
+                Send(port, message);
+                Assert.True(received.TryTake(out code, 10000));
+                Assert.Equal("EKB-è", code);
+            }
         }
 
         [Fact]

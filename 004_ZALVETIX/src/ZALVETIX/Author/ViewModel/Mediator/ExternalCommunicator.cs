@@ -191,26 +191,37 @@ namespace ZALVETIX.Author.ViewModel.Mediator
                 while (true)
                 {
                     TcpClient client = server.AcceptTcpClient();
-                    data = null;
-                    content = "";
-                    NetworkStream stream = client.GetStream();
-                    int i;
-                    bool end = false;
-                    // Loop to receive all the data sent by the client. 
-                    while (!end &&(i = stream.Read(bytes, 0, bytes.Length)) != 0)
+                    try
                     {
-                        // Translate data bytes to a UTF-8 string. 
-                        data = Encoding.UTF8.GetString(bytes, 0, i);
-                        if (data.TrimEnd(new char[]{' ', '\t', '\r', '\n'}).EndsWith("</ekrpemsg>"))
-                            end = true;
-                        content += data;
-                    }
+                        data = null;
+                        content = "";
+                        NetworkStream stream = client.GetStream();
+                        Decoder decoder = Encoding.UTF8.GetDecoder();
+                        char[] chars = new char[Encoding.UTF8.GetMaxCharCount(bytes.Length)];
+                        int i;
+                        bool end = false;
+                        // Loop to receive all the data sent by the client. 
+                        while (!end &&(i = stream.Read(bytes, 0, bytes.Length)) != 0)
+                        {
+                            // Translate data bytes to a UTF-8 string. 
+                            int n = decoder.GetChars(bytes, 0, i, chars, 0);
+                            data = new String(chars, 0, n);
+                            content += data;
+                            if (content.TrimEnd(new char[]{' ', '\t', '\r', '\n'}).EndsWith("</ekrpemsg>"))
+                                end = true;
+                        }
 
-                    // Send back a response.
-                    Byte[] msg = Encoding.UTF8.GetBytes("<ekrpemsg></ekrpemsg>");
-                    stream.Write(msg, 0, msg.Length);
-                    client.Close();
-                    AsyncOp.Post(new SendOrPostCallback(ProcessMessage), content);
+                        // Send back a response.
+                        Byte[] msg = Encoding.UTF8.GetBytes("<ekrpemsg></ekrpemsg>");
+                        stream.Write(msg, 0, msg.Length);
+                        client.Close();
+                        AsyncOp.Post(new SendOrPostCallback(ProcessMessage), content);
+                    }
+                    catch (System.IO.IOException ex)
+                    {
+                        l.error(ex, string.Format("{0}: {1}\t{2}", ex.Source, ex.TargetSite, ex.Message));
+                        client.Close();
+                    }
                 }
             }
             catch (SocketException ex)
@@ -406,9 +417,9 @@ namespace ZALVETIX.Author.ViewModel.Mediator
                 {
                     // Translate data bytes to a UTF-8 string. 
                     content = Encoding.UTF8.GetString(bytes, 0, i);
-                    if (content.EndsWith("</ekrpemsg>"))
-                        end = true;
                     res += content;
+                    if (res.EndsWith("</ekrpemsg>"))
+                        end = true;
                 }
             }
             catch (Exception ex)
