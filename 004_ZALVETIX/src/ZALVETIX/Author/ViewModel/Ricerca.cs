@@ -745,6 +745,7 @@ namespace ZALVETIX.Author.ViewModel
 				}
 				else
 				{
+					IsPrevEnabled = true;
 					IsNextEnabled = false;
 					IsPagedResult = true;
 					OnPropertyChanged("ResultsSummary");
@@ -834,6 +835,7 @@ namespace ZALVETIX.Author.ViewModel
 				}
 				else
 				{
+					IsPrevEnabled = true;
 					IsNextEnabled = false;
 					IsPagedResult = true;
 					OnPropertyChanged("ResultsSummary");
@@ -934,6 +936,7 @@ namespace ZALVETIX.Author.ViewModel
 				}
 				else
 				{
+					IsPrevEnabled = true;
 					IsNextEnabled = false;
 					IsPagedResult = true;
 					OnPropertyChanged("ResultsSummary");
