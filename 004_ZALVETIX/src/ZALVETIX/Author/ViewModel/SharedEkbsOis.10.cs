@@ -37,7 +37,7 @@ namespace ZALVETIX.Author.ViewModel
             // Accepts any object; only a "value" element is handled, and the value is removed from
             // its parent element.
             XmlNode n = node as XmlNode;
-            if (n.NodeType == XmlNodeType.Element)
+            if (n != null && n.NodeType == XmlNodeType.Element)
             {
                 if (n.LocalName.Equals("value"))
                 {
@@ -980,8 +980,8 @@ namespace ZALVETIX.Author.ViewModel
                                                             }
                                                         }
 
-                                                        // IsBusy is cleared only on the paths shown here; an
-                                                        // exception inside this try leaves it as it was.
+                                                        // IsBusy is cleared here on success; an exception
+                                                        // inside this try clears it in the catch below.
                                                         IsBusy = false;
                                                     }
                                                     else
@@ -994,6 +994,10 @@ namespace ZALVETIX.Author.ViewModel
                                                 }
                                                 catch (Exception)
                                                 {
+                                                    CanValidate = true;
+                                                    IsBusy = false;
+
+                                                    ZALRANEX.GUI.Utils.Messages.ZALRANEXMessageBoxOKCancel("Table Import was unsuccessul.", "Unsuccessful Import");
                                                 }
                                                 finally
                                                 {
