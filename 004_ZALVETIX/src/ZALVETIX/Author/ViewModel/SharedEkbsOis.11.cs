@@ -159,7 +159,14 @@ namespace ZALVETIX.Author.ViewModel
                                     ChangeAllOIIDs(true, false);
                                     ArtifactOBJ = GetEKBFlateFromXmlDocument();
                                     IsStructureModified = true;
-                                    _ekbDM.RestUpdateEKB(EKBObj, false);
+                                    if (this.AdvancedUnitHistoryEnabled == true)
+                                    {
+                                        TryUpdateEKB();
+                                    }
+                                    else
+                                    {
+                                        _ekbDM.RestUpdateEKB(EKBObj, false);
+                                    }
                                 }
                                 else if (result == MessageBoxResult.No)
                                 {
