@@ -1126,7 +1126,7 @@ namespace ZALVETIX.Author.ViewModel
                             }
 
                         },
-                        param => param is System.Xml.XmlNode
+                        param => IsEdit && CanChange && param is System.Xml.XmlNode
                                     && (param as System.Xml.XmlNode).LocalName.ToLower() == "gruppo_logico"
                                     && !IsNodeReadOnly(param as System.Xml.XmlElement)
                                     && (param as System.Xml.XmlNode).Attributes["descrizione"] != null
