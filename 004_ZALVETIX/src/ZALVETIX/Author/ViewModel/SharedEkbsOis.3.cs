@@ -28,6 +28,8 @@ namespace ZALVETIX.Author.ViewModel
 {
     public partial class SharedEkbsOis : XmlMementoBase
     {
+        private Action<riferimento_oi> _pendingHistoryReceived;
+
         private void _showUnitHistory()
         {
             IsBusy = true;
@@ -112,6 +114,7 @@ namespace ZALVETIX.Author.ViewModel
                     // Unsubscribed on the first reply, so a later request does not run this swap a
                     // second time.
                     _oiClient.UnitHistoryReceived -= historyReceived;
+                    _oiClient.UnitHistoryNotFound -= historyNotFound;
                     // The parent can be the document itself, which has no OwnerDocument. In that
                     // case the node is created in the document directly.
                     XmlDocument xd = pNode.GetType() == typeof(XmlDocument) ? (XmlDocument)pNode : pNode.OwnerDocument;
@@ -140,7 +143,8 @@ namespace ZALVETIX.Author.ViewModel
                 }));
             };
             // Both handlers are attached before the call is started, so a reply cannot arrive
-            // before anyone is listening. Each handler detaches itself when it runs.
+            // before anyone is listening. Whichever handler runs detaches both.
+            _pendingHistoryReceived = historyReceived;
             _oiClient.UnitHistoryNotFound += historyNotFound;
             _oiClient.UnitHistoryReceived += historyReceived;
             _oiClient.GetUnitHistoryAsync(unitCode, version);
@@ -163,7 +167,7 @@ namespace ZALVETIX.Author.ViewModel
         }
 
         /// <summary>
-        /// Called when the service has no such version. It only detaches itself and clears the busy
+        /// Called when the service has no such version. It only detaches both handlers and clears the busy
         /// flag, and leaves the document untouched.
         /// </summary>
         private void historyNotFound(int version)
@@ -171,6 +175,7 @@ namespace ZALVETIX.Author.ViewModel
             Dispatcher.CurrentDispatcher.Invoke((Action)(() =>
             {
                 _oiClient.UnitHistoryNotFound -= historyNotFound;
+                _oiClient.UnitHistoryReceived -= _pendingHistoryReceived;
                 IsBusy = false;
             }));
         }
@@ -833,8 +838,8 @@ namespace ZALVETIX.Author.ViewModel
 
                             IsBusy = true;
                             // CurrentNode is swapped to the target only while the key is set, then
-                            // restored to a copy of the previous node taken here.
-                            XmlElement currNode = CurrentNode.Clone() as XmlElement;
+                            // restored to the previous node taken here.
+                            XmlElement currNode = CurrentNode;
                             CurrentNode = cNode;
                             if (facet)
                             {
@@ -872,7 +877,7 @@ namespace ZALVETIX.Author.ViewModel
                             // The new value starts empty. SetNewValueCommand fills it in later.
                             XmlNode newOptionNode = Document.CreateElement("ns", "value", "http://new.webservice.namespace");
                             newOptionNode.InnerText = "";
-                            XmlElement currNode = CurrentNode.Clone() as XmlElement;
+                            XmlElement currNode = CurrentNode;
                             // The parameter must be the element that holds the values. CurrentNode
                             // points at it only while the child is appended.
                             CurrentNode = param as XmlElement;
@@ -931,7 +936,7 @@ namespace ZALVETIX.Author.ViewModel
                             object[] paramObj = (object[])param;
                             // A null facet flag counts as false, so the key gets no prefix.
                             bool facet = (bool?)paramObj[1] ?? false;
-                            XmlElement currNode = CurrentNode.Clone() as XmlElement;
+                            XmlElement currNode = CurrentNode;
                             CurrentNode = paramObj[2] as XmlElement;
                             XmlNode newOptionNode = Document.CreateElement("ns", "item", "http://new.webservice.namespace");
                             ((XmlElement)newOptionNode).SetAttribute("key", String.Format("{0}{1}", facet ? "faccette-" : "", (string)paramObj[0]));
