@@ -461,6 +461,7 @@ namespace ZALVETIX.Author.ViewModel
                                                     if (obj != null)
                                                     {
                                                         string result = null;
+                                                        bool saveThrew = false;
                                                         try
                                                         {
                                                             toSaveOI = obj as ZALVETIX.Schema.OI.OI;
@@ -470,6 +471,7 @@ namespace ZALVETIX.Author.ViewModel
                                                         catch (Exception exception)
                                                         {
                                                             result = null;
+                                                            saveThrew = true;
                                                             lock (lockHandle)
                                                             {
                                                                 if (!UnsuccessfullySavedOIs.Contains(savingOiId))
@@ -517,7 +519,7 @@ namespace ZALVETIX.Author.ViewModel
                                                                 ActiveSavings--;
                                                             }
                                                         }
-                                                        else
+                                                        else if (!saveThrew)
                                                         {
                                                             lock (lockHandle)
                                                             {
@@ -595,6 +597,11 @@ namespace ZALVETIX.Author.ViewModel
 
             if (!string.IsNullOrEmpty(savingOiId) && ModifiedObjects.Contains(savingOiId))
                 ModifiedObjects.Remove(savingOiId);
+
+            lock (lockHandle)
+            {
+                ActiveSavings--;
+            }
         }
 
         protected void SetOIsSaved(List<string> savigOisId)
