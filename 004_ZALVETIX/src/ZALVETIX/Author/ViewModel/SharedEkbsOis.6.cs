@@ -375,7 +375,7 @@ namespace ZALVETIX.Author.ViewModel
 		{
 			// The unit id is placed inside a quoted XPath literal.
 			XmlNode unit = Document.SelectSingleNode(string.Format("//ns:riferimento_oi[ns:id='{0}']", unitId), NSMan);
-			XmlNode node = unit.SelectSingleNode("descendant::ns:stato_lavorazione", NSMan);
+			XmlNode node = unit?.SelectSingleNode("descendant::ns:stato_lavorazione", NSMan);
 			if (node != null)
 			{
 				node.InnerXml = stato_lavorazione;
