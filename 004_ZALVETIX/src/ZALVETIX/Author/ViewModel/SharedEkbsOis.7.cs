@@ -72,7 +72,8 @@ namespace ZALVETIX.Author.ViewModel
                                         oiDocFragment.InnerXml = Manager.OIClipboard.First.Value;
                                         // The new content lands right after the source contenuto,
                                         // so its NextSibling is the pasted copy.
-                                        addedOiNode = grandParentEl.InsertAfter(oiDocFragment, parentEl);
+                                        grandParentEl.InsertAfter(oiDocFragment, parentEl);
+                                        addedOiNode = parentEl.NextSibling;
                                         oiDocFragment = null;
                                     }
                                     catch(Exception ex) { System.Console.WriteLine(ex.Message); }
@@ -90,10 +91,10 @@ namespace ZALVETIX.Author.ViewModel
                                         this.TreeHelper.GiveFocus(this.CurrentNode);
                                     }
 
-                                    // The search covers the whole versione, so a unit marked
-                                    // 'da_ricerca' anywhere under it, including the source unit,
-                                    // takes this branch before the identifier question is asked.
-                                    XmlElement currentUnitEl = grandParentEl.SelectSingleNode("descendant-or-self::ns:riferimento_oi[@controllo = 'da_ricerca']", wm()) as XmlElement;
+                                    // The search covers only the pasted copy, so a copy marked
+                                    // 'da_ricerca' takes this branch before the identifier
+                                    // question is asked.
+                                    XmlElement currentUnitEl = addedOiNode != null ? addedOiNode.SelectSingleNode("descendant-or-self::ns:riferimento_oi[@controllo = 'da_ricerca']", wm()) as XmlElement : null;
                                     if(currentUnitEl != null)
                                     {
                                         //don't ask to modify id and recover actual document from server
@@ -858,9 +859,10 @@ namespace ZALVETIX.Author.ViewModel
 
                 if (this.IsOI || (xnode != null && xnode.NodeType == XmlNodeType.Element && xnode.LocalName.Equals("riferimento_oi")))
                 {
-                    // In unit mode with a null node, xnode is null and this throws; the catch
-                    // clears the busy flag, but the handler stays subscribed.
-                    this._glossaryDM.GenerateRuWbAsync(null, xnode.SelectSingleNode("child::ns:id/text()", NSMan).Value);
+                    // If the lookup throws, the catch clears the busy flag, but the handler
+                    // stays subscribed.
+                    XmlNode unitNode = xnode ?? this.Document;
+                    this._glossaryDM.GenerateRuWbAsync(null, unitNode.SelectSingleNode("descendant-or-self::ns:riferimento_oi/ns:id/text()", NSMan).Value);
                 }
                 else if (this.IsEKB)
                 {
