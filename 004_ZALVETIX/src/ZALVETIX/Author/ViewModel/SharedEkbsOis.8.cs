@@ -214,7 +214,7 @@ namespace ZALVETIX.Author.ViewModel
                     el_naturaoi.CreateNavigator().ReplaceSelf(xml);
                     IsRefreshDeferred = false;
                     CurrentNode = parent as XmlElement;
-                    string id = parent.SelectSingleNode("ancestor::ns:riferimento_oi", NSMan).SelectSingleNode("child::ns:id", NSMan).InnerText;
+                    string id = parent.SelectSingleNode("ancestor-or-self::ns:riferimento_oi", NSMan).SelectSingleNode("child::ns:id", NSMan).InnerText;
                     if (!String.IsNullOrEmpty(id) && !ModifiedObjects.Contains(id)) { ModifiedObjects.Add(id); }
                     OnPropertyChanged("Document");
                 }
@@ -246,6 +246,7 @@ namespace ZALVETIX.Author.ViewModel
                     // flusso. The whole flusso is then replaced by the spatial image template.
                     if (parent.LocalName.Equals("flusso"))
                     {
+                        History.Do(new Memento(Document));
                         string xml = Plugin.Artifacts.XML.Resources.spaziale_immagine;
                         IsRefreshDeferred = true;
                         System.Xml.XmlNode newNode = BoxAncoratoSetDefaults(xml);
