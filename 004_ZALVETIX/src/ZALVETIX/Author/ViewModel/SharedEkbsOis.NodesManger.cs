@@ -635,7 +635,7 @@ namespace ZALVETIX.Author.ViewModel
             if (CurrentNode != null && CurrentNode.NodeType == XmlNodeType.Element)
             {
                 var nodo = CurrentNode as XmlElement;
-                if (nodo.LocalName.Equals("box_ancorato"))
+                if (nodo.LocalName.Equals("box_ancorato") && nodo.HasChildNodes)
                 {
                     var tempfigli = nodo.SelectSingleNode("child::node()", NSMan) as XmlElement;
                     var temptempfigli = tempfigli.SelectSingleNode("child::node()", NSMan) as XmlElement;
@@ -666,7 +666,7 @@ namespace ZALVETIX.Author.ViewModel
             if (CurrentNode != null && CurrentNode.NodeType == XmlNodeType.Element)
             {
                 var nodo = CurrentNode as XmlElement;
-                if (nodo.LocalName.Equals("box_ancorato"))
+                if (nodo.LocalName.Equals("box_ancorato") && nodo.HasChildNodes)
                 {
                     var tempfigli = nodo.SelectSingleNode("child::node()", NSMan) as XmlElement;
                     var temptempfigli = tempfigli.SelectSingleNode("child::node()", NSMan) as XmlElement;
