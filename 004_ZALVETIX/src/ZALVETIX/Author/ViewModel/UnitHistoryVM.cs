@@ -163,6 +163,23 @@ namespace ZALVETIX.Author.ViewModel
 
 						Mime mime = new Mime();
 						ObservableCollection<log_data> logs = new ObservableCollection<log_data>();
+						Dictionary<string, byte[]> fileContents = new Dictionary<string, byte[]>();
+						try
+						{
+							UnitsLogs.ToList().ForEach((UnitLog) =>
+							{
+								if (!string.IsNullOrEmpty(UnitLog.LocalFileName))
+								{
+									fileContents[UnitLog.LocalFileName] = File.ReadAllBytes(UnitLog.LocalFileName);
+								}
+							});
+						}
+						catch (Exception)
+						{
+							IsBusy = false;
+							SetWaiting(false);
+							return;
+						}
 						// One log_data per row. Each row's Unit must match an OI in logData.OIs,
 						// or oi is null and the next access throws.
 						UnitsLogs.ToList().ForEach((UnitLog) =>
@@ -194,10 +211,9 @@ namespace ZALVETIX.Author.ViewModel
 								log.file.mime_type = mime.Lookup(UnitLog.LocalFileName);
 								log.file.description = string.Format("{0}\n{1}", UnitLog.Unit, UnitLog.Description);
 								log.file.path = Settings["AdvancedUnitLog.FileUploadPath"];
-								// The whole file is read into memory and sent inline; a missing or
-								// locked file throws here and stops the save with IsBusy still
-								// true.
-								log.file.content = File.ReadAllBytes(UnitLog.LocalFileName);
+								// The whole file was read into memory before any status change
+								// and is sent inline.
+								log.file.content = fileContents[UnitLog.LocalFileName];
 							}
 							logs.Add(log);
 						});
