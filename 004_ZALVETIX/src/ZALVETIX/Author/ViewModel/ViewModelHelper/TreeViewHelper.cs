@@ -644,9 +644,9 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
 
 			var wasExpanded = false;
 
-			// Fast path over direct children. Every item must be an XmlElement, or the foreach
-			// cast throws. It also runs before the null check on container below.
-			foreach (XmlElement subitem in container.Items)
+			// Fast path over direct children. It is skipped when there is no container.
+			if (container != null)
+			foreach (object subitem in container.Items)
 			{
 				if (subitem == item)
 				{
