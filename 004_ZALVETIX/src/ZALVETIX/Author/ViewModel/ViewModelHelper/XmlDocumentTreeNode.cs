@@ -282,9 +282,9 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
                     {
                         if (attSchemaType.Content != null)
                         {
-                            // This is a direct cast, so a simple type whose content is a list or a
-                            // union throws here instead of being skipped.
-                            var simpleTypeRestriction = (System.Xml.Schema.XmlSchemaSimpleTypeRestriction) (attSchemaType.Content);
+                            // A simple type whose content is a list or a union gives null here and
+                            // is skipped.
+                            var simpleTypeRestriction = attSchemaType.Content as System.Xml.Schema.XmlSchemaSimpleTypeRestriction;
                             if (simpleTypeRestriction != null && simpleTypeRestriction.Facets != null &&
                                 simpleTypeRestriction.Facets.Count > 0)
                             {
@@ -309,16 +309,16 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
                 var element = info.SchemaElement;
                 if (element != null && element.SchemaType != null)
                 {
-                    // This compares a schema type object with a System.Type.
+                    // This checks whether the schema type object is a simple type.
                     if (
-                        element.SchemaType.Equals(typeof (System.Xml.Schema.XmlSchemaSimpleType)))
+                        element.SchemaType is System.Xml.Schema.XmlSchemaSimpleType)
                     {
                         var simpleType = element.ElementSchemaType as System.Xml.Schema.XmlSchemaSimpleType;
                         if (simpleType != null)
                         {
                             if (simpleType.Content != null)
                             {
-                                var simpleTypeRestriction= (System.Xml.Schema.XmlSchemaSimpleTypeRestriction) (simpleType.Content);
+                                var simpleTypeRestriction= simpleType.Content as System.Xml.Schema.XmlSchemaSimpleTypeRestriction;
                                 if (simpleTypeRestriction != null && simpleTypeRestriction.Facets != null &&
                                     simpleTypeRestriction.Facets.Count > 0)
                                 {
