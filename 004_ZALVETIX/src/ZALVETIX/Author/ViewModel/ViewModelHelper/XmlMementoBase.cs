@@ -236,12 +236,12 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
 
         public void Search(string searchString)
         {
-            DocumentSearchResults = Search(searchString, Document.DocumentElement, new ObservableCollectionWithCurrent<XmlDocumentTreeNode>());
+            DocumentSearchResults = Search(searchString, Document, new ObservableCollectionWithCurrent<XmlDocumentTreeNode>());
         }
         /// <summary>
         /// Collects text and attribute matches below node, ignoring case. Text matches point at the
-        /// parent element. Attributes are checked only while looping over element children, so
-        /// attributes of an element with no element children are never searched. Duplicates are
+        /// parent element. Attributes of each element are checked when that element is met as a
+        /// child while looping. Duplicates are
         /// dropped by Contains, which depends on how the row type compares.
         /// </summary>
         private ObservableCollectionWithCurrent<XmlDocumentTreeNode> Search(string searchString, XmlNode node, ObservableCollectionWithCurrent<XmlDocumentTreeNode> nodesFound)
@@ -272,10 +272,10 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
                 }
                 else if (childNode.NodeType == XmlNodeType.Element)
                 {
-                    if (node.Attributes != null && node.Attributes.Count > 0)
+                    if (childNode.Attributes != null && childNode.Attributes.Count > 0)
                     {
                         //Now check Attributes of this node
-                        foreach (XmlAttribute att in node.Attributes)
+                        foreach (XmlAttribute att in childNode.Attributes)
                         {
                             if (!att.Name.ToLower().Contains("xmlns:") && att.Value.ToLower().Contains(searchString.ToLower()))
                             {
