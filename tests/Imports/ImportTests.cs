@@ -89,16 +89,23 @@ namespace ZALVETIX.Tests.Imports
             Assert.Equal(new[] { "Peso", "12 kg" }, rows[1].Elements(Ns + "cella").Select(c => c.Descendants(Ns + "UNI").Single().Value));
             Assert.Equal("Dati tecnici", oi.Descendants(Ns + "blocco_testo").First(b => (string)b.Attribute("tipo") == "Titolo").Value);
 
+            // A brace in the stored text, and a second code that does not exist yet.
+            File.WriteAllText(stored, File.ReadAllText(stored).Replace("Dati tecnici", "Dati {tecnici}"));
             string second = Path.Combine(dir, "second.xlsx");
             using (var p = new ExcelPackage(new FileInfo(Table())))
             {
                 p.Workbook.Worksheets["INFO"].Cells["B7"].Value = "OI2";
                 p.SaveAs(new FileInfo(second));
+                p.Workbook.Worksheets["INFO"].Cells["B3"].Value = "EKB2|EKB3";
+                p.SaveAs(new FileInfo(Path.Combine(dir, "third.xlsx")));
             }
             output = Run("-f", second);
             Assert.DoesNotContain("EKB non esiste ancora.", output);
             var ois = XElement.Load(stored).Descendants(Ns + "riferimento_oi").Select(o => (string)o.Element(Ns + "id"));
             Assert.Equal(new[] { "OI1", "OI2" }, ois);
+
+            Run("-f", Path.Combine(dir, "third.xlsx"));
+            Assert.Equal("EKB3", (string)XElement.Load(server.Store.PathOf("EKB", "TEST", "EKB3")).Element(Ns + "codice"));
         }
 
         [Fact]

@@ -427,7 +427,8 @@ namespace ZALVETIX.Imports.Exports.Tabella
 				using (FileStream fs = (FileStream)currentFile.OpenRead())
 				{
 				}
-				using (ExcelPackage excel = new ExcelPackage((Stream)currentFile.OpenRead()) ) {
+				using (Stream xlStream = currentFile.OpenRead())
+				using (ExcelPackage excel = new ExcelPackage(xlStream) ) {
 					
 					
 					ExcelWorksheets worksheets = excel.Workbook.Worksheets;
@@ -593,24 +594,24 @@ namespace ZALVETIX.Imports.Exports.Tabella
 						string newTabStr = Utils.NodeFromString(SetupTabella(infos,t).Serialize()).OuterXml;
 						oi.SelectSingleNode(String.Format("descendant::ns:componente[ns:tabella/@id={0}]",
 						                                 tabId),nsman).InnerXml = "{0}";
-						XmlNode newDoc = Utils.NodeFromString(String.Format(doc.OuterXml, newTabStr), doc);
+						XmlNode newDoc = Utils.NodeFromString(doc.OuterXml.Replace("{0}", newTabStr), doc);
 						doc.ReplaceChild(newDoc,doc.DocumentElement);
 						oi = doc.SelectSingleNode(String.Format("descendant::ns:gruppo_logico[@id={2}]/ns:versione[@id={1}]/ns:contenuto/ns:riferimento_oi[ns:id={0}]", 
 						                                           oiId, verId, glId), nsman);
 					} else if(oi.SelectSingleNode("descendant::ns:componente", nsman) != null){
 						// inserisci tabella
 						string newTabStr = Utils.NodeFromString(SetupTabella(infos,t).Serialize()).OuterXml;
-						oi.SelectSingleNode("descendant::ns:componente",nsman).InnerXml = "{0}";
-						XmlNode newDoc = Utils.NodeFromString(String.Format(doc.OuterXml, newTabStr), doc);
+						oi.SelectSingleNode("descendant::ns:componente",nsman).CreateNavigator().InsertAfter("<ns:componente xmlns:ns='http://new.webservice.namespace'>{0}</ns:componente>");
+						XmlNode newDoc = Utils.NodeFromString(doc.OuterXml.Replace("{0}", newTabStr), doc);
 						doc.ReplaceChild(newDoc,doc.DocumentElement);
 						oi = doc.SelectSingleNode(String.Format("descendant::ns:gruppo_logico[@id={2}]/ns:versione[@id={1}]/ns:contenuto/ns:riferimento_oi[ns:id={0}]", 
 						                                           oiId, verId, glId), nsman);
-					} else if(oi.SelectSingleNode("//ns:flusso", nsman) != null) {
+					} else if(oi.SelectSingleNode("descendant::ns:flusso", nsman) != null) {
 						// inserisci tabella
 						string newTabStr = Utils.NodeFromString(SetupTabella(infos,t).Serialize()).OuterXml;
-						// "//" here searches the whole document, not only beneath oi.
-						oi.SelectSingleNode("//ns:flusso",nsman).InnerXml = "{0}";
-						XmlNode newDoc = Utils.NodeFromString(String.Format("<ns:componente xmlns:ns=\"http://new.webservice.namespace\">{0}</ns:componente>", String.Format(doc.OuterXml, newTabStr)), doc);
+						// "descendant::" here searches only beneath oi.
+						oi.SelectSingleNode("descendant::ns:flusso",nsman).InnerXml = "<ns:componente xmlns:ns=\"http://new.webservice.namespace\">{0}</ns:componente>";
+						XmlNode newDoc = Utils.NodeFromString(doc.OuterXml.Replace("{0}", newTabStr), doc);
 						doc.ReplaceChild(newDoc,doc.DocumentElement);
 						oi = doc.SelectSingleNode(String.Format("descendant::ns:gruppo_logico[@id={2}]/ns:versione[@id={1}]/ns:contenuto/ns:riferimento_oi[ns:id={0}]", 
 						                                           oiId, verId, glId), nsman);
@@ -631,30 +632,31 @@ namespace ZALVETIX.Imports.Exports.Tabella
 						string newTabStr = Utils.NodeFromString(SetupTabella(infos,t).Serialize()).OuterXml;
 						oi.SelectSingleNode(String.Format("descendant::ns:componente[ns:tabella/@id={0}]",
 						                                 tabId), nsman).InnerXml = "{0}";
-						XmlNode newDoc = Utils.NodeFromString(String.Format(doc.OuterXml, newTabStr), doc);
+						XmlNode newDoc = Utils.NodeFromString(doc.OuterXml.Replace("{0}", newTabStr), doc);
 						doc.ReplaceChild(newDoc,doc.DocumentElement);
 						oi = doc.SelectSingleNode(String.Format("descendant::ns:riferimento_oi[ns:id={0}]", 
 						                                         oiId), nsman);
 					} else if (oi.SelectSingleNode("descendant::ns:componente", nsman) != null) {
 							// inserisci tabella
 							string newTabStr = Utils.NodeFromString(SetupTabella(infos,t).Serialize()).OuterXml;
-							oi.SelectSingleNode("descendant::ns:componente",nsman).InnerXml = "{0}";
-							XmlNode newDoc = Utils.NodeFromString(String.Format(doc.OuterXml, newTabStr), doc);
+							oi.SelectSingleNode("descendant::ns:componente",nsman).CreateNavigator().InsertAfter("<ns:componente xmlns:ns='http://new.webservice.namespace'>{0}</ns:componente>");
+							XmlNode newDoc = Utils.NodeFromString(doc.OuterXml.Replace("{0}", newTabStr), doc);
 							doc.ReplaceChild(newDoc,doc.DocumentElement);
 							oi = doc.SelectSingleNode(String.Format("descendant::ns:riferimento_oi[ns:id={0}]", 
 							                                         oiId), nsman);
 						
-					} else if(oi.SelectSingleNode("//ns:flusso", nsman) != null) {
+					} else if(oi.SelectSingleNode("descendant::ns:flusso", nsman) != null) {
 						string newTabStr = Utils.NodeFromString(SetupTabella(infos,t).Serialize()).OuterXml;
-						oi.SelectSingleNode("//ns:flusso",nsman).InnerXml = "{0}";
-						XmlNode newDoc = Utils.NodeFromString(String.Format("<ns:componente xmlns:ns=\"http://new.webservice.namespace\">{0}</ns:componente>", String.Format(doc.OuterXml, newTabStr)), doc);
+						oi.SelectSingleNode("descendant::ns:flusso",nsman).InnerXml = "<ns:componente xmlns:ns=\"http://new.webservice.namespace\">{0}</ns:componente>";
+						XmlNode newDoc = Utils.NodeFromString(doc.OuterXml.Replace("{0}", newTabStr), doc);
 						doc.ReplaceChild(newDoc,doc.DocumentElement);
 						oi = doc.SelectSingleNode(String.Format("descendant::ns:riferimento_oi[ns:id={0}]", 
 						                                         oiId), nsman);
 					}
 				} else {
 					// New OI built from the embedded template oi_tab.xml. It is inserted into a
-					// new contenuto under the first version of the named group, or of the first
+					// new contenuto under the requested version of the named group (its first
+					// version when that is absent), or under the first version of the first
 					// group when no group code is given. The table then goes into its
 					// natura_OI/flusso/componente.
 					oi = NodeFromTemplate("oi_tab.xml");
@@ -666,25 +668,25 @@ namespace ZALVETIX.Imports.Exports.Tabella
 					string codGL;
 					if (infos.TryGetValue("COD. GL:", out codGL) && codGL!=null && !codGL.Equals("")) {
 						gl = codGL.ToString();
-						doc.SelectSingleNode(String.Format("descendant::ns:campo_GL/ns:gruppo_logico[@id={0}]/ns:versione[1]", XPathLiteral(gl)), nsman).CreateNavigator().AppendChild("<ns:contenuto xmlns:ns='http://new.webservice.namespace'/>");
-						doc.SelectSingleNode(String.Format("descendant::ns:campo_GL/ns:gruppo_logico[@id={0}]/ns:versione[1]/ns:contenuto[last()]", XPathLiteral(gl)), nsman).InnerXml = "{0}";
-						XmlNode newDoc = Utils.NodeFromString(String.Format(doc.OuterXml, oi.OuterXml), doc);
+						doc.SelectSingleNode(String.Format("descendant::ns:campo_GL/ns:gruppo_logico[@id={0}]/ns:versione[@id={1} or (position()=1 and not(../ns:versione[@id={1}]))]", XPathLiteral(gl), verId), nsman).CreateNavigator().AppendChild("<ns:contenuto xmlns:ns='http://new.webservice.namespace'/>");
+						doc.SelectSingleNode(String.Format("descendant::ns:campo_GL/ns:gruppo_logico[@id={0}]/ns:versione[@id={1} or (position()=1 and not(../ns:versione[@id={1}]))]/ns:contenuto[last()]", XPathLiteral(gl), verId), nsman).InnerXml = "{0}";
+						XmlNode newDoc = Utils.NodeFromString(doc.OuterXml.Replace("{0}", oi.OuterXml), doc);
 						doc.ReplaceChild(newDoc,doc.DocumentElement);
 						string newTabStr = Utils.NodeFromString(SetupTabella(infos,t).Serialize()).OuterXml;
 						// glId is set only when isEkb is true, which is the branch this is in.
 						doc.SelectSingleNode(String.Format("//ns:gruppo_logico[@id={1}]/descendant::ns:contenuto/ns:riferimento_oi[ns:id/text()={0}]/ns:natura_OI/ns:flusso/ns:componente", oiId, glId), nsman).InnerXml = "{0}";
-						newDoc = Utils.NodeFromString(String.Format(doc.OuterXml, newTabStr), doc);
+						newDoc = Utils.NodeFromString(doc.OuterXml.Replace("{0}", newTabStr), doc);
 						doc.ReplaceChild(newDoc,doc.DocumentElement);
 						oi = doc.SelectSingleNode(String.Format("//ns:gruppo_logico[@id={1}]/descendant::ns:contenuto/ns:riferimento_oi[ns:id={0}]", 
 						                                        oiId, glId), nsman);
 					} else {
 						doc.SelectSingleNode(String.Format("descendant::ns:campo_GL/ns:gruppo_logico[1]/ns:versione[1]", new object[]{}), nsman).CreateNavigator().AppendChild("<ns:contenuto xmlns:ns='http://new.webservice.namespace'/>");
 						doc.SelectSingleNode(String.Format("descendant::ns:campo_GL/ns:gruppo_logico[1]/ns:versione[1]/ns:contenuto[last()]", versione), nsman).InnerXml = "{0}";
-						XmlNode newDoc = Utils.NodeFromString(String.Format(doc.OuterXml, oi.OuterXml), doc);
+						XmlNode newDoc = Utils.NodeFromString(doc.OuterXml.Replace("{0}", oi.OuterXml), doc);
 						doc.ReplaceChild(newDoc,doc.DocumentElement);
 						string newTabStr = Utils.NodeFromString(SetupTabella(infos,t).Serialize()).OuterXml;
 						doc.SelectSingleNode(String.Format("descendant::ns:campo_GL/ns:gruppo_logico[1]/ns:versione[1]/ns:contenuto[last()]/ns:riferimento_oi[ns:id/text()={0}]/ns:natura_OI/ns:flusso/ns:componente", oiId), nsman).InnerXml = "{0}";
-						newDoc = Utils.NodeFromString(String.Format(doc.OuterXml, newTabStr), doc);
+						newDoc = Utils.NodeFromString(doc.OuterXml.Replace("{0}", newTabStr), doc);
 						doc.ReplaceChild(newDoc,doc.DocumentElement);
 						oi = doc.SelectSingleNode(String.Format("descendant::ns:campo_GL/ns:gruppo_logico[1]/ns:versione[1]/ns:contenuto[last()]/ns:riferimento_oi[ns:id={0}]", 
 						                                        oiId), nsman);
@@ -1400,8 +1402,8 @@ namespace ZALVETIX.Imports.Exports.Tabella
 					Console.Out.WriteLine("EKB non esiste ancora.");
 					xEKBNav = new_FromTemplate("eg.xml");
 					xEKBNav.SelectSingleNode("//ns:mandante",nsman).SetValue(mandante);
-					// Uses the whole "COD. EKBS:" value, not the single code passed in as ekb.
-					xEKBNav.SelectSingleNode("//ns:codice",nsman).SetValue(infos["COD. EKBS:"]);
+					// Uses the single code passed in as ekb.
+					xEKBNav.SelectSingleNode("//ns:codice",nsman).SetValue(ekb);
 				}
 				else
 				{
