@@ -112,6 +112,7 @@ namespace ZALVETIX.Tests.Imports
         public void MissingFilePrintsUsage()
         {
             Assert.Contains("Uso: -f percorso/nomeFile", Run("-f", Path.Combine(dir, "missing.xlsx")));
+            Assert.Contains("Uso: -f percorso/nomeFile", Run("-f"));
         }
     }
 }

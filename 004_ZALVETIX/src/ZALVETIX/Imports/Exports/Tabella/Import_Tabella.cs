@@ -56,12 +56,12 @@ namespace ZALVETIX.Imports.Exports.Tabella
                 xlToT.ImportEKBSTabellaNew(fileName);
                 return;
             }
-            // Any first argument containing the letter f is accepted as the flag, and args[1] is
-            // read without a length check, so a lone flag throws IndexOutOfRangeException.
+            // Any first argument containing the letter f is accepted as the flag; a lone flag
+            // with no path after it prints the usage.
             if (args[0].Contains("f"))
             {
-                Console.Out.WriteLine(args[0] + " : " + args[1]);
-                if (File.Exists(args[1]))
+                Console.Out.WriteLine(args[0] + " : " + (args.Length > 1 ? args[1] : ""));
+                if (args.Length > 1 && File.Exists(args[1]))
                 {
                     Console.Out.WriteLine(args[1] + " Exists...");
                     string fileName = args[1];
