@@ -1221,8 +1221,13 @@ namespace ZALVETIX
             // 1. save all settings
             Mediator.NotifyColleagues<string>("ZALRANEX.GetServerInfo", "");
 
-            // The "author" entry is expected to exist already; GetSettaggi adds it when missing.
+            // The "author" entry is added here when it is missing.
             var author_settings = this.PimSettings.app.Where(a => a.name == "author").FirstOrDefault();
+            if (author_settings == null)
+            {
+                author_settings = new ZALRANEX.Pim.Config.settingsApp { name = "author" };
+                this.PimSettings.app.Add(author_settings);
+            }
 
             // Unlike GetSettaggi, this overwrites values already in the file, not just missing
             // keys.
@@ -1341,9 +1346,9 @@ namespace ZALVETIX
         bool IZalvetixSettings.SetServerAddress(string url)
         {
             this.PimSettings.server.address = url;
-            // This requires a "Server" entry in Settings already; GetServerAddressBase creates it.
+            // The indexer creates the "Server" entry in Settings when it is missing.
             // The new address is kept in memory only until something saves PimSettings.
-            this.Settings["Server"].Value = url;
+            this["Server"] = url;
             return this.Settings["Server"].Value.Equals(url);
         }
 

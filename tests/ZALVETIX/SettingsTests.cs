@@ -47,5 +47,13 @@ namespace ZALVETIX.Tests.ZALVETIX
                 reader.ReplaceServerAddress("http://localhost:8080/axis2-secure/gestioneEKBS"));
             Assert.Equal("http://127.0.0.1:8099/base/", reader.GetServerRestAPIBase());
         }
+
+        [Fact]
+        public void ServerAddressSetBeforeAnyLookupIsKept()
+        {
+            var reader = (global::ZALVETIX.SettaggiReader)Activator.CreateInstance(typeof(global::ZALVETIX.SettaggiReader), true);
+            Assert.True(((ZALRANEX.Plugin.IZalvetixSettings)reader).SetServerAddress("http://127.0.0.1:8099/base"));
+            Assert.Equal("http://127.0.0.1:8099/base", reader["Server"]);
+        }
     }
 }
