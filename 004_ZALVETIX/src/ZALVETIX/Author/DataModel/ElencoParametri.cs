@@ -71,7 +71,7 @@ namespace ZALVETIX.Author.DataModel
 
         private void _elencoParametriClient_elencoParametriCompleted(object sender, elencoParametriCompletedEventArgs e)
         {
-            _elencoParametriClient.elencoParametriCompleted -= new EventHandler<elencoParametriCompletedEventArgs>(_elencoParametriClient_elencoParametriCompleted);
+            ((elencoParametriPortTypeClient)sender).elencoParametriCompleted -= new EventHandler<elencoParametriCompletedEventArgs>(_elencoParametriClient_elencoParametriCompleted);
 
             // The event is raised without a null check, so a subscriber must be attached before
             // the reply arrives. Failures deliver an empty array, never null.
