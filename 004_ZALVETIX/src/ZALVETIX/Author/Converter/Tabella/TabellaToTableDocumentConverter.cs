@@ -69,8 +69,10 @@ namespace ZALVETIX.Author.Converter.Tabella {
 				Schema.OI.tabella tb = ZALRANEX.Utils.DeserializeObject(tabella.OuterXml, typeof(Schema.OI.tabella)) as Schema.OI.tabella;
 
 				TableRowGroup trg = new TableRowGroup();
+				table.RowGroups.Add(trg);
 				foreach (Schema.OI.tabellaRiga r in tb.riga) {
 					TableRow tr = new TableRow();
+					trg.Rows.Add(tr);
 
 					for (int i = 0; i < r.cella.Count; i++) {
 
@@ -118,9 +120,7 @@ namespace ZALVETIX.Author.Converter.Tabella {
 
 						tr.Cells.Add(tc);
 					}
-					trg.Rows.Add(tr);
 				}
-				table.RowGroups.Add(trg);
 
 			} catch (NullReferenceException) {
 			}
