@@ -95,13 +95,13 @@ namespace ZALVETIX.Author.UserControl.Table
             if (selection == null)
                 return;
             ClearSelection();
-            int? rowStartPos = null, colStartPos = null, rowEndPos = null, colEndPos = null;
+            int? colStartPos = null, rowStartPos = null, rowEndPos = null, colEndPos = null;
             TableCell cs = null, ce = null;
             TableRow rs = null, re = null;
             if (selection.Start.Paragraph.Parent.GetType() == typeof(TableCell))
             {
                 cs = (TableCell)selection.Start.Paragraph.Parent;
-                _getPosition(cs, ref rs, ref colStartPos, ref rowStartPos);
+                _getPosition(cs, ref rs, ref rowStartPos, ref colStartPos);
             }
             //if selection was not inside the current cell, and the selection spans multiple cells (row span)...
             if (selection.End.Paragraph == null)
@@ -127,7 +127,7 @@ namespace ZALVETIX.Author.UserControl.Table
 						  //if colum span is bigger than 0, we decrease the column index by 1 because the selection
 						  //end does not belong to the last cell, but to an empty cell right after, so the last
 						  //one is at the index minus 1
-						  if(colEndPos != null && rowEndPos != null && colEndPos.Value > 0 && colEndPos.Value != rowStartPos)
+						  if(colEndPos != null && rowEndPos != null && colEndPos.Value > 0 && colEndPos.Value != colStartPos)
 						  {
 							  colEndPos = colEndPos - 1;
 						  }
@@ -135,8 +135,8 @@ namespace ZALVETIX.Author.UserControl.Table
                 }
             }
             //finally, we set up the table cells in the selection: the start one and the end one
-            if (rowStartPos != null && colStartPos != null)
-                Start = new TableSelectionCell(rowStartPos.Value, colStartPos.Value, cs);
+            if (colStartPos != null && rowStartPos != null)
+                Start = new TableSelectionCell(colStartPos.Value, rowStartPos.Value, cs);
             if (rowEndPos != null && colEndPos != null)
                 End = new TableSelectionCell(colEndPos.Value, rowEndPos.Value, ce);
         }
