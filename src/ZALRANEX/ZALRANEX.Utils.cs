@@ -22,17 +22,13 @@ namespace ZALRANEX
         public static string EscapeXml(string toEscape)
         {
             // SecurityElement.Escape replaces <, >, ", ' and & with entity references.
-            var xml = SecurityElement.Escape(toEscape);
-
-            return xml;
+            return SecurityElement.Escape(toEscape);
         }
 
 
         public static string GetEscapedXml(this string toEscape)
         { 
-            var xml = SecurityElement.Escape(toEscape);
-
-            return xml; 
+            return SecurityElement.Escape(toEscape);
         }
 
 
@@ -47,8 +43,6 @@ namespace ZALRANEX
             var ns = new XmlSerializerNamespaces();
             ns.Add(defaultprefix, defaultnamespace);
 
-            string xmlizedString = null;
-            
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.OmitXmlDeclaration = omitXmlDeclaration;
             // No BOM is written. With one, the bytes would start with EF BB BF and the returned
@@ -60,8 +54,7 @@ namespace ZALRANEX
                 xs.Serialize(xw, obj, ns);
             }
 
-            xmlizedString = UTF8ByteArrayToString(memoryStream.ToArray());
-            return xmlizedString;
+            return UTF8ByteArrayToString(memoryStream.ToArray());
         }
 
 
@@ -162,9 +155,7 @@ namespace ZALRANEX
         public static string UTF8ByteArrayToString(Byte[] characters)
         {
             UTF8Encoding encoding = new UTF8Encoding();
-            String constructedString = encoding.GetString(characters);
-
-            return (constructedString);
+            return encoding.GetString(characters);
         }
 
 
@@ -177,9 +168,7 @@ namespace ZALRANEX
         {
             UTF8Encoding encoding = new UTF8Encoding();
 
-            Byte[] byteArray = encoding.GetBytes(pXmlString);
-
-            return byteArray;
+            return encoding.GetBytes(pXmlString);
         }
 
 
@@ -778,8 +767,7 @@ namespace ZALRANEX
             {
                 byte[] encData_byte = new byte[data.Length];
                 encData_byte = System.Text.Encoding.UTF8.GetBytes(data);
-                string encodedData = Convert.ToBase64String(encData_byte);
-                return encodedData;
+                return Convert.ToBase64String(encData_byte);
             }
             catch (Exception ex)
             {
@@ -792,8 +780,7 @@ namespace ZALRANEX
         {
             try
             {
-                string encodedData = Convert.ToBase64String(data);
-                return encodedData;
+                return Convert.ToBase64String(data);
             }
             catch (Exception ex)
             {
@@ -829,9 +816,7 @@ namespace ZALRANEX
 
                 utf8Decode.GetChars(todecode_byte, 0, todecode_byte.Length, decoded_char, 0);
 
-                string result = new String(decoded_char);
-
-                return result;
+                return new String(decoded_char);
             }
             catch (Exception ex)
             {
@@ -849,9 +834,7 @@ namespace ZALRANEX
 
                 System.Text.Decoder utf8Decode = encoder.GetDecoder();
 
-                byte[] todecode_byte = Convert.FromBase64String(data);
-
-                return todecode_byte;
+                return Convert.FromBase64String(data);
             }
             catch (Exception ex)
             {
@@ -904,12 +887,9 @@ namespace ZALRANEX
                 System.Text.UTF8Encoding encoder = new System.Text.UTF8Encoding();
 
                 System.Text.Decoder utf8Decode = encoder.GetDecoder();
-                KeyValuePair<string, byte[]> retData = new KeyValuePair<string, byte[]>();
                 byte[] todecode_byte = Convert.FromBase64String(data);
 
-                retData = CleanInfopathData(todecode_byte);
-
-                return retData;
+                return CleanInfopathData(todecode_byte);
             }
             catch (Exception ex)
             {
@@ -926,8 +906,6 @@ namespace ZALRANEX
         /// </summary>
         private static KeyValuePair<string, byte[]> CleanInfopathData(byte[] data)
         {
-            KeyValuePair<string, byte[]> retData = new KeyValuePair<string, byte[]>();
-
             byte[] output = data;
             string contenttypeinclude = "";
             if (data.Length > 4 && (data[0].Equals((byte)199) && data[1].Equals((byte)73) && data[2].Equals((byte)70) && data[3].Equals((byte)65)))
@@ -966,8 +944,8 @@ namespace ZALRANEX
                 System.Buffer.BlockCopy(data, cleanupTo, dataStartarr, 0, dataStartarr.Length);
 
                 // Zero bytes are dropped before UTF-8 decoding, so 'a',0,'b',0 reads as "ab".
-                var cleaunned = dataStartarr.Where(d => !d.Equals((byte)0));
-                contenttypeinclude = System.Text.Encoding.UTF8.GetString(cleaunned.ToArray());
+                var nonZeroBytes = dataStartarr.Where(d => !d.Equals((byte)0));
+                contenttypeinclude = System.Text.Encoding.UTF8.GetString(nonZeroBytes.ToArray());
 
                 // The payload starts right after the text field. In the example above it starts at
                 // index 44 and runs to the end of data.
@@ -977,9 +955,7 @@ namespace ZALRANEX
                 System.Buffer.BlockCopy(data, beforeDataEnds, output, 0, output.Length);
             }
 
-            retData = new KeyValuePair<string, byte[]>(contenttypeinclude, output);
-
-            return retData;
+            return new KeyValuePair<string, byte[]>(contenttypeinclude, output);
         }
 
 
@@ -1001,9 +977,7 @@ namespace ZALRANEX
 
         public static string GetAssemblyDirectory(Assembly assembly)
         {
-            string directory = Path.GetDirectoryName(assembly.Location);
-
-            return directory;
+            return Path.GetDirectoryName(assembly.Location);
         }
 
 

@@ -91,8 +91,7 @@ namespace ZALRANEX.Logger
         /// </summary>
         public static String GetLogFile(string dir, string name="zalranex_logs.log")
         {
-            string file = System.IO.Path.Combine(dir, name);
-            return file;
+            return System.IO.Path.Combine(dir, name);
         }
     }
 }

@@ -570,8 +570,7 @@ namespace ZALRANEX.Spreadsheet
 
         private TabPage AddSheet(string name)
         {
-            Worksheet worksheet = this.GetNewWorksheet(name);
-            return AddSheet(worksheet);
+            return AddSheet(this.GetNewWorksheet(name));
         }
 
         /// <summary>
@@ -646,7 +645,7 @@ namespace ZALRANEX.Spreadsheet
             }
             if (e.PropertyName.Equals("Worksheets"))
             {
-                var lolz = this.Worksheets.Count().ToString();
+                var worksheetCount = this.Worksheets.Count().ToString();
             }
         }
 

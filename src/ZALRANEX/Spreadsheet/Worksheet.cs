@@ -30,7 +30,7 @@ namespace ZALRANEX.Spreadsheet
         private bool _delete;
         private SourceGrid.Cells.Controllers.CustomEvents _headerEvents;
         private SourceGrid.Cells.Controllers.CustomEvents _headerButtonEvents;
-        private WorksheetEvents __ces;
+        private WorksheetEvents _customEvents;
 
         public string[] InfoSheetFields = new string[]{"MANDANTE:",
                                                         "COD. TABELLA:",
@@ -421,11 +421,11 @@ namespace ZALRANEX.Spreadsheet
         {
             get
             {
-                if (__ces == null)
+                if (_customEvents == null)
                 {
-                    __ces = new WorksheetEvents(this.grid);
+                    _customEvents = new WorksheetEvents(this.grid);
                 }
-                return __ces;
+                return _customEvents;
             }
         }
 

@@ -31,8 +31,7 @@ namespace ZALRANEX.GUI.Utils
 
 		public static MessageBoxResult ZALRANEXMessageBoxYesNoCancel(string text, string title)
 		{
-			var res = MessageBox.Show(text, title, MessageBoxButton.YesNoCancel);
-			return res;
+			return MessageBox.Show(text, title, MessageBoxButton.YesNoCancel);
 		}
 
 		/// <summary>

@@ -129,8 +129,7 @@ namespace ZALRANEX.Plugin.Api
         /// </summary>
         public void GetFile(string param)
         {
-            string destFilePathAndName = Path.GetTempFileName();
-            GetFile(param, destFilePathAndName);
+            GetFile(param, Path.GetTempFileName());
         }
 
         public void GetFile(File file, string destFilePathAndName)
@@ -233,9 +232,7 @@ namespace ZALRANEX.Plugin.Api
 
         public void GetZipFile(string param = null)
         {
-            string destFilePathAndName = Path.GetTempFileName();
-
-            GetZipFile(destFilePathAndName, param);
+            GetZipFile(Path.GetTempFileName(), param);
         }
 
         /// <summary>
@@ -334,9 +331,7 @@ namespace ZALRANEX.Plugin.Api
                     throw new FileNotFoundException();
                 }
             }
-            string id = restFile.id;
-
-            EditFile(id, fileBytes, fileName, fileDescription, fileMimeType, filePath);
+            EditFile(restFile.id, fileBytes, fileName, fileDescription, fileMimeType, filePath);
         }
 
         /// <summary>
@@ -345,9 +340,7 @@ namespace ZALRANEX.Plugin.Api
         /// </summary>
         public void EditFile(File restFile, byte[] fileBytes = null, string fileName = null, string fileDescription = null, string fileMimeType = null, string filePath = null)
         {
-            string id = restFile.id;
-                
-            EditFile(id, fileBytes, fileName, fileDescription, fileMimeType, filePath);
+            EditFile(restFile.id, fileBytes, fileName, fileDescription, fileMimeType, filePath);
         }
 
         public void EditFile(string id, string sourceFile = null, string fileName = null, string fileDescription = null, string fileMimeType = null, string filePath = null)

@@ -95,13 +95,13 @@ namespace ZALRANEX.Plugin.Api
 
             // Subscribers always receive a collection: the parsed logs on 200, or an empty one
             // after the error is logged, so lists can simply rebind.
-            Action<IRestResponse> callback = delegate (IRestResponse el)
+            Action<IRestResponse> callback = delegate (IRestResponse res)
             {
                 Application.Current.Dispatcher.Invoke(() =>
                 {
-                if (el.StatusCode == System.Net.HttpStatusCode.OK)
+                if (res.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        ZALVETIX.Schema.Log.items response = Serializer.Deserialize<ZALVETIX.Schema.Log.items>(el);
+                        ZALVETIX.Schema.Log.items response = Serializer.Deserialize<ZALVETIX.Schema.Log.items>(res);
                         LogsResultReceived(response.logs);
                     } else
                     {
@@ -109,18 +109,18 @@ namespace ZALRANEX.Plugin.Api
                         // The most specific cause is chosen first: a transport exception, then the
                         // raw body of an HTTP error, then a request error, and finally the status
                         // description.
-                        if (el.ErrorException != null && el.ErrorException.Message != null)
+                        if (res.ErrorException != null && res.ErrorException.Message != null)
                             //Stop Service error
-                            msg = el.ErrorException.Message;
-                        else if ((int)el.StatusCode >= 400)
+                            msg = res.ErrorException.Message;
+                        else if ((int)res.StatusCode >= 400)
                             // HTTPException
-                            msg = Encoding.UTF8.GetString(el.RawBytes);
-                        else if (el.ErrorMessage != null)
+                            msg = Encoding.UTF8.GetString(res.RawBytes);
+                        else if (res.ErrorMessage != null)
                         // Request Error
-                            msg = $"{{ \"{el.ErrorMessage}\" : {el.Request.ToString()} }}";
+                            msg = $"{{ \"{res.ErrorMessage}\" : {res.Request.ToString()} }}";
                         else
                         // Response Error
-                            msg = $"{{ \"{el.StatusDescription}\" : {el.Request.ToString()} }}";
+                            msg = $"{{ \"{res.StatusDescription}\" : {res.Request.ToString()} }}";
 
                         l.error(msg);
                         ObservableCollection<ZALVETIX.Schema.Log.log> obscol = new ObservableCollection<ZALVETIX.Schema.Log.log>();

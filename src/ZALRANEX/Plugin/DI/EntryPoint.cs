@@ -84,10 +84,10 @@ namespace ZALRANEX.Plugin.DI
             // and neither stops Initialize.
             try
             {
-                var failedAsses = TypeRepository.FailedAssemblies();
+                var failedAssemblies = TypeRepository.FailedAssemblies();
                 var sb = new System.Text.StringBuilder();
 
-                foreach (var failedAssembly in failedAsses)
+                foreach (var failedAssembly in failedAssemblies)
                 {
                     // Each entry gives the assembly, its load error message and a dashed
                     // separator; with no failures an empty file is still written.

@@ -256,7 +256,7 @@ namespace ZALRANEX.Spreadsheet.ViewModel
         /// <summary>
         /// Elenco dei codici EKB utili alla compilazione dell'info sheet
         /// </summary>
-        private ObservableCollection<string> _codiceEKB;
+        private ObservableCollection<string> _codiciEKB;
         /// <summary>
         /// Gets the codici ekb.
         /// </summary>
@@ -265,18 +265,18 @@ namespace ZALRANEX.Spreadsheet.ViewModel
         /// </value>
         public ObservableCollection<string> CodiciEKB {
             get {
-                if (_codiceEKB == null) {
-                    _codiceEKB = new ObservableCollection<string>();
+                if (_codiciEKB == null) {
+                    _codiciEKB = new ObservableCollection<string>();
                 }
-                _codiceEKB.Clear();
+                _codiciEKB.Clear();
                 // Holds at most one entry. A missing or empty codice leaves the list empty.
                 if (_currentEKB.Document.SelectSingleNode("//ns:EKB_piatto/ns:codice/text()", _currentEKB.NSMan) != null) {
                     var value = _currentEKB.Document.SelectSingleNode("//ns:EKB_piatto/ns:codice/text()", _currentEKB.NSMan).Value;
                     if (!string.IsNullOrEmpty(value)) {
-                        _codiceEKB.Add(value);
+                        _codiciEKB.Add(value);
                     }
                 }
-                return _codiceEKB;
+                return _codiciEKB;
             }
         }
 
@@ -299,8 +299,7 @@ namespace ZALRANEX.Spreadsheet.ViewModel
                 // Lists EKB tables first, then OI tables. Duplicates are not removed.
                 if (_currentEKB.Document.SelectSingleNode("//ns:tabella/@id", _currentEKB.NSMan) != null) {
                     foreach (var item in _currentEKB.Document.SelectNodes("//ns:tabella/@id", _currentEKB.NSMan)) {
-                        var value = (item as System.Xml.XmlNode).InnerText;
-                        _codiciTab.Add(value);
+                        _codiciTab.Add((item as System.Xml.XmlNode).InnerText);
                     }
                 }
                 if (_currentOI.Document.SelectSingleNode("//ns:tabella/@id", _currentOI.NSMan) != null) {
@@ -395,9 +394,9 @@ namespace ZALRANEX.Spreadsheet.ViewModel
                     // The parameter is matched case-insensitively against "oi", "gl" and "tab",
                     // and any other value is ignored. The new GUID string goes through the
                     // property setter, which raises the change notification.
-                    _changeIDCommand = new RelayCommand((paramm) => {
-                        if (!string.IsNullOrEmpty((paramm as string))) {
-                            var param = (paramm as string);
+                    _changeIDCommand = new RelayCommand((parameter) => {
+                        if (!string.IsNullOrEmpty((parameter as string))) {
+                            var param = (parameter as string);
                             if (param.ToLower() == "oi") {
                                 CodOi = System.Guid.NewGuid().ToString();
                             } else if (param.ToLower() == "gl") {
