@@ -98,8 +98,8 @@ namespace ZALVETIX
             // Collects this node's contenuto results. It is attached to toReturn only when this
             // node is a gruppo_logico.
             XmlNode toAppend = xmlSource.OwnerDocument.CreateElement("Tag", xmlSource.NamespaceURI);
-            var modifiers = xmlSource.SelectNodes("./ns:gruppo_logico", nsman);
-            foreach (XmlNode m in modifiers)
+            var groups = xmlSource.SelectNodes("./ns:gruppo_logico", nsman);
+            foreach (XmlNode m in groups)
             {
                 // Every gruppo_logico, at any depth, is handed the same toReturn, so all groups
                 // become direct children of root.
@@ -135,8 +135,8 @@ namespace ZALVETIX
                 var refOggInq = xmlSource.SelectSingleNode("./ns:riferimento_oi", nsman);
                 if (refOggInq != null)
                 {
-                    var typeAttr = refOggInq.SelectSingleNode("./ns:tipo", nsman);
-                    if (typeAttr != null)
+                    var typeNode = refOggInq.SelectSingleNode("./ns:tipo", nsman);
+                    if (typeNode != null)
                     {
                         // Joins all UNI texts with ", ", e.g. "kg" and "m" give "kg, m". With no
                         // UNI this gives an empty string.
@@ -159,13 +159,13 @@ namespace ZALVETIX
                         // Only when both tipo text and paragrafo's tipo attribute equal "value"
                         // does the unit list become element text. Otherwise tipo "min" gives
                         // min="kg, m", and a later contenuto with the same tipo overwrites it.
-                        if (typeAttr.InnerText == "value" && objAttrType != null && objAttrType.Value == "value")
+                        if (typeNode.InnerText == "value" && objAttrType != null && objAttrType.Value == "value")
                         {
                             toReturn.InnerText = unitMis.ToString();
                         }
                         else
                         {
-                            (toReturn as XmlElement).SetAttribute(typeAttr.InnerText, unitMis.ToString());
+                            (toReturn as XmlElement).SetAttribute(typeNode.InnerText, unitMis.ToString());
                         }
                     }
                 }
@@ -251,7 +251,7 @@ namespace ZALVETIX
                     case _actionType.ConfigurationPalletXml:
                         if (ConfigurationPalletXmlReceived != null)
                         {
-                            ConfigurationPalletXmlReceived(key.ToString(), parsedData);
+                            ConfigurationPalletXmlReceived(key, parsedData);
                         }
                         break;
                     case _actionType.ConfigurationPalletObj:
@@ -259,7 +259,7 @@ namespace ZALVETIX
                         if (ConfigurationPalletObjReceived != null)
                         {
                             // T is deserialized only when a subscriber exists.
-                            ConfigurationPalletObjReceived(key.ToString(), Deserialize<T>(parsedData), _queue);
+                            ConfigurationPalletObjReceived(key, Deserialize<T>(parsedData), _queue);
                         }
                         break;
                     case _actionType.ConfigurationPalletXmlList:
@@ -325,8 +325,7 @@ namespace ZALVETIX
             _configurationPalletXmlDict.Clear();
             foreach (var key in keys)
             {
-                var data = GetConfigurationPalletSync(key);
-                CollectResult(key, data);
+                CollectResult(key, GetConfigurationPalletSync(key));
             }
             return _configurationPalletXmlDict;
         }

@@ -851,9 +851,7 @@ namespace ZALVETIX
 
             // This sends a GET to the server base plus "zalvetixInfo/getInfo" and returns whatever
             // the request reports.
-            bool r = request.Request(GetServerRestAPIBase() + "zalvetixInfo/getInfo", "GET", "");
-
-            return r;
+            return request.Request(GetServerRestAPIBase() + "zalvetixInfo/getInfo", "GET", "");
             
         }
 
@@ -904,9 +902,8 @@ namespace ZALVETIX
             get
             {
                 // A password that is present but empty still counts as using authorization.
-                bool b = this.PimSettings.authentication != null && this.PimSettings.authentication.credentials != null &&
+                return this.PimSettings.authentication != null && this.PimSettings.authentication.credentials != null &&
                           this.PimSettings.authentication.credentials.password != null;
-                return b;
             }
         }
 
@@ -1117,8 +1114,7 @@ namespace ZALVETIX
 
             if (!this.Settings.ContainsKey("ServerOICodeVersionDiv"))
             {
-                string sizes = "-|_|-";
-                this.Settings.Add("ServerOICodeVersionDiv", new StringWrapper(sizes));
+                this.Settings.Add("ServerOICodeVersionDiv", new StringWrapper("-|_|-"));
             }
 
             //Server default Pallet Type
@@ -1273,9 +1269,7 @@ namespace ZALVETIX
 
         public string GetServerRestAPIBase()
         {
-            string rest_base = GetServerAddressBase();
-
-            return rest_base;
+            return GetServerAddressBase();
         }
 
         public string ReplaceServerAddress(string uri)
@@ -1298,11 +1292,11 @@ namespace ZALVETIX
         protected static string ReplaceServerAddress(Uri address, string newServerAddress)
         {
             var url = address.ToString();
-            var serverzAndResource = url.Split(new[] { "//" }, StringSplitOptions.None);
+            var urlParts = url.Split(new[] { "//" }, StringSplitOptions.None);
 
-            if (serverzAndResource.Length > 1)
+            if (urlParts.Length > 1)
             {
-                var serverAndResource = serverzAndResource[1];
+                var serverAndResource = urlParts[1];
                 var serverAndResourceArray = serverAndResource.Split('/');
 
                 if (serverAndResourceArray.Length > 1)

@@ -28,11 +28,10 @@ namespace ZALVETIX.Services.Client
             bool? typeStartWith = null, bool? typeEndWith = null, bool? typeExactMatch = null, bool? startPalletCode = null, bool? endPalletCode = null,
             string mime = null)
         {
-            var request = NewRequest("pallet/search", Method.GET, mime, "code", code, "offset", offset, "limit", limit, "type", type,
+            ExecuteAsync(NewRequest("pallet/search", Method.GET, mime, "code", code, "offset", offset, "limit", limit, "type", type,
                 "exactMatch", exactMatch, "sv", sv, "sl", sl, "date_modified_after", date_modified_after, "date_modified_before", date_modified_before,
                 "typeStartWith", typeStartWith, "typeEndWith", typeEndWith, "typeExactMatch", typeExactMatch,
-                "startPalletCode", startPalletCode, "endPalletCode", endPalletCode);
-            ExecuteAsync(request, callback);
+                "startPalletCode", startPalletCode, "endPalletCode", endPalletCode), callback);
         }
 
         public IRestResponse GetPalletDetail(string code, bool? ignoreFilters = null, string context = null, string toLang = null,
@@ -80,10 +79,9 @@ namespace ZALVETIX.Services.Client
             bool? exactMatch = null, string sv = null, string sl = null, string date_modified_after = null, string date_modified_before = null,
             string pallet = null, bool? typeStartWith = null, bool? typeEndWith = null, bool? typeExactMatch = null, string mime = null)
         {
-            var request = NewRequest("unit/search", Method.GET, mime, "code", code, "offset", offset, "limit", limit, "type", type,
+            ExecuteAsync(NewRequest("unit/search", Method.GET, mime, "code", code, "offset", offset, "limit", limit, "type", type,
                 "exactMatch", exactMatch, "sv", sv, "sl", sl, "date_modified_after", date_modified_after, "date_modified_before", date_modified_before,
-                "pallet", pallet, "typeStartWith", typeStartWith, "typeEndWith", typeEndWith, "typeExactMatch", typeExactMatch);
-            ExecuteAsync(request, callback);
+                "pallet", pallet, "typeStartWith", typeStartWith, "typeEndWith", typeEndWith, "typeExactMatch", typeExactMatch), callback);
         }
 
         public IRestResponse UpdateUnit(string body, string mime = null)

@@ -72,7 +72,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 			}
 			// Opening and closing a stream straight away means an unreadable file throws here,
 			// before any parsing starts.
-			using (FileStream fs = (FileStream)currentFile.OpenRead())
+			using (FileStream fs = currentFile.OpenRead())
 			{
 			}
 			// Only files under the temporary folder are deleted afterwards. The user's own file is
@@ -80,7 +80,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 			if(SettingsStatic.SpecialFoldersProperty.IsFileTemp(file))
 				isTemporaryFile = true;
 			
-			using (ExcelPackage excel = new ExcelPackage((Stream)currentFile.OpenRead()) ) {
+			using (ExcelPackage excel = new ExcelPackage(currentFile.OpenRead()) ) {
 				ExcelWorksheets worksheets = excel.Workbook.Worksheets;
 				
 				ExcelWorksheet sheetI = worksheets["INFO"];
@@ -104,7 +104,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 				Table table = GetTable(worksheets["DATI"]);
 				EventLoggers.Instance.WriteInfo("ZALVETIX.Imports.Exports.Tabella",
 				                                "L'Excel è stato processato; la tabella verrà inviata");
-			 	string[] eKB = infos["COD. EKBS:"].ToString().Split("|".ToCharArray());
+			 	string[] eKB = infos["COD. EKBS:"].Split("|".ToCharArray());
 			 	doc = ElaborareOISetTabella(doc, table, infos);
 			 	
 			}
@@ -142,12 +142,12 @@ namespace ZALVETIX.Imports.Exports.Tabella
 				// Integration needs a table id. After CheckInfos that key always exists, either
 				// read from the sheet or a new Guid.
 				if (integrate && infos.TryGetValue("COD. TABELLA:", out tabId)) {
-					SetInfosOI((string)tabId, doc, infos);
+					SetInfosOI(tabId, doc, infos);
 				}
 				Table table = GetTable(worksheets["DATI"]);
 				EventLoggers.Instance.WriteInfo("ZALVETIX.Imports.Exports.Tabella",
 				                                "L'Excel è stato processato; la tabella verrà inviata");
-				infos["COD. EKBS:"].ToString().Split("|".ToCharArray());
+				infos["COD. EKBS:"].Split("|".ToCharArray());
 				doc = ElaborareOISetTabella(doc, table, infos);
 			}
 			return doc;
@@ -158,8 +158,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 		/// </summary>
 		private static XmlDocument ElaborareOISetTabella(XmlDocument doc, Table table, Dictionary<string, string> infos)
 		{
-			doc = SetupOI(infos,"",doc,false,table,nsman);
-			return doc;
+			return SetupOI(infos,"",doc,false,table,nsman);
 		}
 		
 		/// <summary>
@@ -174,8 +173,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 			List<ExcelRange> mergedcellsListRange = new List<ExcelRange>();
 			foreach(string mergedCell in sheetD.MergedCells)
 			{
-				ExcelRange merge = sheetD.Cells[mergedCell];
-				mergedcellsListRange.Add(merge);
+				mergedcellsListRange.Add(sheetD.Cells[mergedCell]);
 			}
 			// Dimension is null for an empty sheet, and then an empty table is returned.
 			ExcelAddressBase  dim = sheetD.Dimension;
@@ -205,8 +203,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 											text="";
 										if(!String.IsNullOrEmpty(text))
 										{
-											Cell c = new Cell(text,cell.Address);
-											row.cells.Add(c);
+											row.cells.Add(new Cell(text,cell.Address));
 										}
 										skippedCells.Add(cell.Address);
 									}
@@ -238,8 +235,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 												ExcelAddress add = new OfficeOpenXml.ExcelAddress(er.Address);
 												int rowspan = add.End.Row- add.Start.Row +1;
 												int colspan = add.End.Column - add.Start.Column +1;
-												Cell c = new Cell(text,rowspan,colspan,er.Address);
-												row.cells.Add(c);
+												row.cells.Add(new Cell(text,rowspan,colspan,er.Address));
 												skippedCells.Add(er.Address);
 											}
 										}
@@ -250,8 +246,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 												ExcelAddress add = new OfficeOpenXml.ExcelAddress(cell.Address);
 												int rowspan = add.End.Row- add.Start.Row +1;
 												int colspan = add.End.Column - add.Start.Column +1;
-												Cell c = new Cell(text,rowspan,colspan,cell.Address);
-												row.cells.Add(c);
+												row.cells.Add(new Cell(text,rowspan,colspan,cell.Address));
 												skippedCells.Add(cell.Address);
 											}
 										}
@@ -308,12 +303,12 @@ namespace ZALVETIX.Imports.Exports.Tabella
 				string tabId;
 		 		
 				if (integrate && infos.TryGetValue("COD. TABELLA:", out tabId)) {
-					SetInfosEKB((string)tabId, doc, infos);
+					SetInfosEKB(tabId, doc, infos);
 				}
 				Table table = GetTable(worksheets["DATI"]);
 				EventLoggers.Instance.WriteInfo("ZALVETIX.Imports.Exports.Tabella",
 				                                "L'Excel è stato processato; la tabella verrà inviata");
-				infos["COD. EKBS:"].ToString().Split("|".ToCharArray());
+				infos["COD. EKBS:"].Split("|".ToCharArray());
 				doc = ElaborareEKBSetTabella(doc, table, infos);
 			}
 			return doc;
@@ -359,13 +354,13 @@ namespace ZALVETIX.Imports.Exports.Tabella
 						return doc;
 					}
 				}
-				using (FileStream fs = (FileStream)currentFile.OpenRead())
+				using (FileStream fs = currentFile.OpenRead())
 				{
 				}
 				if(SettingsStatic.SpecialFoldersProperty.IsFileTemp(file))
 					isTemporaryFile = true;
 				
-				using (ExcelPackage excel = new ExcelPackage((Stream)currentFile.OpenRead()) ) {
+				using (ExcelPackage excel = new ExcelPackage(currentFile.OpenRead()) ) {
 					ExcelWorksheets worksheets = excel.Workbook.Worksheets;
 					
 					ExcelWorksheet sheetI = worksheets["INFO"];
@@ -382,13 +377,13 @@ namespace ZALVETIX.Imports.Exports.Tabella
 					Table table = GetTable(worksheets["DATI"]);
 					EventLoggers.Instance.WriteInfo("ZALVETIX.Imports.Exports.Tabella",
 					                                "L'Excel è stato processato; la tabella verrà inviata");
-				 	string[] eKB = infos["COD. EKBS:"].ToString().Split("|".ToCharArray());
+				 	string[] eKB = infos["COD. EKBS:"].Split("|".ToCharArray());
 				 	doc = ElaborareEKBSetTabella(doc, table, infos);
 				 	
 				}
 				// Opens the file once more after the package is disposed, so the delete below
 				// finds it readable.
-				using (FileStream fs = (FileStream)File.OpenRead(file))
+				using (FileStream fs = File.OpenRead(file))
 				{
 				}
 				if (isTemporaryFile) {
@@ -424,7 +419,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 				                                String.Format("Il File {0} esiste.", file));
 
 				FileInfo currentFile = new FileInfo(file);
-				using (FileStream fs = (FileStream)currentFile.OpenRead())
+				using (FileStream fs = currentFile.OpenRead())
 				{
 				}
 				using (Stream xlStream = currentFile.OpenRead())
@@ -501,7 +496,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 				string revisioneGl;
 				if (infos.TryGetValue("REV. GL:", out revisioneGl) &&
 				    !String.IsNullOrEmpty(revisioneGl)) {
-					versione = (string)revisioneGl;
+					versione = revisioneGl;
 					// A missing revision is added as an extra versione child. Older versions stay
 					// in place.
 					if (doc.SelectSingleNode(String.Format("//ns:gruppo_logico[@id={0} and ns:versione/@id={1}]", XPathLiteral(codGL), XPathLiteral(revisioneGl)), nsman) != null) {
@@ -514,13 +509,13 @@ namespace ZALVETIX.Imports.Exports.Tabella
 					}
 					gruppoLogico = doc.SelectSingleNode(String.Format("//ns:gruppo_logico[@id={0}]", XPathLiteral(codGL)), nsman);
 					string gltype;
-					if (infos.TryGetValue("TIPO GL:", out gltype) && gltype != null && !gltype.ToString().Equals(""))
-						gruppoLogico.SelectSingleNode("attribute::tipo", nsman).InnerText= (string) gltype;
+					if (infos.TryGetValue("TIPO GL:", out gltype) && gltype != null && !gltype.Equals(""))
+						gruppoLogico.SelectSingleNode("attribute::tipo", nsman).InnerText= gltype;
 				} else {
 					gruppoLogico = doc.SelectSingleNode(String.Format("//ns:gruppo_logico[@id={0}]", XPathLiteral(codGL)), nsman);
 					string gltype;
-					if (infos.TryGetValue("TIPO GL:", out gltype) && gltype != null && !gltype.ToString().Equals(""))
-						gruppoLogico.SelectSingleNode("attribute::tipo", nsman).InnerText= (string) gltype;
+					if (infos.TryGetValue("TIPO GL:", out gltype) && gltype != null && !gltype.Equals(""))
+						gruppoLogico.SelectSingleNode("attribute::tipo", nsman).InnerText= gltype;
 				}
 			} else {
 				string infoGLType;
@@ -534,9 +529,9 @@ namespace ZALVETIX.Imports.Exports.Tabella
 				}
 				string revisioneGl;
 				
-				if (infos.TryGetValue("REV. GL:", out revisioneGl) && revisioneGl!=null && !revisioneGl.ToString().Equals("")) {
-					versione = (string) revisioneGl;
-					newGLString = newGLString.Replace("_REV_", EscapeXml(infos["REV. GL:"].ToString()));
+				if (infos.TryGetValue("REV. GL:", out revisioneGl) && revisioneGl!=null && !revisioneGl.Equals("")) {
+					versione = revisioneGl;
+					newGLString = newGLString.Replace("_REV_", EscapeXml(infos["REV. GL:"]));
 					gruppoLogico = Utils.NodeFromString(newGLString, doc);
 					doc.SelectSingleNode("//ns:EKB_piatto/ns:campo_GL", nsman).AppendChild(gruppoLogico);
 				} else {
@@ -585,8 +580,8 @@ namespace ZALVETIX.Imports.Exports.Tabella
 					oi = doc.SelectSingleNode(String.Format("descendant::ns:gruppo_logico[@id={2}]/ns:versione[@id={1}]/ns:contenuto/ns:riferimento_oi[ns:id={0}]", 
 					                                           oiId, verId, glId), nsman);
 					string oItype;
-					if (infos.TryGetValue("TIPO OI:", out oItype) && oItype!=null && !oItype.ToString().Equals(""))
-						oi.SelectSingleNode("child::ns:tipo", nsman).InnerText = (string)oItype;
+					if (infos.TryGetValue("TIPO OI:", out oItype) && oItype!=null && !oItype.Equals(""))
+						oi.SelectSingleNode("child::ns:tipo", nsman).InnerText = oItype;
 					// check tabella esistente
 					if (oi.SelectSingleNode(String.Format("descendant::ns:componente/ns:tabella[@id={0}]",
 					                                     tabId), nsman) != null) {
@@ -622,8 +617,8 @@ namespace ZALVETIX.Imports.Exports.Tabella
 					oi = doc.SelectSingleNode(String.Format("descendant::ns:riferimento_oi[ns:id={0}]",
 					                                         oiId), nsman);
 					string oItype;
-					if (infos.TryGetValue("TIPO OI:", out oItype) && oItype!=null && !oItype.ToString().Equals(""))
-						oi.SelectSingleNode("child::ns:tipo", nsman).InnerText = (string)oItype;
+					if (infos.TryGetValue("TIPO OI:", out oItype) && oItype!=null && !oItype.Equals(""))
+						oi.SelectSingleNode("child::ns:tipo", nsman).InnerText = oItype;
 					
 					// check tabella esistente
 					if(oi.SelectSingleNode(String.Format("descendant::ns:componente/ns:tabella[@id={0}]",
@@ -662,12 +657,12 @@ namespace ZALVETIX.Imports.Exports.Tabella
 					oi = NodeFromTemplate("oi_tab.xml");
 					oi.SelectSingleNode("child::ns:id", nsman).InnerText = infos["COD. OI:"].ToString();
 					string oitype;
-					if(infos.TryGetValue("TIPO OI:",out oitype) && oitype != null && !oitype.ToString().Equals(""))
-						oi.SelectSingleNode("child::ns:tipo",nsman).InnerText = (string)oitype;
+					if(infos.TryGetValue("TIPO OI:",out oitype) && oitype != null && !oitype.Equals(""))
+						oi.SelectSingleNode("child::ns:tipo",nsman).InnerText = oitype;
 					string gl = "";
 					string codGL;
 					if (infos.TryGetValue("COD. GL:", out codGL) && codGL!=null && !codGL.Equals("")) {
-						gl = codGL.ToString();
+						gl = codGL;
 						doc.SelectSingleNode(String.Format("descendant::ns:campo_GL/ns:gruppo_logico[@id={0}]/ns:versione[@id={1} or (position()=1 and not(../ns:versione[@id={1}]))]", XPathLiteral(gl), verId), nsman).CreateNavigator().AppendChild("<ns:contenuto xmlns:ns='http://new.webservice.namespace'/>");
 						doc.SelectSingleNode(String.Format("descendant::ns:campo_GL/ns:gruppo_logico[@id={0}]/ns:versione[@id={1} or (position()=1 and not(../ns:versione[@id={1}]))]/ns:contenuto[last()]", XPathLiteral(gl), verId), nsman).InnerXml = "{0}";
 						XmlNode newDoc = Utils.NodeFromString(doc.OuterXml.Replace("{0}", oi.OuterXml), doc);
@@ -704,8 +699,8 @@ namespace ZALVETIX.Imports.Exports.Tabella
 					oi = doc.SelectSingleNode(String.Format("//ns:riferimento_oi[ns:id={0}]",
 					                                         oiId), nsman);
 					string oItype;
-					if (infos.TryGetValue("TIPO OI:", out oItype) && oItype!=null && !oItype.ToString().Equals(""))
-						oi.SelectSingleNode("child::ns:tipo", nsman).InnerText = (string)oItype;
+					if (infos.TryGetValue("TIPO OI:", out oItype) && oItype!=null && !oItype.Equals(""))
+						oi.SelectSingleNode("child::ns:tipo", nsman).InnerText = oItype;
 					
 					// check tabella esistente
 					if(oi.SelectSingleNode(String.Format("//ns:componente/ns:tabella[@id={0}]",
@@ -726,8 +721,8 @@ namespace ZALVETIX.Imports.Exports.Tabella
 					oi = NodeFromTemplate("oi_tab.xml");
 					oi.SelectSingleNode("child::ns:id", nsman).InnerText = infos["COD. OI:"].ToString();
 					string oitype;
-					if(infos.TryGetValue("TIPO OI:",out oitype) && oitype != null && !oitype.ToString().Equals(""))
-						oi.SelectSingleNode("child::ns:tipo",nsman).InnerText = (string)oitype;
+					if(infos.TryGetValue("TIPO OI:",out oitype) && oitype != null && !oitype.Equals(""))
+						oi.SelectSingleNode("child::ns:tipo",nsman).InnerText = oitype;
 					XmlNode newTabXmlNode = Utils.NodeFromString(SetupTabella(infos,t).Serialize());
 					newTabXmlNode = oi.OwnerDocument.ImportNode(newTabXmlNode, true);
 					oi.SelectSingleNode("//ns:flusso/ns:componente",nsman).AppendChild(newTabXmlNode);
@@ -750,7 +745,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 			// Inserting needs a componente holding a tabella whose id equals tabId.
 			if(infos.TryGetValue("TITOLO:", out tempTitolo))
 			{
-				tempStrTI = (string) tempTitolo;
+				tempStrTI = tempTitolo;
 				tempStrTI = tempStrTI.Trim();
 				if(!String.IsNullOrEmpty(tempStrTI))
 				{
@@ -778,7 +773,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 			string tempSottotitolo;
 			if(infos.TryGetValue("SOTTOTITOLO:", out tempSottotitolo))
 			{
-				tempStrSOT = (string) tempSottotitolo;
+				tempStrSOT = tempSottotitolo;
 				tempStrSOT = tempStrSOT.Trim();
 				if(!String.IsNullOrEmpty(tempStrSOT))
 				{
@@ -804,7 +799,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 			string desP;
 			if(infos.TryGetValue("DESCRIZIONE PRIMA:", out desP))
 			{
-				tempStrDesP = (string) desP;
+				tempStrDesP = desP;
 				tempStrDesP = tempStrDesP.Trim();
 				if(!String.IsNullOrEmpty(tempStrDesP))
 				{
@@ -832,7 +827,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 			string desD;
 			if(infos.TryGetValue("DESCRIZIONE DOPO:", out desD))
 			{
-				tempStrDesD = (string) desD;
+				tempStrDesD = desD;
 				tempStrDesD = tempStrDesD.Trim();
 				if(!String.IsNullOrEmpty(tempStrDesD))
 				{
@@ -871,22 +866,22 @@ namespace ZALVETIX.Imports.Exports.Tabella
 			string val;
 			
 			if(infos.TryGetValue("COD. TABELLA:", out val) && val!=null && !val.Equals("")) {
-				tabella.id  = (string)val;
+				tabella.id  = val;
 			} else {
 				tabella.id = Guid.NewGuid().ToString();
 			}
 			// A key that is present but empty sets tipo to "" rather than "STANDARD", unlike the
 			// preset keys below.
 			if(infos.TryGetValue("TIPO TABELLA:", out val))
-			{tabella.tipo  = (string)val;}else {tabella.tipo="STANDARD";}
+			{tabella.tipo  = val;}else {tabella.tipo="STANDARD";}
 			if(infos.TryGetValue("MOSTRA INTESTAZIONE:",out val) && val != null && !val.Equals(""))
 			{tabella.mostra_intestazione = Convert.ToBoolean(val);}
 			if(infos.TryGetValue("PRESET RIGHE:",out val) && val != null && !val.Equals(""))
-			{tabella.preset_righe = val.ToString();}else {tabella.preset_righe = "ZALRANEX_Tab_std";}
+			{tabella.preset_righe = val;}else {tabella.preset_righe = "ZALRANEX_Tab_std";}
 			if(infos.TryGetValue("PRESET CONTENUTI COLONNE:",out val) && val != null && !val.Equals(""))
-			{tabella.preset_contenuti_colonne = val.ToString();}else {tabella.preset_contenuti_colonne ="ZALRANEX_Tab_std";}
+			{tabella.preset_contenuti_colonne = val;}else {tabella.preset_contenuti_colonne ="ZALRANEX_Tab_std";}
 			if(infos.TryGetValue("PRESET PERCENTUALI COLONNE:",out val) && val != null && !val.Equals(""))
-			{tabella.preset_percentuali_colonne = val.ToString();}else {tabella.preset_percentuali_colonne="ZALRANEX_Tab_std";}
+			{tabella.preset_percentuali_colonne = val;}else {tabella.preset_percentuali_colonne="ZALRANEX_Tab_std";}
 			tabella.riga = new System.Collections.ObjectModel.ObservableCollection<Schema.OI.tabellaRiga>();
 			for (int row = 0; row < table.rows.Count; row++) {
 				Row currentrow = table.rows[row];
@@ -952,32 +947,31 @@ namespace ZALVETIX.Imports.Exports.Tabella
 									elm.Item = new ZALVETIX.Schema.OI.immagine_inline();
 									ZALVETIX.Schema.OI.immagine_inline im = (ZALVETIX.Schema.OI.immagine_inline)elm.Item;
 									String n = single;
-									string w="",h="",file="";
+									string sizes="",width="",height="";
 									if(n.ToLower().Contains("*l"))
 									{
-										w = n.Split(new string[]{"*L"},StringSplitOptions.None)[1];
+										sizes = n.Split(new string[]{"*L"},StringSplitOptions.None)[1];
 									}
 									if(n.ToLower().Contains("*a"))
 									{
-										h = w.Split(new string[]{"*A"},StringSplitOptions.None)[0];
-										file = w.Split(new string[]{"*A"},StringSplitOptions.None)[1];
+										width = sizes.Split(new string[]{"*A"},StringSplitOptions.None)[0];
+										height = sizes.Split(new string[]{"*A"},StringSplitOptions.None)[1];
 									}
 										
 									n = n.Replace("_I_","");
-									if(!String.IsNullOrEmpty(w)){n = n.Replace(w,"");}
+									if(!String.IsNullOrEmpty(sizes)){n = n.Replace(sizes,"");}
 									n = n.Replace("*L","");
-									if(String.IsNullOrEmpty(file)){file = "0";}
-									if(String.IsNullOrEmpty(h)){h = "0";}
-									im.altezza = Convert.ToDouble(file);
-									im.larghezza = Convert.ToDouble(h);
+									if(String.IsNullOrEmpty(height)){height = "0";}
+									if(String.IsNullOrEmpty(width)){width = "0";}
+									im.altezza = Convert.ToDouble(height);
+									im.larghezza = Convert.ToDouble(width);
 									im.file = new Schema.OI.file();
 									im.file.href = n.Trim();
 								}else if(IsMarker(single,"_L_"))
 								{
 									elm.Item = new ZALVETIX.Schema.OI.IconaTipo();
 									ZALVETIX.Schema.OI.IconaTipo ico = (ZALVETIX.Schema.OI.IconaTipo)elm.Item;
-									string n = single.Replace("_L_","");
-									ico.stringa_img_x_sost = n;
+									ico.stringa_img_x_sost = single.Replace("_L_","");
 								}else{
 									// An empty element is still added, with no Item.
 									if(single != null && !single.Equals(""))
@@ -1009,32 +1003,31 @@ namespace ZALVETIX.Imports.Exports.Tabella
 								elm.Item = new ZALVETIX.Schema.OI.immagine_inline();
 								ZALVETIX.Schema.OI.immagine_inline im = (ZALVETIX.Schema.OI.immagine_inline)elm.Item;
 								String n = value;
-								string w="",h="",file="";
+								string sizes="",width="",height="";
 								if(n.ToLower().Contains("*l"))
 								{
-									w = n.Split(new string[]{"*L"},StringSplitOptions.None)[1];
+									sizes = n.Split(new string[]{"*L"},StringSplitOptions.None)[1];
 								}
 								if(n.ToLower().Contains("*a"))
 								{
-									h = w.Split(new string[]{"*A"},StringSplitOptions.None)[0];
-									file = w.Split(new string[]{"*A"},StringSplitOptions.None)[1];
+									width = sizes.Split(new string[]{"*A"},StringSplitOptions.None)[0];
+									height = sizes.Split(new string[]{"*A"},StringSplitOptions.None)[1];
 								}
 									
 								n = n.Replace("_I_","");
-								if(!String.IsNullOrEmpty(w)){n = n.Replace(w,"");}
+								if(!String.IsNullOrEmpty(sizes)){n = n.Replace(sizes,"");}
 								n = n.Replace("*L","");
-								if(String.IsNullOrEmpty(file)){file = "0";}
-								if(String.IsNullOrEmpty(h)){h = "0";}
-								im.altezza = Convert.ToDouble(file);
-								im.larghezza = Convert.ToDouble(h);
+								if(String.IsNullOrEmpty(height)){height = "0";}
+								if(String.IsNullOrEmpty(width)){width = "0";}
+								im.altezza = Convert.ToDouble(height);
+								im.larghezza = Convert.ToDouble(width);
 								im.file = new Schema.OI.@file();
 								im.file.href = n.Trim();
 							}else if(IsMarker(value,"_L_"))
 							{
 								elm.Item = new ZALVETIX.Schema.OI.IconaTipo();
 								ZALVETIX.Schema.OI.IconaTipo ico = (ZALVETIX.Schema.OI.IconaTipo)elm.Item;
-								string n = value.Replace("_L_","");
-								ico.stringa_img_x_sost = n;
+								ico.stringa_img_x_sost = value.Replace("_L_","");
 							}else{
 								elm.Item = new ZALVETIX.Schema.OI.TestoTipo();
 								ZALVETIX.Schema.OI.TestoTipo tt = (ZALVETIX.Schema.OI.TestoTipo)elm.Item;
@@ -1072,31 +1065,30 @@ namespace ZALVETIX.Imports.Exports.Tabella
 							String n = single;
 							string[] split = {"*L"};
 							string[] split2 = {"*A"};
-							string w="",h="",file="";
+							string sizes="",width="",height="";
 							if(n.ToLower().Contains("*l"))
 							{
-								w = n.Split(split, StringSplitOptions.None)[1];
+								sizes = n.Split(split, StringSplitOptions.None)[1];
 							}
 							if(n.ToLower().Contains("*a"))
 							{
-								h = w.Split(split2,StringSplitOptions.None)[0];
-								file = w.Split(split2,StringSplitOptions.None)[1];
+								width = sizes.Split(split2,StringSplitOptions.None)[0];
+								height = sizes.Split(split2,StringSplitOptions.None)[1];
 							}
 							n = n.Replace("_I_","");
-							if(!String.IsNullOrEmpty(w)){n = n.Replace(w,"");}
+							if(!String.IsNullOrEmpty(sizes)){n = n.Replace(sizes,"");}
 							n = n.Replace("*L","");
-							if(String.IsNullOrEmpty(file)){file = "0";}
-							if(String.IsNullOrEmpty(h)){h = "0";}
-							im.altezza = Convert.ToDouble(file);
-							im.larghezza = Convert.ToDouble(h);
+							if(String.IsNullOrEmpty(height)){height = "0";}
+							if(String.IsNullOrEmpty(width)){width = "0";}
+							im.altezza = Convert.ToDouble(height);
+							im.larghezza = Convert.ToDouble(width);
 							im.file = new Schema.OI.file();
 							im.file.href = n.Trim();
 						}else if(IsMarker(single,"_L_"))
 						{
 							elm.Item = new ZALVETIX.Schema.OI.IconaTipo();
 							ZALVETIX.Schema.OI.IconaTipo ico = (ZALVETIX.Schema.OI.IconaTipo)elm.Item;
-							string n = single.Replace("_L_","");
-							ico.stringa_img_x_sost = n;
+							ico.stringa_img_x_sost = single.Replace("_L_","");
 						}else{
 							if(single != null && !single.Equals(""))
 							{
@@ -1123,24 +1115,24 @@ namespace ZALVETIX.Imports.Exports.Tabella
 						elm.Item = new ZALVETIX.Schema.OI.immagine_inline();
 						ZALVETIX.Schema.OI.immagine_inline im = (ZALVETIX.Schema.OI.immagine_inline)elm.Item;
 						String n = ecell_cell_value;
-						string w="",h="",file="";
+						string sizes="",width="",height="";
 						if(n.ToLower().Contains("*l"))
 						{
-							w = n.Split(new string[]{"*L"},StringSplitOptions.None)[1];
+							sizes = n.Split(new string[]{"*L"},StringSplitOptions.None)[1];
 						}
 						if(n.ToLower().Contains("*a"))
 						{
-							h = w.Split(new string[]{"*A"},StringSplitOptions.None)[0];
-							file = w.Split(new string[]{"*A"},StringSplitOptions.None)[1];
+							width = sizes.Split(new string[]{"*A"},StringSplitOptions.None)[0];
+							height = sizes.Split(new string[]{"*A"},StringSplitOptions.None)[1];
 						}
 							
 						n = n.Replace("_I_","");
-						if(!String.IsNullOrEmpty(w)){n = n.Replace(w,"");}
+						if(!String.IsNullOrEmpty(sizes)){n = n.Replace(sizes,"");}
 						n = n.Replace("*L","");
-						if(String.IsNullOrEmpty(file)){file = "0";}
-						if(String.IsNullOrEmpty(h)){h = "0";}
-						im.altezza = Convert.ToDouble(file);
-						im.larghezza = Convert.ToDouble(h);
+						if(String.IsNullOrEmpty(height)){height = "0";}
+						if(String.IsNullOrEmpty(width)){width = "0";}
+						im.altezza = Convert.ToDouble(height);
+						im.larghezza = Convert.ToDouble(width);
 						im.file = new Schema.OI.@file();
 						im.file.href = n.Trim();
 						par.elemento.Add(elm);
@@ -1157,8 +1149,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 						elm.metadato = "true";
 						elm.Item = new ZALVETIX.Schema.OI.IconaTipo();
 						ZALVETIX.Schema.OI.IconaTipo ico = (ZALVETIX.Schema.OI.IconaTipo)elm.Item;
-						string n = ecell_cell_value.Replace("_L_","");
-						ico.stringa_img_x_sost = n;
+						ico.stringa_img_x_sost = ecell_cell_value.Replace("_L_","");
 						par.elemento.Add(elm);
 						bt.paragrafo.Add(par);
 					}
@@ -1243,8 +1234,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 		/// </summary>
 		private static bool IsMarker(string text, string s)
 		{
-			bool match = ((text.Contains(String.Format(" {0}", s))) || (text.Contains(s) && text.IndexOf(s)==0)) && !IsPartOfSymbolicName(text, s);
-			return match;
+			return ((text.Contains(String.Format(" {0}", s))) || (text.Contains(s) && text.IndexOf(s)==0)) && !IsPartOfSymbolicName(text, s);
 		}
 		/// <summary>
 		/// Keys left missing get "" as their value, except the OI and table ids, which get new
@@ -1420,8 +1410,8 @@ namespace ZALVETIX.Imports.Exports.Tabella
 				if (xEKBNav.SelectSingleNode(String.Format("//ns:gruppo_logico[@id={0}]",
 				                                           XPathLiteral(infos["COD. GL:"])),nsman) != null) {
 					Console.Out.WriteLine("GL Exists");
-					if (infos.ContainsKey("REV. GL:") && infos["REV. GL:"]!=null && !infos["REV. GL:"].ToString().Equals("")) {
-						versione = (string)infos["REV. GL:"];
+					if (infos.ContainsKey("REV. GL:") && infos["REV. GL:"]!=null && !infos["REV. GL:"].Equals("")) {
+						versione = infos["REV. GL:"];
 						if (xEKBNav.SelectSingleNode(String.Format("//ns:EKB_piatto/ns:campo_GL/ns:gruppo_logico[@id={0} and ns:versione/@id={1}]",
 						                                       XPathLiteral(infos["COD. GL:"]),XPathLiteral(infos["REV. GL:"])), nsman) != null) {
 							gl = xEKBNav.SelectSingleNode(String.Format("//ns:gruppo_logico[@id={0} and ns:versione/@id={1}]",
@@ -1438,8 +1428,8 @@ namespace ZALVETIX.Imports.Exports.Tabella
 					else {
 						gl = xEKBNav.SelectSingleNode(String.Format("//ns:gruppo_logico[@id={0}]",
 						                                           XPathLiteral(infos["COD. GL:"])),nsman);
-						if (infos.ContainsKey("TIPO GL:") && infos["TIPO GL:"]!=null && !infos["TIPO GL:"].ToString().Equals(""))
-							gl.SelectSingleNode("attribute::tipo", nsman).SetValue((string)infos["TIPO GL:"]);
+						if (infos.ContainsKey("TIPO GL:") && infos["TIPO GL:"]!=null && !infos["TIPO GL:"].Equals(""))
+							gl.SelectSingleNode("attribute::tipo", nsman).SetValue(infos["TIPO GL:"]);
 					}
 					
 				}
@@ -1447,14 +1437,14 @@ namespace ZALVETIX.Imports.Exports.Tabella
 					// Unlike ElaborareEKBSetTabella, groups made here get parent="RootGL" and an
 					// empty mode.
 					string newGLString  = "<ns:gruppo_logico xmlns:ns='http://new.webservice.namespace' pos=\"1\" id=\"{0}\" parent=\"RootGL\" mode=\"\" livello=\"1\" tipo=\"{1}\"><ns:versione id=\"_REV_\"></ns:versione></ns:gruppo_logico>";
-					if (infos.ContainsKey("TIPO GL:") && infos["TIPO GL:"]!=null && !infos["TIPO GL:"].ToString().Equals(""))
+					if (infos.ContainsKey("TIPO GL:") && infos["TIPO GL:"]!=null && !infos["TIPO GL:"].Equals(""))
 						newGLString  = String.Format(newGLString,EscapeXml(infos["COD. GL:"]),EscapeXml(infos["TIPO GL:"]));
 					else
 						newGLString  = String.Format(newGLString,EscapeXml(infos["COD. GL:"]),"TABELLA");
 
-					if (infos.ContainsKey("REV. GL:") && infos["REV. GL:"]!=null && !infos["REV. GL:"].ToString().Equals("")) {
-						versione=(string)infos["REV. GL:"];
-						newGLString = newGLString.Replace("_REV_",EscapeXml((string)infos["REV. GL:"]));
+					if (infos.ContainsKey("REV. GL:") && infos["REV. GL:"]!=null && !infos["REV. GL:"].Equals("")) {
+						versione=infos["REV. GL:"];
+						newGLString = newGLString.Replace("_REV_",EscapeXml(infos["REV. GL:"]));
 						
 						xEKBNav.SelectSingleNode("//ns:EKB_piatto/ns:campo_GL",nsman).AppendChild(newGLString);
 						gl = xEKBNav.SelectSingleNode(String.Format("//ns:gruppo_logico[@id={0} and ns:versione/@id={1}]",
@@ -1550,8 +1540,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 		{
 			XmlDocument xEKB = new XmlDocument();
 			xEKB.Load(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("ZALVETIX.Author.zalvetix.imports.exports.tabella."+template));
-			ZALVETIX.Schema.OI.tabella tab = ZALRANEX.Utils.DeserializeObject(xEKB.DocumentElement.OuterXml,typeof(ZALVETIX.Schema.OI.tabella)) as ZALVETIX.Schema.OI.tabella;
-			return tab;
+			return ZALRANEX.Utils.DeserializeObject(xEKB.DocumentElement.OuterXml,typeof(ZALVETIX.Schema.OI.tabella)) as ZALVETIX.Schema.OI.tabella;
 		}
 	}
 }

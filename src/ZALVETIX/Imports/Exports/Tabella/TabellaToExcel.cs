@@ -41,8 +41,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
             
             // The resource name must match the embedded template exactly, otherwise the stream is
             // null and the package constructor fails.
-            Stream excelTabellaStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("ZALVETIX.Author.zalranex.spreadsheet.Resource.tabella_esempio.xlsx");
-            ExcelPackage xl = new ExcelPackage(excelTabellaStream);
+            ExcelPackage xl = new ExcelPackage(Assembly.GetExecutingAssembly().GetManifestResourceStream("ZALVETIX.Author.zalranex.spreadsheet.Resource.tabella_esempio.xlsx"));
             ExcelWorksheets sheets = xl.Workbook.Worksheets;
             ExcelWorksheet sheetI = sheets["INFO"];
             // t.id is read here before the null check below, so a null table throws at this line
@@ -69,16 +68,16 @@ namespace ZALVETIX.Imports.Exports.Tabella
                 sheetI.Cells["B13"].Value = t.preset_percentuali_colonne;
                 string titolo = "";
                 string sottotitolo = "";
-                string nota = "";
-                string titoloAPP = "";
+                string descrizionePrima = "";
+                string descrizioneDopo = "";
                 // Blocco Testo
                 XmlNode titoloNode = riferimenti.SelectSingleNode("descendant::ns:componente[ns:blocco_testo/@tipo='Titolo']/descendant::ns:UNI/text()", nsman);
                 XmlNode sottotitoloNode = riferimenti.SelectSingleNode("descendant::ns:componente[ns:blocco_testo/@tipo='Sottotitolo']/descendant::ns:UNI/text()", nsman);
                 // The Testo and Nota blocks are deserialized whole, so paragraphs, icons and
                 // images survive in the flattened markers; the title and subtitle take only the
                 // first UNI text node.
-                XmlNode notaNode = riferimenti.SelectSingleNode("descendant::ns:componente/ns:blocco_testo[@tipo='Testo']", nsman);
-                XmlNode titoloAPPNode = riferimenti.SelectSingleNode("descendant::ns:componente/ns:blocco_testo[@tipo='Nota']", nsman);
+                XmlNode descrizionePrimaNode = riferimenti.SelectSingleNode("descendant::ns:componente/ns:blocco_testo[@tipo='Testo']", nsman);
+                XmlNode descrizioneDopoNode = riferimenti.SelectSingleNode("descendant::ns:componente/ns:blocco_testo[@tipo='Nota']", nsman);
                 if (titoloNode != null)
                 {
                     titolo = titoloNode.Value;
@@ -87,30 +86,29 @@ namespace ZALVETIX.Imports.Exports.Tabella
                 {
                     sottotitolo = sottotitoloNode.Value;
                 }
-                if (notaNode != null)
+                if (descrizionePrimaNode != null)
                 {
-                    blocco_testo notaM = ZALRANEX.Utils.Deserialize(notaNode.OuterXml, typeof(blocco_testo), "http://new.webservice.namespace") as blocco_testo;
-                    if (notaM != null)
+                    blocco_testo descrizionePrimaBlocco = ZALRANEX.Utils.Deserialize(descrizionePrimaNode.OuterXml, typeof(blocco_testo), "http://new.webservice.namespace") as blocco_testo;
+                    if (descrizionePrimaBlocco != null)
                     {
-                        nota = GetBloccoTestoContent(notaM);
+                        descrizionePrima = GetBloccoTestoContent(descrizionePrimaBlocco);
                     }
                 }
-                if (titoloAPPNode != null)
+                if (descrizioneDopoNode != null)
                 {
-                    blocco_testo titoloA = ZALRANEX.Utils.Deserialize(titoloAPPNode.OuterXml, typeof(blocco_testo), "http://new.webservice.namespace") as blocco_testo;
-                    if (titoloA != null)
+                    blocco_testo descrizioneDopoBlocco = ZALRANEX.Utils.Deserialize(descrizioneDopoNode.OuterXml, typeof(blocco_testo), "http://new.webservice.namespace") as blocco_testo;
+                    if (descrizioneDopoBlocco != null)
                     {
-                        titoloAPP = GetBloccoTestoContent(titoloA);
+                        descrizioneDopo = GetBloccoTestoContent(descrizioneDopoBlocco);
                     }
                 }
                 sheetI.Cells["B14"].Value = titolo;
                 sheetI.Cells["B15"].Value = sottotitolo;
-                sheetI.Cells["B16"].Value = nota;
-                sheetI.Cells["B17"].Value = titoloAPP;
+                sheetI.Cells["B16"].Value = descrizionePrima;
+                sheetI.Cells["B17"].Value = descrizioneDopo;
                 #endregion
                 #region "Dati"
-                ExcelWorksheet sheetD = sheets["DATI"];
-                FillTable(sheetD, t);
+                FillTable(sheets["DATI"], t);
             }
             #endregion
             return xl;
@@ -122,8 +120,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
         /// </summary>
         public static ExcelPackage EKBToExcel(ZALVETIX.Schema.OI.tabella t, XmlDocument ekbDoc)
         {
-            Stream excelTabellaStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("ZALVETIX.Author.zalranex.spreadsheet.Resource.tabella_esempio.xlsx");
-            ExcelPackage xl = new ExcelPackage(excelTabellaStream);
+            ExcelPackage xl = new ExcelPackage(Assembly.GetExecutingAssembly().GetManifestResourceStream("ZALVETIX.Author.zalranex.spreadsheet.Resource.tabella_esempio.xlsx"));
             ExcelWorksheets sheets = xl.Workbook.Worksheets;
             ExcelWorksheet sheetI = sheets["INFO"];
             XmlElement riferimenti = ekbDoc.SelectSingleNode(string.Format("descendant::ns:riferimento_oi[descendant::ns:tabella/@id='{0}']", t.id), nsman) as XmlElement;
@@ -156,15 +153,15 @@ namespace ZALVETIX.Imports.Exports.Tabella
                 sheetI.Cells["B13"].Value = t.preset_percentuali_colonne;
                 string titolo = "";
                 string sottotitolo = "";
-                string nota = "";
-                string titoloApp = "";
+                string descrizionePrima = "";
+                string descrizioneDopo = "";
                 // Blocco Testo
                 XmlNode titoloNode = riferimenti.SelectSingleNode("descendant::ns:componente[ns:blocco_testo/@tipo='Titolo']/descendant::ns:UNI/text()", nsman);
                 XmlNode sottotitoloNode = riferimenti.SelectSingleNode("descendant::ns:componente[ns:blocco_testo/@tipo='Sottotitolo']/descendant::ns:UNI/text()", nsman);
                 // Unlike the OI export, note and Nota take only their first UNI text, so
                 // multi-paragraph content and icons are lost.
-                XmlNode notaNode = riferimenti.SelectSingleNode("descendant::ns:componente[ns:blocco_testo/@tipo='Testo']/descendant::ns:UNI/text()", nsman);
-                XmlNode titoloAppNode = riferimenti.SelectSingleNode("descendant::ns:componente[ns:blocco_testo/@tipo='Nota']/descendant::ns:UNI/text()", nsman);
+                XmlNode descrizionePrimaNode = riferimenti.SelectSingleNode("descendant::ns:componente[ns:blocco_testo/@tipo='Testo']/descendant::ns:UNI/text()", nsman);
+                XmlNode descrizioneDopoNode = riferimenti.SelectSingleNode("descendant::ns:componente[ns:blocco_testo/@tipo='Nota']/descendant::ns:UNI/text()", nsman);
                 if (titoloNode != null)
                 {
                     titolo = titoloNode.Value;
@@ -173,22 +170,21 @@ namespace ZALVETIX.Imports.Exports.Tabella
                 {
                     sottotitolo = sottotitoloNode.Value;
                 }
-                if (notaNode != null)
+                if (descrizionePrimaNode != null)
                 {
-                    nota = notaNode.Value;
+                    descrizionePrima = descrizionePrimaNode.Value;
                 }
-                if (titoloAppNode != null)
+                if (descrizioneDopoNode != null)
                 {
-                    titoloApp = titoloAppNode.Value;
+                    descrizioneDopo = descrizioneDopoNode.Value;
                 }
                 sheetI.Cells["B14"].Value = titolo;
                 sheetI.Cells["B15"].Value = sottotitolo;
-                sheetI.Cells["B16"].Value = nota;
-                sheetI.Cells["B17"].Value = titoloApp;
+                sheetI.Cells["B16"].Value = descrizionePrima;
+                sheetI.Cells["B17"].Value = descrizioneDopo;
                 #endregion
                 #region "Dati"
-                ExcelWorksheet sheetD = sheets["DATI"];
-                FillTable(sheetD, t);
+                FillTable(sheets["DATI"], t);
                 #endregion
             }
             return xl;
@@ -219,8 +215,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
                         // turned into dots because they are not allowed in Windows file names.
                         name += string.Format("_{0:s}", DateTime.Now);
                         name = name.Replace(":", ".");
-                        string nFile = Path.Combine(path, name+extension);
-                        xl.SaveAs(new FileInfo(nFile));
+                        xl.SaveAs(new FileInfo(Path.Combine(path, name+extension)));
                     }
                 }
                 else
@@ -268,7 +263,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
                         row_span = Convert.ToInt32(mCell.row_span);
                     }
                     // Contenuto !
-                    string blbl = "";
+                    string cellText = "";
                     // Only flusso content is written, and within it only blocco_testo components;
                     // any other content leaves the cell empty. A null Item throws.
                     if (mCell.Item.GetType().Equals(typeof(flusso)))
@@ -277,26 +272,25 @@ namespace ZALVETIX.Imports.Exports.Tabella
                         {
                             if (mFlusso.Item.GetType().Equals(typeof(blocco_testo)))
                             {
-                                blocco_testo bt = mFlusso.Item as blocco_testo;
-                                blbl += GetBloccoTestoContent( bt);
+                                cellText += GetBloccoTestoContent(mFlusso.Item as blocco_testo);
                             }
                         }
                     }
                     // Must run before writing, otherwise a value would land inside a range merged
                     // by a row above.
                     currentCell = GetActualCurrentCell(sheetD, actualRow, currentCell);
-                    sheetD.Cells[actualRow, currentCell].Value = blbl;
+                    sheetD.Cells[actualRow, currentCell].Value = cellText;
                     if (row_span > 1 || col_span > 1)
                     {
                         // Offsets from the anchor cell: row_span 2 and col_span 3 at (1,2) merge
                         // rows 1..2 and columns 2..4.
-                        int relativeRowFrom = (row_span - 1);
-                        int relativeRowColumn = (col_span - 1);
+                        int rowOffset = (row_span - 1);
+                        int columnOffset = (col_span - 1);
                         try
                         {
                             // A failed merge (e.g. overlapping an existing range) is only logged;
                             // the value has already been written.
-                            sheetD.Cells[actualRow, currentCell, actualRow + relativeRowFrom, currentCell + relativeRowColumn].Merge = true;
+                            sheetD.Cells[actualRow, currentCell, actualRow + rowOffset, currentCell + columnOffset].Merge = true;
                         }
                         catch(Exception ee)
                         {
