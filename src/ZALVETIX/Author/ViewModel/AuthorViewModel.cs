@@ -49,8 +49,7 @@ namespace ZALVETIX.Author.ViewModel
             catch (Exception) { }
 
             // Payload for ShowView is a two-element array: the view kind, then the code.
-            object[] tab = new object[2] { "OI", codice };
-            Mediator.NotifyColleagues("ZALVETIX.Author.MainWindow.ShowView", tab);
+            Mediator.NotifyColleagues("ZALVETIX.Author.MainWindow.ShowView", new object[2] { "OI", codice });
             Mediator.NotifyColleagues("ZALVETIX.Author.MainWindow.BringToFront", "");
         }
 
@@ -69,8 +68,7 @@ namespace ZALVETIX.Author.ViewModel
             }
             catch (Exception) { }
 
-            object[] tab = new object[2] { "EKB", codice };
-            Mediator.NotifyColleagues("ZALVETIX.Author.MainWindow.ShowView", tab);
+            Mediator.NotifyColleagues("ZALVETIX.Author.MainWindow.ShowView", new object[2] { "EKB", codice });
             Mediator.NotifyColleagues("ZALVETIX.Author.MainWindow.BringToFront", "");
         }
     }

@@ -200,8 +200,8 @@ namespace ZALVETIX.Author.ViewModel
                 Dictionary<string, string> packageInfo = ExcelToTabella.GetGLAndOIFromTabella(xlPackage);
                 // The spreadsheet header must provide both keys; if either is missing, the indexer
                 // throws before any background work starts.
-                string oiId = packageInfo["COD. OI:"].ToString().Trim();
-                string tabId = packageInfo["COD. TABELLA:"].ToString().Trim();
+                string oiId = packageInfo["COD. OI:"].Trim();
+                string tabId = packageInfo["COD. TABELLA:"].Trim();
 
                 bool notFound = false;
                 XmlNode firstOI = null;
@@ -240,10 +240,8 @@ namespace ZALVETIX.Author.ViewModel
                             // prefixes resolve in the copy.
                             XmlDocument xDoc = new XmlDocument(NSMan.NameTable);
 
-                            XmlNode xNode = ZALRANEX.Utils.NodeFromString(firstOI.OuterXml, xDoc);
-                            xDoc.AppendChild(xNode);
-                            XmlDocument newOI = ZALVETIX.Imports.Exports.Tabella.ExcelToTabella.ImportOISTabella(e.Argument as ExcelPackage, xDoc, true);
-                            e.Result = newOI;
+                            xDoc.AppendChild(ZALRANEX.Utils.NodeFromString(firstOI.OuterXml, xDoc));
+                            e.Result = ZALVETIX.Imports.Exports.Tabella.ExcelToTabella.ImportOISTabella(e.Argument as ExcelPackage, xDoc, true);
                         }
                         catch (Exception)
                         {
@@ -830,8 +828,7 @@ namespace ZALVETIX.Author.ViewModel
                     XmlDocument newXmlDoc = new XmlDocument();
                     newXmlDoc.XmlResolver = null;
                     newXmlDoc.LoadXml(newXml);
-                    EKB_piatto newEKB = GetEKBFlateFromXmlDocument(newXmlDoc);
-                    this.EKBReceived(newEKB);
+                    this.EKBReceived(GetEKBFlateFromXmlDocument(newXmlDoc));
                     IsNew = true;
                 }
                 catch (Exception) { }

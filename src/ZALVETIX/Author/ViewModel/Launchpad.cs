@@ -45,10 +45,10 @@ namespace ZALVETIX.Author.ViewModel
         {
             get
             {
-                var user = (string) Settings["username"];
+                var user = Settings["username"];
                 // A null password becomes an empty one, so the header is still built as "user:"
                 // with nothing after the colon.
-                var pw = Settings["password"] != null ? ((string) Settings["password"]).ToCharArray() : string.Empty.ToCharArray();
+                var pw = Settings["password"] != null ? Settings["password"].ToCharArray() : string.Empty.ToCharArray();
                 var sb = new StringBuilder();
                 sb.Append(pw);
                 // ISO-8859-1 bytes of "user:password" are Base64 encoded; for example "a:b" gives

@@ -340,8 +340,7 @@ namespace ZALVETIX.Author.ViewModel
         protected void NewOI(object input)
         {
             this.NewOI();
-            object[] returnArray1 = new object[] { "OI", "" };
-            this.Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", returnArray1);
+            this.Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", new object[] { "OI", "" });
             this.Mediator.NotifyColleagues<string>("ZALVETIX.Author.MainWindow.BringToFront", "");
         }
 
@@ -392,8 +391,7 @@ namespace ZALVETIX.Author.ViewModel
                             var returnObj = ZALRANEX.Utils.DeserializeObject(docx.DocumentElement.SelectSingleNode("//ns:riferimento_oi", NSMan).OuterXml, typeof(riferimento_oi), NSMan.LookupNamespace("ns"));
                             if (returnObj != null)
                             {
-                                var retObj = returnObj as riferimento_oi;
-                                ArtifactOBJ = retObj;
+                                ArtifactOBJ = returnObj as riferimento_oi;
                             }
                         }
                     }
@@ -407,8 +405,7 @@ namespace ZALVETIX.Author.ViewModel
                 Environment.CurrentDirectory = oldCurDir;
             }), System.Windows.Threading.DispatcherPriority.Normal);
 
-            object[] returnArray1 = new object[] { "OI", "" };
-            this.Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", returnArray1);
+            this.Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", new object[] { "OI", "" });
             this.Mediator.NotifyColleagues<string>("ZALVETIX.Author.MainWindow.BringToFront", "");
         }
         [MediatorMessageSink("ZALVETIX.Author.ViewModel.EKB.SetOISaved")]

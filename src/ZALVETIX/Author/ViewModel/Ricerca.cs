@@ -763,8 +763,7 @@ namespace ZALVETIX.Author.ViewModel
 			if(obj != null && obj.Length > 0) {
 				foreach (var item in obj)
 				{
-					EKBSearchByCodeResult tempObj = new EKBSearchByCodeResult(item);
-					Result.List.Add(tempObj);
+					Result.List.Add(new EKBSearchByCodeResult(item));
 				}
 			} else {
 				EKBSearchByCodeResult tempObj = new EKBSearchByCodeResult();
@@ -1007,8 +1006,7 @@ namespace ZALVETIX.Author.ViewModel
 					{
 						_oiDM.GetOIDetails(codice, versione, this);
 					}, DispatcherPriority.Background);
-				object[] objArray = {"OI", codice};
-				Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", objArray);
+				Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", new object[] {"OI", codice});
 			}
 			else if (ResultsAreOI && !string.IsNullOrEmpty(param))
 			{
@@ -1022,8 +1020,7 @@ namespace ZALVETIX.Author.ViewModel
 						else
 							_ekbDM.RestGetEKBDetails(codice, null, null, null);
 					}, DispatcherPriority.Background);
-				object[] param2 = {"EKB", codice};
-				Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", param2);
+				Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", new object[] {"EKB", codice});
 			}
 			else
 			{
@@ -1035,8 +1032,7 @@ namespace ZALVETIX.Author.ViewModel
 						else
 							_ekbDM.RestGetEKBDetails(codice, null, null, null);
 					}, DispatcherPriority.Background);
-				object[] param2 = {"EKB", codice};
-				Mediator.NotifyColleagues<object>("ZALVETIX.Author.MainWindow.ShowView", param2);
+				Mediator.NotifyColleagues<object>("ZALVETIX.Author.MainWindow.ShowView", new object[] {"EKB", codice});
 			}
 		}
 		
@@ -2154,8 +2150,7 @@ namespace ZALVETIX.Author.ViewModel
 			
 			// The search view is shown and brought to the front even when setting up the search
 			// failed.
-			object[] ob = {"Ricerca", ""};
-			Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", ob);
+			Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", new object[] {"Ricerca", ""});
 			Mediator.NotifyColleagues<string>("ZALVETIX.Author.MainWindow.BringToFront", "");
 		}
 	}

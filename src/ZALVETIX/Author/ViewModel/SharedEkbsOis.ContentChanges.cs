@@ -39,8 +39,7 @@ namespace ZALVETIX.Author.ViewModel
                     {
                         // This throws, and is logged below, when a riferimento_oi has no id text
                         // node. The remaining entries are still collected.
-                        string codeOi = el.SelectSingleNode("child::ns:id/text()", NSMan).Value;
-                        arr[i] = codeOi as Object;
+                        arr[i] = el.SelectSingleNode("child::ns:id/text()", NSMan).Value;
                     }
                     catch (Exception ex)
                     {

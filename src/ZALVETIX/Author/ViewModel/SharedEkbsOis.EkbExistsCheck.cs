@@ -237,8 +237,7 @@ namespace ZALVETIX.Author.ViewModel
         {
             if (_tablesHistory.Exists(t => t.Key == id))
             {
-                var p = _tablesHistory.Find(t => t.Key == id);
-                _tablesHistory.Remove(p);
+                _tablesHistory.Remove(_tablesHistory.Find(t => t.Key == id));
             }
             _tablesHistory.Add(new KeyValuePair<string, string>(id, xml));
         }
@@ -250,8 +249,7 @@ namespace ZALVETIX.Author.ViewModel
         {
             if (_tablesHistory.Exists(t => t.Key == id))
             {
-                var p = _tablesHistory.Find(t => t.Key == id);
-                _tablesHistory.Remove(p);
+                _tablesHistory.Remove(_tablesHistory.Find(t => t.Key == id));
             }
         }
 

@@ -174,8 +174,7 @@ namespace ZALVETIX.Author.ViewModel
 				dlg.FileName = EKBObj.codice + ".xml";
 				dlg.Filter = "xml (*.xml)|*.xml|All Files (*.*)|*.*";
 				dlg.InitialDirectory = _initialDirectory;
-				bool? visto = dlg.ShowDialog();
-				bool? flag = visto;
+				bool? flag = dlg.ShowDialog();
 				// The file is written only when the user confirms the dialog.
 				if (flag.GetValueOrDefault() == true && flag.HasValue)
 				{
@@ -243,8 +242,7 @@ namespace ZALVETIX.Author.ViewModel
 				OpenFileDialog dlg = new OpenFileDialog();
 				dlg.Filter = "xml (*.xml)|*.xml|All Files (*.*)|*.*";
 				dlg.InitialDirectory = _initialDirectory;
-				bool? visto = dlg.ShowDialog();
-				bool? flag = visto;
+				bool? flag = dlg.ShowDialog();
 				if (flag.GetValueOrDefault() == true && flag.HasValue)
 				{
 					try
@@ -301,8 +299,7 @@ namespace ZALVETIX.Author.ViewModel
 				OpenFileDialog dlg = new OpenFileDialog();
 				dlg.Filter = "EKB xml (*.xml)|EKB*.xml|All Files (*.*)|*.*";
 				dlg.InitialDirectory = base.Settings.SpecialFoldersProperty.ZalranexAuthorBackupDir.FullName;
-				bool? visto = dlg.ShowDialog();
-				bool? flag = visto;
+				bool? flag = dlg.ShowDialog();
 				if (flag.GetValueOrDefault() == true && flag.HasValue)
 				{
 					try
@@ -529,8 +526,7 @@ namespace ZALVETIX.Author.ViewModel
 				if (obj != null)
 				{
 					TreeHelper.SetPositions(ItemsControl);
-					riferimento_oi ote = obj as riferimento_oi;
-					ArtifactOBJ = ote;
+					ArtifactOBJ = obj as riferimento_oi;
 					ModifiedObjects.Clear();
 					IsStructureModified = true;
 					TreeViewHelper.ResetTreePositions(ItemsControl, Document, TreeHelper);
@@ -554,8 +550,7 @@ namespace ZALVETIX.Author.ViewModel
 				dlg.FileName = ((RiferimentoOITipo)OIObj).id + ".xml";
 				dlg.Filter = "xml (*.xml)|*.xml|All Files (*.*)|*.*";
 				dlg.InitialDirectory = _initialDirectory;
-				bool? visto = dlg.ShowDialog();
-				bool? flag = visto;
+				bool? flag = dlg.ShowDialog();
 				if (flag.GetValueOrDefault() == true && flag.HasValue)
 				{
 					_initialDirectory = Path.GetDirectoryName(dlg.FileName);

@@ -30,8 +30,8 @@ namespace ZALVETIX.Author.ViewModel
         private ObservableCollectionWithCurrent<string> _oiCanvas = new ObservableCollectionWithCurrent<string>();
         private string _translatedText = "";
         private string _sourceText;
-        private XmlNamespaceManager wm() { return NSMan; }
-        private XmlDocument wn() { return Document; }
+        private XmlNamespaceManager GetNamespaceManager() { return NSMan; }
+        private XmlDocument GetDocument() { return Document; }
         private object lockHandle = new object();
 
         public System.Windows.Input.ICommand MoveDownItemCommand
@@ -560,8 +560,7 @@ namespace ZALVETIX.Author.ViewModel
                         //Add the new paragraph
                         if (CurrentNode != null)
                         {
-                            string cnt = child.OuterXml;
-                            CurrentNode.CreateNavigator().InsertAfter(cnt);
+                            CurrentNode.CreateNavigator().InsertAfter(child.OuterXml);
                             // CurrentNode advances to each inserted paragraph so the next one is
                             // inserted after it. This keeps the imported paragraphs in their
                             // source order instead of reversing them.
@@ -1105,8 +1104,7 @@ namespace ZALVETIX.Author.ViewModel
             }
             catch (Exception ex)
             {
-                var tmp = string.Format("{0}: {1}\t{2}", ex.Source, ex.TargetSite, ex.Message);
-                ZALRANEX.Logger.EventLoggers.Instance.WriteError("ZALVETIX_Author", tmp);
+                ZALRANEX.Logger.EventLoggers.Instance.WriteError("ZALVETIX_Author", string.Format("{0}: {1}\t{2}", ex.Source, ex.TargetSite, ex.Message));
                 ekb = EKBObj;
             }
             return ekb;
@@ -1137,8 +1135,7 @@ namespace ZALVETIX.Author.ViewModel
             }
             catch (Exception ex)
             {
-                var tmp = string.Format("{0}: {1}\t{2}", ex.Source, ex.TargetSite, ex.Message);
-                ZALRANEX.Logger.EventLoggers.Instance.WriteError("ZALVETIX_Author", tmp);
+                ZALRANEX.Logger.EventLoggers.Instance.WriteError("ZALVETIX_Author", string.Format("{0}: {1}\t{2}", ex.Source, ex.TargetSite, ex.Message));
                 ekb = EKBObj;
             }
             return ekb;
@@ -1155,18 +1152,16 @@ namespace ZALVETIX.Author.ViewModel
 
             if (_artifact is EKB_piatto)
             {
-                var str = ZALRANEX.Utils.xmlObjectToString(typeof(EKB_piatto), _artifact, true, "ns",
-                    "http://new.webservice.namespace");
-                xmlDoc.LoadXml(str);
+                xmlDoc.LoadXml(ZALRANEX.Utils.xmlObjectToString(typeof(EKB_piatto), _artifact, true, "ns",
+                    "http://new.webservice.namespace"));
                 // For an EKB the result of the conversion replaces the loaded document, so any
                 // restructuring must be done in EKBFlatToNested.
                 xmlDoc = EKBFlatToNested(xmlDoc);
             }
             else
             {
-                var str = ZALRANEX.Utils.xmlObjectToString(typeof(riferimento_oi), _artifact, true, "ns",
-                    "http://new.webservice.namespace");
-                xmlDoc.LoadXml(str);
+                xmlDoc.LoadXml(ZALRANEX.Utils.xmlObjectToString(typeof(riferimento_oi), _artifact, true, "ns",
+                    "http://new.webservice.namespace"));
             }
 
             Document = xmlDoc;

@@ -178,7 +178,7 @@ namespace ZALVETIX.Author.ViewModel
                         {
                             // The snapshot is taken before the change, so undo restores the state
                             // from before the insert.
-                            History.Do(new Memento((XmlDocument)Document));
+                            History.Do(new Memento(Document));
                             // newGUID fills the group's own id in the template and modGUID fills
                             // the id of its new object; only modGUID is recorded in
                             // ModifiedObjects.
@@ -210,7 +210,7 @@ namespace ZALVETIX.Author.ViewModel
                         }
                         else if (parent.LocalName.Equals("contenuto"))
                         {
-                            History.Do(new Memento((XmlDocument)Document));
+                            History.Do(new Memento(Document));
 
                             String newGUID = Guid.NewGuid().ToString();
                             String modGUID = Guid.NewGuid().ToString();
@@ -271,7 +271,7 @@ namespace ZALVETIX.Author.ViewModel
                         XmlElement parent = gl.SelectSingleNode("parent::node()", NSMan) as XmlElement;
                         if (parent.LocalName.Equals("campo_GL"))
                         {
-                            History.Do(new Memento((XmlDocument)Document));
+                            History.Do(new Memento(Document));
                             String newGUID = Guid.NewGuid().ToString();
                             String modGUID = Guid.NewGuid().ToString();
 
@@ -294,7 +294,7 @@ namespace ZALVETIX.Author.ViewModel
                         }
                         else if (parent.LocalName.Equals("contenuto"))
                         {
-                            History.Do(new Memento((XmlDocument)Document));
+                            History.Do(new Memento(Document));
 
                             String newGUID = Guid.NewGuid().ToString();
                             String modGUID = Guid.NewGuid().ToString();
@@ -345,7 +345,7 @@ namespace ZALVETIX.Author.ViewModel
                     XmlElement gl = n as XmlElement;
                     if (gl != null)
                     {
-                        History.Do(new Memento((XmlDocument)Document));
+                        History.Do(new Memento(Document));
                         DeleteGLAncestors(gl);
 
                         // The artifact object is rebuilt from the XML after the delete, so the
@@ -380,7 +380,7 @@ namespace ZALVETIX.Author.ViewModel
                             // is taken.
                             if (gl.PreviousSibling != null)
                             {
-                                History.Do(new Memento((XmlDocument)Document));
+                                History.Do(new Memento(Document));
 
                                 IsRefreshDeferred = true;
                                 // InsertBefore with a node already in the tree moves it, so this
@@ -403,7 +403,7 @@ namespace ZALVETIX.Author.ViewModel
                             // wrapper's sibling and not on gl's.
                             if (parent.PreviousSibling != null)
                             {
-                                History.Do(new Memento((XmlDocument)Document));
+                                History.Do(new Memento(Document));
 
                                 XmlElement grandParent = parent.ParentNode as XmlElement;
 
@@ -444,7 +444,7 @@ namespace ZALVETIX.Author.ViewModel
                         {
                             if (gl.NextSibling != null)
                             {
-                                History.Do(new Memento((XmlDocument)Document));
+                                History.Do(new Memento(Document));
 
                                 IsRefreshDeferred = true;
                                 // InsertAfter with the next sibling as reference moves gl past it.
@@ -463,7 +463,7 @@ namespace ZALVETIX.Author.ViewModel
                         {
                             if (parent.NextSibling != null)
                             {
-                                History.Do(new Memento((XmlDocument)Document));
+                                History.Do(new Memento(Document));
 
                                 XmlElement grandParent = parent.ParentNode as XmlElement;
 
@@ -500,7 +500,7 @@ namespace ZALVETIX.Author.ViewModel
                     if (gl != null)
                     {
                         // Takes a snapshot even though copying does not change the document.
-                        History.Do(new Memento((XmlDocument)Document));
+                        History.Do(new Memento(Document));
                         // Only the OuterXml string is stored, so later edits to the source group
                         // do not change what gets pasted.
                         ZALVETIX.Author.Plugin.Artifacts.XML.Manager.GLClipboard.AddFirst(gl.OuterXml);
@@ -513,16 +513,16 @@ namespace ZALVETIX.Author.ViewModel
         /// Pastes the most recent clipboard group after the target node. The table converter is
         /// paused for the whole paste and resumed near the end.
         /// </summary>
-        private void PasteGL(object nnode)
+        private void PasteGL(object node)
         {
             PauseTableConverter = true;
-            XmlNode n = nnode as XmlNode;
+            XmlNode n = node as XmlNode;
             if (n != null && n.NodeType == XmlNodeType.Element)
             {
                 // A riferimento_oi is accepted as a paste target as well as a gruppo_logico.
                 if (n.LocalName.Equals("gruppo_logico") || n.LocalName.Equals("riferimento_oi"))
                 {
-                    History.Do(new Memento((XmlDocument)Document));
+                    History.Do(new Memento(Document));
 
                     // First is the newest entry, because CopyGL adds with AddFirst.
                     string oxml = ZALVETIX.Author.Plugin.Artifacts.XML.Manager.GLClipboard.First.Value;
@@ -710,7 +710,7 @@ namespace ZALVETIX.Author.ViewModel
                     {
                         // The leading // searches the whole owner document for a tabella with an
                         // id, not only inside node.
-                        if (node.SelectSingleNode("//ns:tabella/@id", wm()) != null)
+                        if (node.SelectSingleNode("//ns:tabella/@id", GetNamespaceManager()) != null)
                         {
                             tabella tab = tabella.Deserialize(node.OuterXml);
 
@@ -721,12 +721,12 @@ namespace ZALVETIX.Author.ViewModel
                                 string
                                     curDir = Environment.CurrentDirectory;
 
-                                var openFileDialog = new Microsoft.Win32.SaveFileDialog()
+                                var saveFileDialog = new Microsoft.Win32.SaveFileDialog()
                                 {
                                     Filter = "Excel 2007/2010 (*.xlsx)|*.xlsx|All Files (*.*)|*.*",
                                     FileName = CurrentTabellaID + ".xlsx",
                                 };
-                                bool? success = openFileDialog.ShowDialog();
+                                bool? success = saveFileDialog.ShowDialog();
                                 if (success == true)
                                 {
                                     ExcelPackage pack = null;
@@ -736,16 +736,16 @@ namespace ZALVETIX.Author.ViewModel
                                     // is written.
                                     if (IsEKB)
                                     {
-                                        pack = TabellaToExcel.EKBToExcel(tab, wn());
+                                        pack = TabellaToExcel.EKBToExcel(tab, GetDocument());
                                     }
                                     else if (IsOI)
                                     {
-                                        pack = TabellaToExcel.OIToExcel(tab, wn());
+                                        pack = TabellaToExcel.OIToExcel(tab, GetDocument());
                                     }
 
                                     if (pack != null)
                                     {
-                                        TabellaToExcel.SaveExcelToFile(openFileDialog.FileName, pack);
+                                        TabellaToExcel.SaveExcelToFile(saveFileDialog.FileName, pack);
                                     }
                                 }
 
@@ -770,20 +770,19 @@ namespace ZALVETIX.Author.ViewModel
                 (
                     () =>
                     {
-                        if (node.SelectSingleNode("//ns:tabella/@id", wm()) != null)
+                        if (node.SelectSingleNode("//ns:tabella/@id", GetNamespaceManager()) != null)
                         {
                             tabella tab = tabella.Deserialize(node.OuterXml);
 
                             if (tab != null)
                             {
-                                object[] obj = { "Tabella", string.Empty };
                                 // The view is shown first, so that it is there to receive the
                                 // package sent next.
-                                this.Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", obj);
+                                this.Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", new object[] { "Tabella", string.Empty });
                                 if (IsEKB)
-                                    this.Mediator.NotifyColleagues<ExcelPackage>("ZALRANEX.SendExcelPackage", TabellaToExcel.EKBToExcel(tab, wn()));
+                                    this.Mediator.NotifyColleagues<ExcelPackage>("ZALRANEX.SendExcelPackage", TabellaToExcel.EKBToExcel(tab, GetDocument()));
                                 else if (IsOI)
-                                    this.Mediator.NotifyColleagues<ExcelPackage>("ZALRANEX.SendExcelPackage", TabellaToExcel.OIToExcel(tab, wn()));
+                                    this.Mediator.NotifyColleagues<ExcelPackage>("ZALRANEX.SendExcelPackage", TabellaToExcel.OIToExcel(tab, GetDocument()));
                             }
                         }
                     }
@@ -806,7 +805,7 @@ namespace ZALVETIX.Author.ViewModel
                         string
                             curDir = System.Environment.CurrentDirectory;
 
-                        if (node.SelectSingleNode("//ns:tabella/@id", wm()) != null)
+                        if (node.SelectSingleNode("//ns:tabella/@id", GetNamespaceManager()) != null)
                         {
                             tabella tab = tabella.Deserialize(node.OuterXml);
 
@@ -847,35 +846,33 @@ namespace ZALVETIX.Author.ViewModel
                                                             try
                                                             {
                                                                 XmlDocument
-                                                                    nn = null,
-                                                                    ndoc = null;
+                                                                    importedDoc = null,
+                                                                    sourceDoc = null;
 
                                                                 if (IsEKB)
                                                                 {
-                                                                    XmlNode node2 = node.SelectSingleNode("ancestor-or-self::ns:riferimento_oi", wm());
+                                                                    XmlNode oiNode = node.SelectSingleNode("ancestor-or-self::ns:riferimento_oi", GetNamespaceManager());
 
                                                                     // For an EKB only the enclosing riferimento_oi is
                                                                     // copied into a separate document that shares the
                                                                     // name table, so the import works on that object
                                                                     // alone.
-                                                                    ndoc = new XmlDocument(wm().NameTable);
+                                                                    sourceDoc = new XmlDocument(GetNamespaceManager().NameTable);
 
-                                                                    XmlNode n = ZALRANEX.Utils.NodeFromString(node2.OuterXml, ndoc);
-
-                                                                    ndoc.AppendChild(n);
+                                                                    sourceDoc.AppendChild(ZALRANEX.Utils.NodeFromString(oiNode.OuterXml, sourceDoc));
                                                                 }
                                                                 else if (IsOI)
                                                                 {
                                                                     // For an OI the whole document is deep-cloned, so
                                                                     // the import never edits the live document directly.
-                                                                    ndoc = wn().CloneNode(true) as XmlDocument;
+                                                                    sourceDoc = GetDocument().CloneNode(true) as XmlDocument;
                                                                 }
 
-                                                                nn = ZALVETIX.Imports.Exports.Tabella.ExcelToTabella.ImportOISTabella(ofd.FileName, ndoc, node, true);
+                                                                importedDoc = ZALVETIX.Imports.Exports.Tabella.ExcelToTabella.ImportOISTabella(ofd.FileName, sourceDoc, node, true);
 
                                                                 // A null or failed result ends up in the error
                                                                 // branch of RunWorkerCompleted.
-                                                                e.Result = nn;
+                                                                e.Result = importedDoc;
                                                             }
                                                             catch (Exception)
                                                             {
@@ -902,7 +899,7 @@ namespace ZALVETIX.Author.ViewModel
                                                             PauseTableConverter = true;
 
                                                         XmlDocument xmlDoc = e.Result as XmlDocument;
-                                                        object nnn = null;
+                                                        object importedArtifact = null;
                                                         // The root name of the result decides how it is
                                                         // applied: EKB_piatto replaces the whole artifact,
                                                         // and riferimento_oi either updates references in
@@ -910,18 +907,18 @@ namespace ZALVETIX.Author.ViewModel
                                                         if (xmlDoc.DocumentElement.LocalName.Equals("EKB_piatto"))
                                                         {
                                                             CanValidate = true;
-                                                            nnn = ZALRANEX.Utils.DeserializeObject(xmlDoc.InnerXml, typeof(EKB_piatto), wm().LookupNamespace("ns"));
+                                                            importedArtifact = ZALRANEX.Utils.DeserializeObject(xmlDoc.InnerXml, typeof(EKB_piatto), GetNamespaceManager().LookupNamespace("ns"));
 
-                                                            if (nnn != null)
-                                                                if (nnn is EKB_piatto)
+                                                            if (importedArtifact != null)
+                                                                if (importedArtifact is EKB_piatto)
                                                                 {
                                                                     // Replacing ArtifactOBJ rebuilds the tree, so
                                                                     // positions are reset against the new document right
                                                                     // after.
-                                                                    this.ArtifactOBJ = nnn as EKB_piatto;
+                                                                    this.ArtifactOBJ = importedArtifact as EKB_piatto;
 
                                                                     //requires binding to an XmlNode
-                                                                    TreeViewHelper.ResetTreePositions(this.ItemsControl, wn(), this.TreeHelper);
+                                                                    TreeViewHelper.ResetTreePositions(this.ItemsControl, GetDocument(), this.TreeHelper);
                                                                 }
 
                                                             IsStructureModified = true;
@@ -930,7 +927,7 @@ namespace ZALVETIX.Author.ViewModel
                                                         {
                                                             if (IsEKB)
                                                             {
-                                                                string importedOIid = xmlDoc.SelectSingleNode("ns:riferimento_oi/ns:id", wm()).InnerText;
+                                                                string importedOIid = xmlDoc.SelectSingleNode("ns:riferimento_oi/ns:id", GetNamespaceManager()).InnerText;
                                                                 string importedOIXML = xmlDoc.DocumentElement.InnerXml;
 
                                                                 IsRefreshDeferred = true;
@@ -938,7 +935,7 @@ namespace ZALVETIX.Author.ViewModel
                                                                 // In an EKB the same object can be referenced more
                                                                 // than once; every riferimento_oi with the imported
                                                                 // id gets the new content.
-                                                                foreach (XmlNode nodeToRefresh in wn().SelectNodes(string.Format("//ns:riferimento_oi[ns:id='{0}']", importedOIid), wm()))
+                                                                foreach (XmlNode nodeToRefresh in GetDocument().SelectNodes(string.Format("//ns:riferimento_oi[ns:id='{0}']", importedOIid), GetNamespaceManager()))
                                                                 {
                                                                     // Only the inner XML is replaced, so the reference
                                                                     // elements themselves and their attributes stay as
@@ -963,16 +960,16 @@ namespace ZALVETIX.Author.ViewModel
                                                             else
                                                             {
                                                                 CanValidate = true;
-                                                                nnn = ZALRANEX.Utils.DeserializeObject(xmlDoc.InnerXml, typeof(riferimento_oi), wm().LookupNamespace("ns"));
+                                                                importedArtifact = ZALRANEX.Utils.DeserializeObject(xmlDoc.InnerXml, typeof(riferimento_oi), GetNamespaceManager().LookupNamespace("ns"));
 
-                                                                if (nnn != null)
+                                                                if (importedArtifact != null)
                                                                 {
-                                                                    if (nnn is riferimento_oi)
+                                                                    if (importedArtifact is riferimento_oi)
                                                                     {
-                                                                        this.ArtifactOBJ = nnn as riferimento_oi;
+                                                                        this.ArtifactOBJ = importedArtifact as riferimento_oi;
 
                                                                         //requires binding to an XmlNode
-                                                                        TreeViewHelper.ResetTreePositions(this.ItemsControl, wn(), this.TreeHelper);
+                                                                        TreeViewHelper.ResetTreePositions(this.ItemsControl, GetDocument(), this.TreeHelper);
                                                                     }
                                                                 }
 

@@ -642,8 +642,7 @@ namespace ZALVETIX.Author.ViewModel
                                 XmlElement current = param as XmlElement;
                                 if (!current.HasAttribute("meaning_description"))
                                 {
-                                    XmlAttribute desc = Document.CreateAttribute("meaning_description");
-                                    current.Attributes.Append(desc);
+                                    current.Attributes.Append(Document.CreateAttribute("meaning_description"));
                                 }
                             }
                         });

@@ -510,8 +510,7 @@ namespace ZALVETIX.Author.ViewModel
                 if (!temp.HasChildNodes)
                 {
                     History.Do(new Memento(Document));
-                    string immagine = Resources.box_ancorato_contenuto_testo;
-                    temp.CreateNavigator().AppendChild(immagine);
+                    temp.CreateNavigator().AppendChild(Resources.box_ancorato_contenuto_testo);
 
                     string flagriferimento = temp.SelectSingleNode("ancestor::ns:riferimento_oi", NSMan).SelectSingleNode("child::ns:id", NSMan)
                             .InnerText;
@@ -535,8 +534,7 @@ namespace ZALVETIX.Author.ViewModel
                 if (!temp.HasChildNodes)
                 {
                     History.Do(new Memento(Document));
-                    string immagine = Resources.box_ancorato_contenuto_immagine;
-                    temp.CreateNavigator().AppendChild(immagine);
+                    temp.CreateNavigator().AppendChild(Resources.box_ancorato_contenuto_immagine);
 
                     string flagriferimento = temp.SelectSingleNode("ancestor::ns:riferimento_oi", NSMan).SelectSingleNode("child::ns:id", NSMan)
                             .InnerText;
@@ -562,8 +560,7 @@ namespace ZALVETIX.Author.ViewModel
                 if (temp.HasChildNodes)
                 {
                     History.Do(new Memento(Document));
-                    var tempfigli = temp.SelectSingleNode("child::node()", NSMan) as XmlElement;
-                    temp.RemoveChild(tempfigli);
+                    temp.RemoveChild(temp.SelectSingleNode("child::node()", NSMan) as XmlElement);
 
                     string flagriferimento = temp.SelectSingleNode("ancestor::ns:riferimento_oi", NSMan).SelectSingleNode("child::ns:id", NSMan)
                             .InnerText;
@@ -589,16 +586,16 @@ namespace ZALVETIX.Author.ViewModel
                 // other kind is left alone.
                 if (temp.HasChildNodes)
                 {
-                    var tempfigli = temp.SelectSingleNode("child::node()", NSMan) as XmlElement;
-                    var temptempfigli = tempfigli.SelectSingleNode("child::node()", NSMan) as XmlElement;
+                    var boxContent = temp.SelectSingleNode("child::node()", NSMan) as XmlElement;
+                    var contentElement = boxContent.SelectSingleNode("child::node()", NSMan) as XmlElement;
 
-                    if (temptempfigli.LocalName.Equals("immagine"))
+                    if (contentElement.LocalName.Equals("immagine"))
                     {
                         History.Do(new Memento(Document));
                         string contenuto = Resources.box_ancorato_contenuto_testo;
                         // ReplaceSelf swaps the whole content wrapper, not just its inner element.
                         // The new resource brings its own wrapper.
-                        tempfigli.CreateNavigator().ReplaceSelf(contenuto);
+                        boxContent.CreateNavigator().ReplaceSelf(contenuto);
 
                         string flagriferimento = temp.SelectSingleNode("ancestor::ns:riferimento_oi", NSMan).SelectSingleNode("child::ns:id", NSMan)
                             .InnerText;
@@ -608,11 +605,11 @@ namespace ZALVETIX.Author.ViewModel
                         }
                         OnPropertyChanged("Document");
                     }
-                    else if (temptempfigli.LocalName.Equals("flusso_testo"))
+                    else if (contentElement.LocalName.Equals("flusso_testo"))
                     {
                         History.Do(new Memento(Document));
                         string contenuto = Resources.box_ancorato_contenuto_immagine;
-                        tempfigli.CreateNavigator().ReplaceSelf(contenuto);
+                        boxContent.CreateNavigator().ReplaceSelf(contenuto);
 
                         string flagriferimento = temp.SelectSingleNode("ancestor::ns:riferimento_oi", NSMan).SelectSingleNode("child::ns:id", NSMan)
                             .InnerText;
@@ -634,17 +631,17 @@ namespace ZALVETIX.Author.ViewModel
         {
             if (CurrentNode != null && CurrentNode.NodeType == XmlNodeType.Element)
             {
-                var nodo = CurrentNode as XmlElement;
+                var nodo = CurrentNode;
                 if (nodo.LocalName.Equals("box_ancorato") && nodo.HasChildNodes)
                 {
-                    var tempfigli = nodo.SelectSingleNode("child::node()", NSMan) as XmlElement;
-                    var temptempfigli = tempfigli.SelectSingleNode("child::node()", NSMan) as XmlElement;
+                    var boxContent = nodo.SelectSingleNode("child::node()", NSMan) as XmlElement;
+                    var contentElement = boxContent.SelectSingleNode("child::node()", NSMan) as XmlElement;
 
-                    if (temptempfigli.LocalName.Equals("flusso_testo"))
+                    if (contentElement.LocalName.Equals("flusso_testo"))
                     {
                         History.Do(new Memento(Document));
                         string contenuto = Resources.box_ancorato_contenuto_immagine;
-                        tempfigli.CreateNavigator().ReplaceSelf(contenuto);
+                        boxContent.CreateNavigator().ReplaceSelf(contenuto);
 
                         string flagriferimento = nodo.SelectSingleNode("ancestor::ns:riferimento_oi", NSMan).SelectSingleNode("child::ns:id", NSMan)
                             .InnerText;
@@ -665,17 +662,17 @@ namespace ZALVETIX.Author.ViewModel
         {
             if (CurrentNode != null && CurrentNode.NodeType == XmlNodeType.Element)
             {
-                var nodo = CurrentNode as XmlElement;
+                var nodo = CurrentNode;
                 if (nodo.LocalName.Equals("box_ancorato") && nodo.HasChildNodes)
                 {
-                    var tempfigli = nodo.SelectSingleNode("child::node()", NSMan) as XmlElement;
-                    var temptempfigli = tempfigli.SelectSingleNode("child::node()", NSMan) as XmlElement;
+                    var boxContent = nodo.SelectSingleNode("child::node()", NSMan) as XmlElement;
+                    var contentElement = boxContent.SelectSingleNode("child::node()", NSMan) as XmlElement;
 
-                    if (temptempfigli.LocalName.Equals("immagine"))
+                    if (contentElement.LocalName.Equals("immagine"))
                     {
                         History.Do(new Memento(Document));
                         string contenuto = Resources.box_ancorato_contenuto_testo;
-                        tempfigli.CreateNavigator().ReplaceSelf(contenuto);
+                        boxContent.CreateNavigator().ReplaceSelf(contenuto);
 
                         string flagriferimento = nodo.SelectSingleNode("ancestor::ns:riferimento_oi", NSMan).SelectSingleNode("child::ns:id", NSMan)
                             .InnerText;

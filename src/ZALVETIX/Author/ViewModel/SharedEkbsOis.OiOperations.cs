@@ -49,10 +49,10 @@ namespace ZALVETIX.Author.ViewModel
                             // directly under a versione element; any other position leaves the
                             // document unchanged. parentEl and grandParentEl are used without a
                             // null check.
-                            XmlElement parentEl = xEl.SelectSingleNode("parent::node()", wm()) as XmlElement;
+                            XmlElement parentEl = xEl.SelectSingleNode("parent::node()", GetNamespaceManager()) as XmlElement;
                             if (parentEl.LocalName.Equals("contenuto"))
                             {
-                                XmlElement grandParentEl = parentEl.SelectSingleNode("parent::node()", wm()) as XmlElement;
+                                XmlElement grandParentEl = parentEl.SelectSingleNode("parent::node()", GetNamespaceManager()) as XmlElement;
                                 if (grandParentEl.LocalName.Equals("versione"))
                                 {
                                     // The snapshot is taken before the fragment is inserted, so
@@ -84,7 +84,7 @@ namespace ZALVETIX.Author.ViewModel
                                     {
                                         // Selection moves to the first unit reference inside the
                                         // pasted copy.
-                                        this.CurrentNode = parentEl.NextSibling.SelectSingleNode("descendant::ns:riferimento_oi", wm()) as XmlElement;
+                                        this.CurrentNode = parentEl.NextSibling.SelectSingleNode("descendant::ns:riferimento_oi", GetNamespaceManager()) as XmlElement;
                                     }
                                     if (IsEdit)
                                     {
@@ -94,18 +94,18 @@ namespace ZALVETIX.Author.ViewModel
                                     // The search covers only the pasted copy, so a copy marked
                                     // 'da_ricerca' takes this branch before the identifier
                                     // question is asked.
-                                    XmlElement currentUnitEl = addedOiNode != null ? addedOiNode.SelectSingleNode("descendant-or-self::ns:riferimento_oi[@controllo = 'da_ricerca']", wm()) as XmlElement : null;
+                                    XmlElement currentUnitEl = addedOiNode != null ? addedOiNode.SelectSingleNode("descendant-or-self::ns:riferimento_oi[@controllo = 'da_ricerca']", GetNamespaceManager()) as XmlElement : null;
                                     if(currentUnitEl != null)
                                     {
                                         //don't ask to modify id and recover actual document from server
-                                        if(currentUnitEl.HasAttribute("controllo") && !String.IsNullOrEmpty(currentUnitEl.GetAttribute("controllo")) && currentUnitEl.GetAttribute("controllo").Equals("da_ricerca") && currentUnitEl.SelectSingleNode("child::ns:id/text()", wm()) != null && currentUnitEl.SelectSingleNode("child::ns:versione/text()", wm()) != null)
+                                        if(currentUnitEl.HasAttribute("controllo") && !String.IsNullOrEmpty(currentUnitEl.GetAttribute("controllo")) && currentUnitEl.GetAttribute("controllo").Equals("da_ricerca") && currentUnitEl.SelectSingleNode("child::ns:id/text()", GetNamespaceManager()) != null && currentUnitEl.SelectSingleNode("child::ns:versione/text()", GetNamespaceManager()) != null)
                                         {
                                             // Get the actual version of the Dependency. Typically the first version as default
-                                            String oiID = currentUnitEl.SelectSingleNode("child::ns:id/text()", wm()).Value;
+                                            String oiID = currentUnitEl.SelectSingleNode("child::ns:id/text()", GetNamespaceManager()).Value;
                                             // The id and version text nodes are both checked in
                                             // the condition above, so reading Value here does not
                                             // hit a null.
-                                            String oiVersion = currentUnitEl.SelectSingleNode("child::ns:versione/text()", wm()).Value;
+                                            String oiVersion = currentUnitEl.SelectSingleNode("child::ns:versione/text()", GetNamespaceManager()).Value;
 
                                             this.CurrentOI = currentUnitEl;
                                             this.OnPropertyChanged("Document");
@@ -141,7 +141,7 @@ namespace ZALVETIX.Author.ViewModel
                                                 // Assumes the reference has an id child; if it is
                                                 // missing, InnerText is read on null and the
                                                 // exception is not caught here.
-                                                String oiID = oiNode.SelectSingleNode("child::ns:id", wm()).InnerText;
+                                                String oiID = oiNode.SelectSingleNode("child::ns:id", GetNamespaceManager()).InnerText;
                                                 if (!String.IsNullOrEmpty(oiID) && !ModifiedObjects.Contains(oiID))
                                                 {
                                                     this.ModifiedObjects.Add(oiID);
@@ -167,22 +167,22 @@ namespace ZALVETIX.Author.ViewModel
                         }
                         else if (this.IsOI)
                         {
-                            // In unit mode, the snapshot is taken of the whole wn() document.
-                            this.History.Do(new Memento(wn()));
+                            // In unit mode, the snapshot is taken of the whole GetDocument() document.
+                            this.History.Do(new Memento(GetDocument()));
 
-                            // The parser shares the name table of the wm() manager and has no
+                            // The parser shares the name table of the GetNamespaceManager() manager and has no
                             // resolver, so external references in the pasted markup are not
                             // fetched.
-                            XmlDocument oiDom = new XmlDocument(wm().NameTable) { XmlResolver = null };
+                            XmlDocument oiDom = new XmlDocument(GetNamespaceManager().NameTable) { XmlResolver = null };
                             oiDom.LoadXml(Manager.OIClipboard.First.Value);
                             // The first unit reference found anywhere in the clipboard markup is
                             // used; if there is none, SelectSingleNode returns null and OuterXml
                             // throws.
-                            String oiInnerXml = oiDom.DocumentElement.SelectSingleNode("//ns:riferimento_oi", wm()).OuterXml;
+                            String oiInnerXml = oiDom.DocumentElement.SelectSingleNode("//ns:riferimento_oi", GetNamespaceManager()).OuterXml;
 
                             this.CurrentNode = null;
 
-                            Object obj = Utils.DeserializeObject(oiInnerXml, typeof(ZALVETIX.Schema.OI.riferimento_oi), wm().LookupNamespace("ns"));
+                            Object obj = Utils.DeserializeObject(oiInnerXml, typeof(ZALVETIX.Schema.OI.riferimento_oi), GetNamespaceManager().LookupNamespace("ns"));
                             if (obj != null)
                             {
                                 this.TreeHelper.SetPositions(this.ItemsControl);
@@ -227,7 +227,7 @@ namespace ZALVETIX.Author.ViewModel
 
                                 // Tree positions are rebuilt after ArtifactOBJ has been replaced,
                                 // using the positions saved before the change.
-                                TreeViewHelper.ResetTreePositions(this.ItemsControl, wn(), TreeHelper);
+                                TreeViewHelper.ResetTreePositions(this.ItemsControl, GetDocument(), TreeHelper);
                             }
                         }
 
@@ -325,9 +325,9 @@ namespace ZALVETIX.Author.ViewModel
             {
                 try
                 {
-                    foreach (XmlNode nn in nodeRifCodList)
+                    foreach (XmlNode codiceNode in nodeRifCodList)
                     {
-                        nodeRif.RemoveChild(nn);
+                        nodeRif.RemoveChild(codiceNode);
                     }
                 }
                 catch (Exception ee) { Console.WriteLine(ee.Message); }
@@ -405,14 +405,14 @@ namespace ZALVETIX.Author.ViewModel
                             grandParentEl.RemoveChild(parentEl);
                             if (string.IsNullOrEmpty(grandParentEl.InnerXml.Trim()))
                             {
-                                string newGruppoLogicoId = System.Guid.NewGuid().ToString();
+                                string newOiId = System.Guid.NewGuid().ToString();
                                 DateTime time = DateTime.Now;
                                 // The "s" format gives a sortable local time with no offset, for
                                 // example 2024-05-01T14:03:09.
                                 string newTime = String.Format("{0:s}", time);
 
                                 string newAddedXml = Resources.contenuto_riferimento_oi;
-                                newAddedXml = String.Format(newAddedXml, newGruppoLogicoId, newTime, EKBObj.codice, Settings["Tipo_OI_Default"]);
+                                newAddedXml = String.Format(newAddedXml, newOiId, newTime, EKBObj.codice, Settings["Tipo_OI_Default"]);
 
                                 // Clearing InnerXml also removes any whitespace text left over
                                 // before the template is appended.
@@ -461,11 +461,11 @@ namespace ZALVETIX.Author.ViewModel
                         {
                             this.History.Do(new Memento(this.Document));
 
-                            string newOiId = System.Guid.NewGuid().ToString();
                             string newGLid = System.Guid.NewGuid().ToString();
+                            string newOiId = System.Guid.NewGuid().ToString();
 
                             string newAddedXml = Resources.contenuto_gruppo_logico;
-                            newAddedXml = String.Format(newAddedXml, newOiId, newGLid, EKBObj.codice, Settings["Tipo_GL_Default"], Settings["Tipo_OI_Default"]);
+                            newAddedXml = String.Format(newAddedXml, newGLid, newOiId, EKBObj.codice, Settings["Tipo_GL_Default"], Settings["Tipo_OI_Default"]);
                             // The template is wrapped in a contenuto with the ns namespace
                             // declared, so its prefixed elements parse and the element can take
                             // the old one's place.
@@ -606,16 +606,16 @@ namespace ZALVETIX.Author.ViewModel
                     XmlNamespaceManager nsMgr = Utils.GetNamespaceManagerFromXmlNode(xnode);
                     foreach (XmlNode oiNode in xnode.SelectNodes("descendant-or-self::ns:riferimento_oi", nsMgr))
                     {
-                        XmlElement node2 = oiNode as XmlElement;
-                        if (!IsNodeReadOnly(node2))
+                        XmlElement oiEl = oiNode as XmlElement;
+                        if (!IsNodeReadOnly(oiEl))
                         {
-                            XmlNode tagNode = node2.SelectSingleNode("descendant::ns:categoria", nsMgr);
+                            XmlNode tagNode = oiEl.SelectSingleNode("descendant::ns:categoria", nsMgr);
                             if (tagNode != null)
                             {
                                 tagNode.InnerXml = tagValue;
                             }
 
-                            string oiId = node2.SelectSingleNode("child::ns:id", NSMan).InnerText;
+                            string oiId = oiEl.SelectSingleNode("child::ns:id", NSMan).InnerText;
                             if (!String.IsNullOrEmpty(oiId) && !ModifiedObjects.Contains(oiId))
                             {
                                 this.ModifiedObjects.Add(oiId);
@@ -718,7 +718,7 @@ namespace ZALVETIX.Author.ViewModel
                         oiID = "";
                         // The unit needs a non-empty id to be saved; without one the save stops
                         // and the busy flag is cleared.
-                        XmlNode xOiId = xnode.SelectSingleNode("descendant-or-self::ns:riferimento_oi/ns:id", wm());
+                        XmlNode xOiId = xnode.SelectSingleNode("descendant-or-self::ns:riferimento_oi/ns:id", GetNamespaceManager());
                         if(xOiId != null)
                         {
                             oiID = xOiId.InnerText;    
@@ -822,7 +822,7 @@ namespace ZALVETIX.Author.ViewModel
                     }
                     catch (Exception ex)
                     {
-                        XmlNode xOiId = xnode.SelectSingleNode("descendant-or-self::ns:riferimento_oi/ns:id", wm());
+                        XmlNode xOiId = xnode.SelectSingleNode("descendant-or-self::ns:riferimento_oi/ns:id", GetNamespaceManager());
                         if(xOiId != null && !String.IsNullOrEmpty(xOiId.InnerText) && !this.UnsuccessfullySavedOIs.Contains(xOiId.InnerText))
                         {
                             this.UnsuccessfullySavedOIs.Add(xOiId.InnerText);
@@ -913,16 +913,16 @@ namespace ZALVETIX.Author.ViewModel
         {
             if (node != null && node.LocalName.Equals("href"))
             {
-                System.Windows.Forms.OpenFileDialog saveFile = new System.Windows.Forms.OpenFileDialog();
+                System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
 
                 if (File.Exists(this.Percorso))
                 {
-                    saveFile.InitialDirectory = Path.GetDirectoryName(this.Percorso);
+                    openFileDialog.InitialDirectory = Path.GetDirectoryName(this.Percorso);
                 }
 
-                if (saveFile.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
-                    this.Percorso = saveFile.FileName;
+                    this.Percorso = openFileDialog.FileName;
                     XmlAttribute xAttr = node as XmlAttribute;
 
                     if (xAttr.LocalName.Equals("href"))
@@ -932,9 +932,9 @@ namespace ZALVETIX.Author.ViewModel
                         this.History.Do(new Memento(this.Document));
 
                         Uri file = new Uri(this.Percorso);
-                        string relPath = file.AbsoluteUri;
+                        string absoluteUri = file.AbsoluteUri;
                         this.History.Do(new Memento(this.Document));
-                        xAttr.Value = relPath;
+                        xAttr.Value = absoluteUri;
 
                         // The href must lie inside a unit reference with an id; otherwise the
                         // chained lookup throws.

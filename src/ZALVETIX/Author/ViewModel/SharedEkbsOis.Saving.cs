@@ -256,9 +256,7 @@ namespace ZALVETIX.Author.ViewModel
             // The "ns" prefix must be bound before any XPath query on the new document runs.
             NSMan.AddNamespace("ns", "http://new.webservice.namespace");
 
-            string resultXml = getNewEKBXml();
-
-            newDoc.LoadXml(resultXml);
+            newDoc.LoadXml(getNewEKBXml());
 
             Document = newDoc;
             _artifact = GetEKBFlateFromXmlDocument();
@@ -351,8 +349,7 @@ namespace ZALVETIX.Author.ViewModel
                         ModifiedObjects.MoveFirst();
                         while (ModifiedObjects.CurrentItem != null)
                         {
-                            string _selectEKBRifOiQuery = string.Format("//ns:riferimento_oi[ns:id='{0}']", ModifiedObjects.CurrentItem);
-                            XmlNode _rifOINode = Document.SelectSingleNode(_selectEKBRifOiQuery, NSMan);
+                            XmlNode _rifOINode = Document.SelectSingleNode(string.Format("//ns:riferimento_oi[ns:id='{0}']", ModifiedObjects.CurrentItem), NSMan);
 
                             // RemoveCurrent is followed by MoveNext, so this loop relies on
                             // ModifiedObjects' cursor staying consistent after a removal.
@@ -375,8 +372,7 @@ namespace ZALVETIX.Author.ViewModel
                                 var toSaveOIS = new System.Collections.Generic.List<ZALVETIX.Schema.OI.OI>();
                                 foreach (var savedOI in ModifiedObjects)
                                 {
-                                    string _selectEKBRifOiQuery = string.Format("//ns:riferimento_oi[ns:id='{0}']", savedOI);
-                                    XmlNode _rifOINode = Document.SelectSingleNode(_selectEKBRifOiQuery, NSMan);
+                                    XmlNode _rifOINode = Document.SelectSingleNode(string.Format("//ns:riferimento_oi[ns:id='{0}']", savedOI), NSMan);
 
                                     if (_rifOINode != null)
                                     {
@@ -449,8 +445,7 @@ namespace ZALVETIX.Author.ViewModel
                                         new Action<string>
                                         ((savingOiId) =>
                                         {
-                                            string _selectEKBRifOiQuery = string.Format("//ns:riferimento_oi[ns:id='{0}']", savingOiId);
-                                            XmlNode _rifOINode = Document.SelectSingleNode(_selectEKBRifOiQuery, NSMan);
+                                            XmlNode _rifOINode = Document.SelectSingleNode(string.Format("//ns:riferimento_oi[ns:id='{0}']", savingOiId), NSMan);
 
                                             if (_rifOINode != null)
                                             {
@@ -670,8 +665,7 @@ namespace ZALVETIX.Author.ViewModel
                 {
                     // Every unit of the pallet is attached to the log data so the dialog can show
                     // them with the pallet.
-                    ZALVETIX.Schema.OI.OI oi = (ZALVETIX.Schema.OI.OI)ZALRANEX.Utils.DeserializeObject(string.Format("<ns:OI xmlns:ns='http://new.webservice.namespace'>{0}</ns:OI>", riferimento.OuterXml), typeof(ZALVETIX.Schema.OI.OI));
-                    loggedData.OIs.Add(oi);
+                    loggedData.OIs.Add((ZALVETIX.Schema.OI.OI)ZALRANEX.Utils.DeserializeObject(string.Format("<ns:OI xmlns:ns='http://new.webservice.namespace'>{0}</ns:OI>", riferimento.OuterXml), typeof(ZALVETIX.Schema.OI.OI)));
                 }
 
                 _openHistoryDialog("ZALVETIX.Author.ViewModel.UnitHistory.PopupToSaveEKBs", loggedData);
@@ -754,8 +748,7 @@ namespace ZALVETIX.Author.ViewModel
         /// </summary>
         private void SuccessfullySavedOIs_CollectionChanged(object item, NotifyCollectionChangedEventArgs args)
         {
-            NotifyCollectionChangedAction action = args.Action;
-            switch (action)
+            switch (args.Action)
             {
                 case NotifyCollectionChangedAction.Add:
                     foreach (string id in args.NewItems)
@@ -799,8 +792,7 @@ namespace ZALVETIX.Author.ViewModel
 
         private void UnsuccessfullySavedOIs_CollectionChanged(object item, NotifyCollectionChangedEventArgs args)
         {
-            NotifyCollectionChangedAction action = args.Action;
-            switch (action)
+            switch (args.Action)
             {
                 case NotifyCollectionChangedAction.Add:
                     foreach (string id in args.NewItems)

@@ -53,10 +53,10 @@ namespace ZALVETIX.Author.ViewModel
             IsRefreshDeferred = false;
             // The new componente is p's next sibling only while no whitespace or comment node sits
             // between them. If one does, the cast gives null and CurrentNode is left unchanged.
-            var flex = p.NextSibling as XmlElement;
-            if (flex != null)
+            var newComponente = p.NextSibling as XmlElement;
+            if (newComponente != null)
             {
-                CurrentNode = flex.SelectSingleNode("descendant::ns:spaziatore", NSMan) as XmlElement;
+                CurrentNode = newComponente.SelectSingleNode("descendant::ns:spaziatore", NSMan) as XmlElement;
             }
 
             // Runs after the insert and reads the id from p, which is still attached to the
@@ -218,10 +218,10 @@ namespace ZALVETIX.Author.ViewModel
             IsRefreshDeferred = false;
             // The new componente is the node right before p. As with the spacer, an interposed
             // text node makes the cast null and leaves CurrentNode unchanged.
-            var flex = p.PreviousSibling as XmlElement;
-            if (flex != null)
+            var newComponente = p.PreviousSibling as XmlElement;
+            if (newComponente != null)
             {
-                CurrentNode = flex.SelectSingleNode("descendant::ns:tabella", NSMan) as XmlElement;
+                CurrentNode = newComponente.SelectSingleNode("descendant::ns:tabella", NSMan) as XmlElement;
             }
 
             var oi = p.SelectSingleNode("ancestor::ns:riferimento_oi", NSMan).SelectSingleNode("child::ns:id", NSMan).InnerText;
@@ -258,10 +258,10 @@ namespace ZALVETIX.Author.ViewModel
             IsRefreshDeferred = true;
             p.CreateNavigator().InsertAfter(v);
             IsRefreshDeferred = false;
-            var flex = p.NextSibling as XmlElement;
-            if (flex != null)
+            var newComponente = p.NextSibling as XmlElement;
+            if (newComponente != null)
             {
-                CurrentNode = flex.SelectSingleNode("descendant::ns:tabella", NSMan) as XmlElement;
+                CurrentNode = newComponente.SelectSingleNode("descendant::ns:tabella", NSMan) as XmlElement;
             }
             
             var oi = p.SelectSingleNode("ancestor::ns:riferimento_oi", NSMan).SelectSingleNode("child::ns:id", NSMan).InnerText;
@@ -620,8 +620,7 @@ namespace ZALVETIX.Author.ViewModel
             }
             if (n.LocalName == "elemento")
             {
-                var p = n.SelectSingleNode("ancestor-or-self::ns:paragrafo", NSMan) as XmlNode;
-                AddAfterParagrafo(p);
+                AddAfterParagrafo(n.SelectSingleNode("ancestor-or-self::ns:paragrafo", NSMan));
                 return;
             }
             if (n.LocalName == "paragrafo")

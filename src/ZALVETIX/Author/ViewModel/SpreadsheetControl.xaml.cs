@@ -144,7 +144,7 @@ namespace ZALVETIX.Author.ViewModel
                 {
                     ExcelPackage xlPackage = new ExcelPackage(new MemoryStream(bytesArray));
                     var infoDictionary = GetGLAndOIFromTabella(xlPackage);
-                    string codeOI = infoDictionary["COD. OI:"].ToString().Trim();
+                    string codeOI = infoDictionary["COD. OI:"].Trim();
                     Mediator.NotifyColleagues<object[]>("ZALRANEX.SendExcelPackage.OI", new object[] { xlPackage, codeOI });
                     Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", new object[] { "OI", codeOI });
                 }

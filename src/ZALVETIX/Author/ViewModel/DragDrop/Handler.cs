@@ -154,9 +154,9 @@ namespace ZALVETIX.Author.ViewModel.DragDrop
         private static bool templateParser(string template, string newNode, XmlNode to)
         {
             bool ret = false;
-            int leftArrow = template.IndexOf("(");
-            int rightArrow = template.IndexOf(")");
-            string[] parNode = template.Substring(0, leftArrow).Split("_".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+            int openParen = template.IndexOf("(");
+            int closeParen = template.IndexOf(")");
+            string[] parNode = template.Substring(0, openParen).Split("_".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < parNode.Length; i++)
             {
                 string parVar = parNode[i].ToLower().Replace("_", "");
@@ -178,16 +178,15 @@ namespace ZALVETIX.Author.ViewModel.DragDrop
             string nodeXml = template.Substring(template.IndexOf(")") + 1);
             nodeXml = string.Format(nodeXml, parNode);
 
-            int len = rightArrow - leftArrow;
-            string xpath = template.Substring(leftArrow, len);
+            string directive = template.Substring(openParen, closeParen - openParen);
             // The directive is lowercased, so toFind is matched against lowercased local names.
-            xpath = xpath.Replace("(", "").Replace(")", "").ToLower();
-            string toFind = xpath.Substring(xpath.IndexOf("["), xpath.IndexOf("]") - xpath.IndexOf("["));
+            directive = directive.Replace("(", "").Replace(")", "").ToLower();
+            string toFind = directive.Substring(directive.IndexOf("["), directive.IndexOf("]") - directive.IndexOf("["));
             toFind = toFind.Replace("[", "").Replace("]", "");
             // With add, if the target itself has the name, the new XML goes in as its next
             // sibling. Otherwise it is appended inside the first child element with that name. If
             // no child matches, nothing changes and false is returned.
-            if (xpath.StartsWith("add"))
+            if (directive.StartsWith("add"))
             {
                 if (to.LocalName.ToLower().Equals(toFind))
                 {
@@ -215,7 +214,7 @@ namespace ZALVETIX.Author.ViewModel.DragDrop
             {
                 // With replace, the target itself is replaced if it has the name. Otherwise only
                 // the first child element with that name is replaced.
-                if (xpath.StartsWith("replace"))
+                if (directive.StartsWith("replace"))
                 {
                     // A riferimento_oi target also accepts a replace aimed at gruppo_logico.
                     if (to.LocalName.ToLower().Equals(toFind) || (to.LocalName.ToLower() == "riferimento_oi" && toFind == "gruppo_logico"))
@@ -292,8 +291,7 @@ namespace ZALVETIX.Author.ViewModel.DragDrop
                         if (!((XmlNode)data).NodeType.Equals(XmlNodeType.Attribute))
                         {
                             dragInfo.Effects = System.Windows.DragDropEffects.Copy | System.Windows.DragDropEffects.Move;
-                            DataObject dataObject = new DataObject("DragDrop", (data as XmlNode).OuterXml);
-                            dragInfo.Data = dataObject;
+                            dragInfo.Data = new DataObject("DragDrop", (data as XmlNode).OuterXml);
                         }
                     }
                 }
@@ -308,8 +306,7 @@ namespace ZALVETIX.Author.ViewModel.DragDrop
                             if (!((XmlNode)data).NodeType.Equals(XmlNodeType.Attribute))
                             {
                                 dragInfo.Effects = System.Windows.DragDropEffects.Copy | System.Windows.DragDropEffects.Move;
-                                DataObject dataObject = new DataObject("DragDrop", (data as XmlNode).OuterXml);
-                                dragInfo.Data = dataObject;
+                                dragInfo.Data = new DataObject("DragDrop", (data as XmlNode).OuterXml);
                             }
                         }
                     }
@@ -497,8 +494,7 @@ namespace ZALVETIX.Author.ViewModel.DragDrop
             PropertyChangedEventHandler handler = PropertyChanged;
             if (handler != null)
             {
-                PropertyChangedEventArgs e = new PropertyChangedEventArgs(propertyName);
-                handler(this, e);
+                handler(this, new PropertyChangedEventArgs(propertyName));
             }
         }
     }

@@ -366,7 +366,7 @@ namespace ZALVETIX.Author.ViewModel.Mediator
             try
             {
                 var argWorker = new BackgroundWorker();
-                argWorker.DoWork += SendUpdateUnistMsgToSelector;
+                argWorker.DoWork += SendUpdateUnitsMsgToSelector;
                 argWorker.RunWorkerAsync(listArguments);
             }
             catch (Exception e)
@@ -376,7 +376,7 @@ namespace ZALVETIX.Author.ViewModel.Mediator
 
         }
 
-        private void SendUpdateUnistMsgToSelector(object sender, DoWorkEventArgs e)
+        private void SendUpdateUnitsMsgToSelector(object sender, DoWorkEventArgs e)
         {
             TcpClient client = null;
             try

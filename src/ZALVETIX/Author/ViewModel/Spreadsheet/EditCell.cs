@@ -77,8 +77,7 @@ namespace ZALVETIX.Author.ViewModel.Spreadsheet
             if (tr != null && tr is XmlElement)
             {
                 CurrentValue.Document = (tr as XmlElement).OwnerDocument;
-                string testo = Utils.FindXPath(tr as XmlElement);
-                CurrentValue.XPath = testo;
+                CurrentValue.XPath = Utils.FindXPath(tr as XmlElement);
                 CurrentValue.XPath.ToString();
 
                 IsEditCell = true;

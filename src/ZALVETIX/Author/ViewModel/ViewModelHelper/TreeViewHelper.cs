@@ -304,10 +304,9 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
 		/// <param name="items"></param>
 		public void SetPositions(ItemsControl items)
 		{
-			var state = new Dictionary<string, KeyValuePair<int, bool>>();
 			// Replaces the saved state completely. The walk reads only containers that have been
 			// generated, so items that are not realised are skipped (see WalkTreeViewItems).
-			this._treeState = WalkTreeViewItems(items, state, 0);
+			this._treeState = WalkTreeViewItems(items, new Dictionary<string, KeyValuePair<int, bool>>(), 0);
 		}
 
 
@@ -353,12 +352,12 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
 				// 3, level-1 items open first, then level 2, then level 3.
 				for (var iter = 1; iter <= maxLevel; iter++)
 				{
-					foreach (var node in icInstance._treeItemsToExpand)
+					foreach (var entry in icInstance._treeItemsToExpand)
 					{
-						XmlNode dataItem = node.Value;
-						if (icInstance._treeState.ContainsKey(node.Key))
+						XmlNode dataItem = entry.Value;
+						if (icInstance._treeState.ContainsKey(entry.Key))
 						{
-							if (icInstance._treeState[node.Key].Key == iter)
+							if (icInstance._treeState[entry.Key].Key == iter)
 							{
 								// Blocks the UI thread for 300 ms per node. Restoring 20 expanded
 								// nodes therefore costs about 6 seconds in sleeps alone.
@@ -538,8 +537,7 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
 				{
 					var isExpanded = tempItem.IsExpanded;
 					string key = ZALRANEX.Utils.FindXPath(tempItem.Header as XmlNode);
-					var val = new KeyValuePair<int, bool>(level, isExpanded);
-					list.Add(key, val);
+					list.Add(key, new KeyValuePair<int, bool>(level, isExpanded));
 				}
 
 				var subLevel = level + 1;
@@ -611,8 +609,7 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
 					// Push all of the children onto the stack...
 					foreach (var childItem in item.Items)
 					{
-						var child = (ItemsControl)item.ItemContainerGenerator.ContainerFromItem(childItem);
-						itemStack.Push(child);
+						itemStack.Push((ItemsControl)item.ItemContainerGenerator.ContainerFromItem(childItem));
 					}
 				}
 			}
@@ -650,8 +647,7 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
 			{
 				if (subitem == item)
 				{
-					var index = container.Items.IndexOf(subitem);
-					return (TreeViewItem)container.ItemContainerGenerator.ContainerFromIndex(index);
+					return (TreeViewItem)container.ItemContainerGenerator.ContainerFromIndex(container.Items.IndexOf(subitem));
 				}
 			}
 

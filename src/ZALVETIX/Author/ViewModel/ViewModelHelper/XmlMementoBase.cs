@@ -96,10 +96,10 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
             {
                 bool use = true;
 
-                var use2 = new MVVm.Core.StringWrapper("true");
+                var validateSetting = new MVVm.Core.StringWrapper("true");
 
-                if (Settings.Settings.TryGetValue("Validate", out use2) &&
-                    use2.Value.ToLower().Contains("f"))
+                if (Settings.Settings.TryGetValue("Validate", out validateSetting) &&
+                    validateSetting.Value.ToLower().Contains("f"))
                 {
                     use = false;
                 }
@@ -191,10 +191,10 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
         {
             if (sender is ListCollectionView)
             {
-                var test = sender as ListCollectionView;
-                if (test.CurrentItem is XmlDocumentTreeNode)
+                var view = sender as ListCollectionView;
+                if (view.CurrentItem is XmlDocumentTreeNode)
                 {
-                    CurrentError = test.CurrentItem as XmlDocumentTreeNode;
+                    CurrentError = view.CurrentItem as XmlDocumentTreeNode;
                 }
             }
         }
@@ -225,9 +225,7 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
                 // together with the change notifications below.
                 DocumentErrors = new ObservableCollectionWithCurrent<XmlDocumentTreeNode>();
 
-                ValidationEventHandler eventHandler = (sender, e) => DocumentErrors.Add(new XmlDocumentTreeNode(e));
-
-                XmlDataProvider.Document.Validate(eventHandler);
+                XmlDataProvider.Document.Validate((sender, e) => DocumentErrors.Add(new XmlDocumentTreeNode(e)));
 
                 OnPropertyChanged("HasErrors");
                 OnPropertyChanged("DocumentErrors");
@@ -286,9 +284,7 @@ namespace ZALVETIX.Author.ViewModel.ViewModelHelper
                         }
                     }
                     //Recurse
-                    var results = Search(searchString, childNode, new ObservableCollectionWithCurrent<XmlDocumentTreeNode>());
-
-                    nodesFound.AddRange(results);
+                    nodesFound.AddRange(Search(searchString, childNode, new ObservableCollectionWithCurrent<XmlDocumentTreeNode>()));
                 }
             }
 
