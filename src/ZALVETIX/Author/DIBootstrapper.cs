@@ -111,7 +111,7 @@ namespace ZALVETIX.Author
             }
             catch (StructureMapException ex)
             {
-                string m = ex.Message.ToString();
+                string m = ex.Message;
             }
         }
         /// <summary>

@@ -44,9 +44,9 @@ namespace ZALVETIX.Author
             string[] prm = param as string[];
             if (prm != null)
             {
-                string type = (string)prm[0];
+                string type = prm[0];
                 // Expects at least two elements; a shorter array throws IndexOutOfRangeException.
-                string action = (string)prm[1];
+                string action = prm[1];
                 if (type != null && type.ToLower().Equals("ekb"))
                 {
                    this.Command.Execute(action);

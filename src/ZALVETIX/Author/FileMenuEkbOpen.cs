@@ -22,10 +22,9 @@ namespace ZALVETIX.Author
                         (xx) =>
                         {
                             const string pluginName = "MF_MENU_FILE_EKB_OPEN";
-                            object[] obbb = new object[] { "EKB", "..." };
                             // The view is shown before the open request so that whatever handles
                             // the open finds the EKB view active.
-                            Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", obbb);
+                            Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", new object[] { "EKB", "..." });
                             Mediator.NotifyColleagues<string>(pluginName, "");
                         });
                 }

@@ -23,8 +23,7 @@ namespace ZALVETIX.Author
                         (xx) =>
                         {
                             const string pluginName = "MF_MENU_FILE_EKB_OPEN";
-                            object[] obbb = new object[] { "EKB", "..." };
-                            Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", obbb);
+                            Mediator.NotifyColleagues<object[]>("ZALVETIX.Author.MainWindow.ShowView", new object[] { "EKB", "..." });
                             // The "BACKUP" payload is the only thing that separates this from a
                             // normal open.
                             Mediator.NotifyColleagues<string>(pluginName, "BACKUP");

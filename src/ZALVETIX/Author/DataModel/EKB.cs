@@ -339,7 +339,7 @@ namespace ZALVETIX.Author.DataModel
                         else
                         {
                             List<string> args_l = new List<string>();
-                            args_l.Add(serializationResult.EKB_piatto.codice.ToString());
+                            args_l.Add(serializationResult.EKB_piatto.codice);
 
                             l.info(T["EKB_RECEIVED"].CurrentValue, args_l);
                         }
@@ -405,7 +405,7 @@ namespace ZALVETIX.Author.DataModel
                     else
                     {
                         List<string> args_l = new List<string>();
-                        args_l.Add(e.Result.dettaglioFormEKBSOUT.EKB_piatto.codice.ToString());
+                        args_l.Add(e.Result.dettaglioFormEKBSOUT.EKB_piatto.codice);
 
                         l.info(T["EKB_RECEIVED"].CurrentValue, args_l);
                     }
@@ -489,7 +489,7 @@ namespace ZALVETIX.Author.DataModel
                         {
                             EKBExistsReceived.Invoke(true);
 
-                            args_l.Add(e.Result.dettaglioFormEKBSOUT.EKB_piatto.codice.ToString());
+                            args_l.Add(e.Result.dettaglioFormEKBSOUT.EKB_piatto.codice);
                         }
                     }
 

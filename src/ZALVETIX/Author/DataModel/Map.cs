@@ -133,8 +133,7 @@ namespace ZALVETIX.Author.DataModel
                 {
                     if (el.StatusCode != 0 && (int)el.StatusCode < 400)
                     {
-                        map mapItems = Serializer.Deserialize<map>(el);
-                        NotifyMapItems(mapItems);
+                        NotifyMapItems(Serializer.Deserialize<map>(el));
                         l.info("Map items results received");
                     }
                     else

@@ -114,9 +114,9 @@ namespace ZALVETIX.Author.DataModel {
 					// failure. Only a real status below 400 is treated as a reply worth
 					// deserializing.
 					if(el.StatusCode != 0 && (int) el.StatusCode < 400) {
-						var ouput = Serializer.Deserialize<aggiornaOISOUT>(el);
-						if(ouput.stringa != null) {
-							string msg = ouput.stringa.val;
+						var output = Serializer.Deserialize<aggiornaOISOUT>(el);
+						if(output.stringa != null) {
+							string msg = output.stringa.val;
 							string oiCode = "";
 							// The code is read from a reply that starts like: OI con CODICE: "X1".
 							// Regex.Match never returns null; when nothing matches, the group

@@ -46,8 +46,7 @@ namespace ZALVETIX.Author.Plugin
 							}
 							else
 							{
-								var o = new ObservableCollection<string>(a.Value);
-								this.Add(a.Key, o);
+								this.Add(a.Key, new ObservableCollection<string>(a.Value));
 								OnPropertyChanged("Dictionary");
 							}
 						}

@@ -90,7 +90,7 @@ namespace ZALVETIX.Author.Plugin
 			FileInfo fileInfo = null;
 			// The working copy lives in the author data folder, the shipped one next to the
 			// assembly.
-			string _parameterFile = System.IO.Path.Combine(((ZALRANEX.Plugin.IZalvetixSettings)Settings as ZALRANEX.Plugin.IZalvetixSettings).SpecialFoldersProperty.ZalranexAuthorData.FullName, "localization.db");
+			string _parameterFile = System.IO.Path.Combine(((ZALRANEX.Plugin.IZalvetixSettings)Settings).SpecialFoldersProperty.ZalranexAuthorData.FullName, "localization.db");
 			string _parameterApplicationFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(this.GetType().Assembly.Location), "localization.db");
 			if (System.IO.File.Exists(_parameterFile))
 			{

@@ -347,12 +347,12 @@ namespace ZALVETIX.Author.SharedInstances
             object[] arr = o as object[];
             if (arr == null) return;
             object package = arr[0];
-            string ssf = arr[1] as string;
+            string code = arr[1] as string;
             OfficeOpenXml.ExcelPackage xl = null;
             if (package is OfficeOpenXml.ExcelPackage)
             {
                 xl = package as OfficeOpenXml.ExcelPackage;
-                SendExcelPackageBack(xl, "oi", ssf);
+                SendExcelPackageBack(xl, "oi", code);
             }
         }
 

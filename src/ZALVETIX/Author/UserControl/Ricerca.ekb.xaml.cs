@@ -49,7 +49,7 @@ namespace ZALVETIX.Author.UserControl
             if (e.AddedItems != null && e.AddedItems.Count > 0)
             {
                 ricercaCodiceEKBSOUTEKBSEKB current = e.AddedItems[0] as ricercaCodiceEKBSOUTEKBSEKB;
-                if (current!= null) VM.Result.CurrentResult = (ricercaCodiceEKBSOUTEKBSEKB)current;
+                if (current!= null) VM.Result.CurrentResult = current;
             }
         }
 
@@ -119,7 +119,7 @@ namespace ZALVETIX.Author.UserControl
                         // when there is one, otherwise "Results".
                         if (!string.IsNullOrEmpty(VM.SearchCodice))
                         {
-                            string cleanName = new string(((string)VM.SearchCodice).Where(ch => "\\/?*[]:".IndexOf(ch) < 0).ToArray());
+                            string cleanName = new string(VM.SearchCodice.Where(ch => "\\/?*[]:".IndexOf(ch) < 0).ToArray());
                             if (cleanName.Length > 31) cleanName = cleanName.Substring(0, 31);
                             cleanName = cleanName.Trim(' ', '\t', '\r', '\n', '\'');
                             if (cleanName.Length > 0) wsName = cleanName;
@@ -150,38 +150,38 @@ namespace ZALVETIX.Author.UserControl
                                 {
                                     case (1):
                                         {
-                                            sv(cfw, 1, 1, VM.T["RIC_TX_CODICE"].CurrentValue);
-                                            sv(cfw, 1, 2, VM.T["RIC_TX_RIS_PARAM"].CurrentValue);
-                                            sv(cfw, 1, 3, VM.T["RIC_TX_RIS_CONTEST"].CurrentValue);
+                                            SetCellValue(cfw, 1, 1, VM.T["RIC_TX_CODICE"].CurrentValue);
+                                            SetCellValue(cfw, 1, 2, VM.T["RIC_TX_RIS_PARAM"].CurrentValue);
+                                            SetCellValue(cfw, 1, 3, VM.T["RIC_TX_RIS_CONTEST"].CurrentValue);
                                             break;
                                         }
                                     case (2):
                                         {
-                                            sv(cfw, 1, 1, VM.T["RIC_TX_CODICE"].CurrentValue);
-                                            sv(cfw, 1, 2, VM.T["RIC_TX_VERSION"].CurrentValue);
-                                            sv(cfw, 1, 3, VM.T["RIC_TX_RIS_PARAM"].CurrentValue);
-                                            sv(cfw, 1, 4, VM.T["RIC_TX_RIS_CONTEST"].CurrentValue);
+                                            SetCellValue(cfw, 1, 1, VM.T["RIC_TX_CODICE"].CurrentValue);
+                                            SetCellValue(cfw, 1, 2, VM.T["RIC_TX_VERSION"].CurrentValue);
+                                            SetCellValue(cfw, 1, 3, VM.T["RIC_TX_RIS_PARAM"].CurrentValue);
+                                            SetCellValue(cfw, 1, 4, VM.T["RIC_TX_RIS_CONTEST"].CurrentValue);
                                             break;
                                         }
                                     case (3):
                                         {
-                                            sv(cfw, 1, 1, VM.T["RIC_TX_CODICE"].CurrentValue);
-                                            sv(cfw, 1, 2, VM.T["RIC_TX_VERSION"].CurrentValue);
+                                            SetCellValue(cfw, 1, 1, VM.T["RIC_TX_CODICE"].CurrentValue);
+                                            SetCellValue(cfw, 1, 2, VM.T["RIC_TX_VERSION"].CurrentValue);
                                             break;
                                         }
                                     case (4):
                                         {
-                                            sv(cfw, 1, 1, VM.T["RIC_TX_CODICE"].CurrentValue);
-                                            sv(cfw, 1, 2, VM.T["RIC_TX_STATO_VITA"].CurrentValue);
-                                            sv(cfw, 1, 3, VM.T["RIC_TX_STATO_LAV"].CurrentValue);
-                                            sv(cfw, 1, 4, VM.T["RIC_TX_DT_MOD"].CurrentValue);
+                                            SetCellValue(cfw, 1, 1, VM.T["RIC_TX_CODICE"].CurrentValue);
+                                            SetCellValue(cfw, 1, 2, VM.T["RIC_TX_STATO_VITA"].CurrentValue);
+                                            SetCellValue(cfw, 1, 3, VM.T["RIC_TX_STATO_LAV"].CurrentValue);
+                                            SetCellValue(cfw, 1, 4, VM.T["RIC_TX_DT_MOD"].CurrentValue);
                                             break;
                                         }
                                     default:
-                                        sv(cfw, 1, 1, VM.T["RIC_TX_CODICE"].CurrentValue);
-                                        sv(cfw, 1, 2, VM.T["RIC_TX_STATO_VITA"].CurrentValue);
-                                        sv(cfw, 1, 3, VM.T["RIC_TX_STATO_LAV"].CurrentValue);
-                                        sv(cfw, 1, 4, VM.T["RIC_TX_DT_MOD"].CurrentValue);
+                                        SetCellValue(cfw, 1, 1, VM.T["RIC_TX_CODICE"].CurrentValue);
+                                        SetCellValue(cfw, 1, 2, VM.T["RIC_TX_STATO_VITA"].CurrentValue);
+                                        SetCellValue(cfw, 1, 3, VM.T["RIC_TX_STATO_LAV"].CurrentValue);
+                                        SetCellValue(cfw, 1, 4, VM.T["RIC_TX_DT_MOD"].CurrentValue);
                                         break;
                                 }
                             }
@@ -192,43 +192,43 @@ namespace ZALVETIX.Author.UserControl
                                 case (1):
                                     {
                                         var res = result as ZALVETIX.Author.ViewModel.EKBFullTextResult;
-                                        sv(cfw, row, 1, res.codice);
-                                        sv(cfw, row, 2, res.parametro);
-                                        sv(cfw, row, 3, res.stato_vita);
+                                        SetCellValue(cfw, row, 1, res.codice);
+                                        SetCellValue(cfw, row, 2, res.parametro);
+                                        SetCellValue(cfw, row, 3, res.stato_vita);
                                         break;
                                     }
                                 case (2):
                                     {
                                         var res = result as ZALVETIX.Author.ViewModel.OIFullTextSearchResult;
-                                        sv(cfw, row, 1, res.oi_codice);
-                                        sv(cfw, row, 2, res.versione);
-                                        sv(cfw, row, 3, res.parametro);
-                                        sv(cfw, row, 4, res.stato_vita);
+                                        SetCellValue(cfw, row, 1, res.oi_codice);
+                                        SetCellValue(cfw, row, 2, res.versione);
+                                        SetCellValue(cfw, row, 3, res.parametro);
+                                        SetCellValue(cfw, row, 4, res.stato_vita);
                                         break;
                                     }
                                 case (3):
                                     {
                                         var res = result as ZALVETIX.Author.ViewModel.ListOINonAbbinatiResult;
-                                        sv(cfw, row, 1, res.oi_codice);
-                                        sv(cfw, row, 2, res.versione);
+                                        SetCellValue(cfw, row, 1, res.oi_codice);
+                                        SetCellValue(cfw, row, 2, res.versione);
                                         break;
                                     }
                                 case (4):
                                     {
                                         var res = result as ZALVETIX.Author.ViewModel.EKBSearchByCodeResult;
-                                        sv(cfw, row, 1, res.codice);
-                                        sv(cfw, row, 2, res.stato_vita);
-                                        sv(cfw, row, 3, res.stato_lavorazione);
-                                        sv(cfw, row, 4, res.data_modifica);
+                                        SetCellValue(cfw, row, 1, res.codice);
+                                        SetCellValue(cfw, row, 2, res.stato_vita);
+                                        SetCellValue(cfw, row, 3, res.stato_lavorazione);
+                                        SetCellValue(cfw, row, 4, res.data_modifica);
                                         break;
                                     }
                                 default:
                                     {
                                         var res = result as ricercaCodiceEKBSOUTEKBSEKB;
-                                        sv(cfw, row, 1, res.codice);
-                                        sv(cfw, row, 2, res.stato_vita);
-                                        sv(cfw, row, 3, res.stato_lavorazione);
-                                        sv(cfw, row, 4, res.data_modifica);
+                                        SetCellValue(cfw, row, 1, res.codice);
+                                        SetCellValue(cfw, row, 2, res.stato_vita);
+                                        SetCellValue(cfw, row, 3, res.stato_lavorazione);
+                                        SetCellValue(cfw, row, 4, res.data_modifica);
                                         break;
                                     }
                             }
@@ -250,7 +250,7 @@ namespace ZALVETIX.Author.UserControl
         /// Null values are skipped and leave the cell empty. A failure on one cell is only logged,
         /// so the rest of the export carries on.
         /// </summary>
-        static void sv(OfficeOpenXml.ExcelWorksheet ws, int row, int col, object val)
+        static void SetCellValue(OfficeOpenXml.ExcelWorksheet ws, int row, int col, object val)
         {
             try
             {

@@ -105,8 +105,8 @@ namespace ZALVETIX.Author.UserControl
 
                 // Subscribing at construction means sheet changes are tracked even before the host
                 // is loaded.
-                var xxx = EntryPoint.Instance.Container.GetInstance<ZALRANEX.Spreadsheet.Workbook>();
-                xxx.PropertyChanged += workbook_PropertyChanged;
+                var sharedWorkbook = EntryPoint.Instance.Container.GetInstance<ZALRANEX.Spreadsheet.Workbook>();
+                sharedWorkbook.PropertyChanged += workbook_PropertyChanged;
             }
             catch (Exception exx)
             {

@@ -36,14 +36,14 @@ namespace ZALVETIX.Author.Converter.Tabella
             DataView dt = new DataView();
             if (value != null)
             {    
-                ReadOnlyObservableCollection<XmlNode> result
+                ReadOnlyObservableCollection<XmlNode> nodes
                     = value as ReadOnlyObservableCollection<XmlNode>;
 
                 // Only the first node of the collection is used, and only when its local name is
                 // "tabella", compared case-insensitively.
-                if (result != null && result.Count > 0)
+                if (nodes != null && nodes.Count > 0)
                 {
-                    XmlElement tabellaXml = result[0] as XmlElement;
+                    XmlElement tabellaXml = nodes[0] as XmlElement;
 
                     if (tabellaXml != null && tabellaXml.LocalName.ToLower().Equals("tabella"))
                     {

@@ -484,8 +484,8 @@ namespace ZALVETIX.Author.Converter.Tabella {
 				// A click with no text selected inside a cell opens that cell for editing.
 				if (f.Selection.IsEmpty) {
 					if (f.Selection.Start.Paragraph != null && f.Selection.Start.Paragraph.Parent is TableCell) {
-						var row = (f.Selection.Start.Paragraph.Parent as TableCell);
-						EditCell(row);
+						var cell = (f.Selection.Start.Paragraph.Parent as TableCell);
+						EditCell(cell);
 					}
 				}
 			}

@@ -16,7 +16,7 @@ namespace ZALVETIX.Author.Presets.ViewModel
     public class GestionePresets : AuthorViewModelBase
     {
         #region members
-        private ViewModelBase _currenViewModel;
+        private ViewModelBase _currentViewModel;
         private bool _isGestionePresetsStart;
         private RelayCommand _aggiornaPresetCommand;
         private RelayCommand _salvaPresetCommand;
@@ -65,17 +65,17 @@ namespace ZALVETIX.Author.Presets.ViewModel
             {
                 if (IsGestionePresetsStart)
                 {
-                    _currenViewModel = PresetsStartVM;
+                    _currentViewModel = PresetsStartVM;
                 }
                 else
                 {
-                    _currenViewModel = PresetDettaglioVM;
+                    _currentViewModel = PresetDettaglioVM;
                 }
-                return _currenViewModel;
+                return _currentViewModel;
             }
             set
             {
-                _currenViewModel = value;
+                _currentViewModel = value;
                 OnPropertyChanged("CurrentViewModel");
             }
         }

@@ -30,9 +30,9 @@ namespace ZALVETIX.Author.UserControl.Resources
         {
             get
             {
-                var url = (ZALRANEX.Plugin.IZalvetixSettings)EntryPoint.Instance.Container.GetInstance<ZALRANEX.Plugin.ISettings>();
-                if (!url.ConfigurationPallets.ContainsKey("ZALRANEX-PIM_Settings_Translations") || url.ConfigurationPallets["ZALRANEX-PIM_Settings_Translations"] == null) return null;
-                return (SettingsLang)url.ConfigurationPallets["ZALRANEX-PIM_Settings_Translations"];
+                var settings = (ZALRANEX.Plugin.IZalvetixSettings)EntryPoint.Instance.Container.GetInstance<ZALRANEX.Plugin.ISettings>();
+                if (!settings.ConfigurationPallets.ContainsKey("ZALRANEX-PIM_Settings_Translations") || settings.ConfigurationPallets["ZALRANEX-PIM_Settings_Translations"] == null) return null;
+                return (SettingsLang)settings.ConfigurationPallets["ZALRANEX-PIM_Settings_Translations"];
             }
         }
 
@@ -293,7 +293,7 @@ namespace ZALVETIX.Author.UserControl.Resources
                                 {
                                     // The match is exact and case-sensitive. When several langs
                                     // share a name, the first one wins.
-                                    IEnumerable<Lang> descrLangs = settingsLang.langs.Where(l => l.name == txt.ToString());
+                                    IEnumerable<Lang> descrLangs = settingsLang.langs.Where(l => l.name == txt);
                                     if (descrLangs.Count() > 0) txt_xmlLang = descrLangs.First().tag;
                                 }
                             }

@@ -78,13 +78,13 @@ namespace ZALVETIX.Author.UserControl.Table
             if (cell == null)
                 return;
             ClearSelection();
-            int? rowPos = null, colPos = null;
+            int? colPos = null, rowPos = null;
             TableRow r = null;
-            _getPosition(cell, ref r, ref colPos, ref rowPos);
-            if (rowPos != null && rowPos != null)
+            _getPosition(cell, ref r, ref rowPos, ref colPos);
+            if (colPos != null && colPos != null)
             {
-                Start = new TableSelectionCell(rowPos.Value, colPos.Value, cell);
-                End = new TableSelectionCell(rowPos.Value, colPos.Value, cell);
+                Start = new TableSelectionCell(colPos.Value, rowPos.Value, cell);
+                End = new TableSelectionCell(colPos.Value, rowPos.Value, cell);
             }
         }
         /// <summary>
@@ -247,16 +247,16 @@ namespace ZALVETIX.Author.UserControl.Table
                     // not parse, TryParse leaves 0.
                     XmlNode colspan = cell.Attributes.GetNamedItem("col_span");
                     XmlNode rowspan = cell.Attributes.GetNamedItem("row_span");
-                    int col = 0, row_span = 0;
-                    int.TryParse(colspan.Value, out col);
+                    int col_span = 0, row_span = 0;
+                    int.TryParse(colspan.Value, out col_span);
                     int.TryParse(rowspan.Value, out row_span);
-                    if (col > 1 || row_span > 1)
+                    if (col_span > 1 || row_span > 1)
                     {
                         // Records the grid positions covered by this cell's spans. Only positions
                         // in this list are kept later.
                         for (int rs = r; rs < r + row_span; rs++)
                         {
-                            for (int cs = c; cs < c + col; cs++)
+                            for (int cs = c; cs < c + col_span; cs++)
                             {
                                 if (!(row_span == 1 && cs == c))
                                     list.Add(new RowColPosition(cs, rs));

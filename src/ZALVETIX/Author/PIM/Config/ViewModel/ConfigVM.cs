@@ -597,7 +597,7 @@ namespace ZALVETIX.Author.PIM.Config.ViewModel
                             // cancelling leaves it unchanged.
                             if (folderBrowserDialog.ShowDialog().ToString() == "OK")
                             {
-                                ((ISettings)Settings)["SchemaDir"] = folderBrowserDialog.SelectedPath.ToString();
+                                ((ISettings)Settings)["SchemaDir"] = folderBrowserDialog.SelectedPath;
                             }
                         },
                         param => true);

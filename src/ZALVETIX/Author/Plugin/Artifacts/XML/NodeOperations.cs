@@ -101,7 +101,7 @@ namespace ZALVETIX.Author.Plugin.Artifacts.XML
             insert_node_after_gruppo_logico_GRUPPO_LOGICO.NodeTemplate = "_node(Replace[gruppo_logico]){0}";
             insert_node_after_gruppo_logico_GRUPPO_LOGICO.Operation = (to, newString, nn) =>
             {
-                XmlNode newNode = null;
+                XmlNode targetParent = null;
                 // Outside a campo_gl parent the copy is wrapped in a contenuto and attached to the
                 // grandparent. Inside campo_gl it goes unwrapped into the direct parent. The match
                 // ignores case and tests only whether the name contains the text.
@@ -110,11 +110,11 @@ namespace ZALVETIX.Author.Plugin.Artifacts.XML
                     // This only wraps the string; templateParser is not called here, so this
                     // NodeTemplate is never applied by this operation.
                     newString = String.Format("<contenuto xmlns='http://new.webservice.namespace'>{0}</contenuto>", newString);
-                    newNode = to.ParentNode.ParentNode;
+                    targetParent = to.ParentNode.ParentNode;
                 }
                 else
                 {
-                    newNode = to.ParentNode;
+                    targetParent = to.ParentNode;
                 }
                 XmlNode contentNode = ZALRANEX.Utils.NodeFromString(newString, to.OwnerDocument);
 
@@ -122,7 +122,7 @@ namespace ZALVETIX.Author.Plugin.Artifacts.XML
                 // prompt below still run on the detached node in the other case.
                 if (to.NodeType == XmlNodeType.Element)
                 {
-                    newNode.AppendChild(contentNode);
+                    targetParent.AppendChild(contentNode);
                 }
 
                 var nm = ZALRANEX.Utils.GetNamespaceManagerFromXmlNode(to);
@@ -148,8 +148,7 @@ namespace ZALVETIX.Author.Plugin.Artifacts.XML
                 if (ZALRANEXMessageBoxYesNo(T["XML_MSG_OI_CNG_IDS"].CurrentValue, T["XML_MSG_OI_CNG_IDS_TITLE"].CurrentValue))
                 {
                     //set all mode to 'w' for newly inserted node
-                    var curNodes = contentIds;
-                    foreach (XmlNode node in curNodes)
+                    foreach (XmlNode node in contentIds)
                     {
                         ((XmlElement)node).SetAttribute("mode", "w");
                     }
@@ -361,8 +360,7 @@ namespace ZALVETIX.Author.Plugin.Artifacts.XML
                     if (ZALRANEXMessageBoxYesNo(T["XML_MSG_OI_CNG_IDS"].CurrentValue, T["XML_MSG_OI_CNG_IDS_TITLE"].CurrentValue))
                     {
                         //set all mode to 'w' for newly inserted node
-                        var curNodes = nodeIds;
-                        foreach (XmlNode node in curNodes)
+                        foreach (XmlNode node in nodeIds)
                         {
                             ((XmlElement)node).SetAttribute("mode", "w");
                         }

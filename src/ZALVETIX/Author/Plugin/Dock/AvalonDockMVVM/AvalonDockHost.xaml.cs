@@ -87,7 +87,7 @@ namespace ZALVETIX.Author.Plugin.Dock.AvalonDockMVVM
 		{
 			get
 			{
-				return (object)this.GetValue(ActiveDocumentProperty);
+				return this.GetValue(ActiveDocumentProperty);
 			}
 			set
 			{
@@ -99,7 +99,7 @@ namespace ZALVETIX.Author.Plugin.Dock.AvalonDockMVVM
 		{
 			get
 			{
-				return (object)this.GetValue(ActivePaneProperty);
+				return this.GetValue(ActivePaneProperty);
 			}
 			set
 			{

@@ -47,9 +47,9 @@ namespace ZALVETIX.Author.UserControl.Converter.Combobox
         {
             get
             {
-                var url = (ZALRANEX.Plugin.IZalvetixSettings)ZALRANEX.Plugin.DI.EntryPoint.Instance.Container.GetInstance<ZALRANEX.Plugin.ISettings>();
-                if (!url.ConfigurationPallets.ContainsKey("ZALRANEX-PIM_Settings_Translations") || url.ConfigurationPallets["ZALRANEX-PIM_Settings_Translations"] == null) return null;
-                return (ZALVETIX.Schema.ConfigurationPallet.SettingsLang)url.ConfigurationPallets["ZALRANEX-PIM_Settings_Translations"];
+                var settings = (ZALRANEX.Plugin.IZalvetixSettings)ZALRANEX.Plugin.DI.EntryPoint.Instance.Container.GetInstance<ZALRANEX.Plugin.ISettings>();
+                if (!settings.ConfigurationPallets.ContainsKey("ZALRANEX-PIM_Settings_Translations") || settings.ConfigurationPallets["ZALRANEX-PIM_Settings_Translations"] == null) return null;
+                return (ZALVETIX.Schema.ConfigurationPallet.SettingsLang)settings.ConfigurationPallets["ZALRANEX-PIM_Settings_Translations"];
             }
         }
     }
