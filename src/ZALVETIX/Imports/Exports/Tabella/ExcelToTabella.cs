@@ -80,7 +80,8 @@ namespace ZALVETIX.Imports.Exports.Tabella
 			if(SettingsStatic.SpecialFoldersProperty.IsFileTemp(file))
 				isTemporaryFile = true;
 			
-			using (ExcelPackage excel = new ExcelPackage(currentFile.OpenRead()) ) {
+			using (Stream xlStream = currentFile.OpenRead())
+			using (ExcelPackage excel = new ExcelPackage(xlStream) ) {
 				ExcelWorksheets worksheets = excel.Workbook.Worksheets;
 				
 				ExcelWorksheet sheetI = worksheets["INFO"];
@@ -360,7 +361,8 @@ namespace ZALVETIX.Imports.Exports.Tabella
 				if(SettingsStatic.SpecialFoldersProperty.IsFileTemp(file))
 					isTemporaryFile = true;
 				
-				using (ExcelPackage excel = new ExcelPackage(currentFile.OpenRead()) ) {
+				using (Stream xlStream = currentFile.OpenRead())
+				using (ExcelPackage excel = new ExcelPackage(xlStream) ) {
 					ExcelWorksheets worksheets = excel.Workbook.Worksheets;
 					
 					ExcelWorksheet sheetI = worksheets["INFO"];
