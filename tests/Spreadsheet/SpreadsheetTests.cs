@@ -140,6 +140,11 @@ namespace ZALVETIX.Tests.Spreadsheet
             var sheet = form.workbook.Worksheets.Single();
             Assert.Equal("Sheet", sheet.SheetName);
             Assert.Equal("", sheet.Grid[1, 1].Value);
+            // The file is forgotten, so Save asks for a name instead of writing the empty sheet over it.
+            Assert.Null(form.workbook.File);
+            form.workbook.OpenFile(new FileInfo(Book()));
+            form.workbook.OpenFile(new FileInfo(file));
+            Assert.Null(form.workbook.File);
         }
     }
 }

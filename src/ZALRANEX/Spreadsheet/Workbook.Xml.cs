@@ -17,7 +17,7 @@ namespace ZALRANEX.Spreadsheet
 
         /// <summary>
         /// The file is only replaced by a non-null value. Assigning null keeps the current file and
-        /// raises no notification.
+        /// raises no notification. A failed load forgets the file, so that Save asks for a name.
         /// </summary>
         FileInfo _file;
         public FileInfo File
@@ -25,7 +25,7 @@ namespace ZALRANEX.Spreadsheet
             get { return _file; }
             set
             {
-                // A null value is ignored, so File never goes back to null once it has been set.
+                // A null value is ignored: only a failed load sets File back to null.
                 if (value != null)
                 {
                     _file = value;
@@ -670,7 +670,8 @@ namespace ZALRANEX.Spreadsheet
             try
             {
                 // A missing file, or any failure while loading, leaves an empty package. Either
-                // way the assignment triggers a rebuild of the tabs.
+                // way the assignment triggers a rebuild of the tabs. A file that fails to load is
+                // forgotten, so that saving the empty package cannot overwrite it.
                 if (this.File.Exists)
                 {
                     this.ExcelPackage = new ExcelPackage(this.File);
@@ -682,6 +683,7 @@ namespace ZALRANEX.Spreadsheet
             }
             catch (Exception)
             {
+                this._file = null;
                 this.ExcelPackage = new ExcelPackage();
             }
             sw.Stop();
@@ -714,6 +716,7 @@ namespace ZALRANEX.Spreadsheet
             }
             catch (Exception exc)
             {
+                this._file = null;
                 this.ExcelPackage = new ExcelPackage();
             }
         }
