@@ -93,6 +93,13 @@ namespace ZALVETIX.Tests.Spreadsheet
 
             sheet.GetAddNewWorksheetItem().PerformClick();
             Assert.Equal(2, form.workbook.Worksheets.Count());
+
+            // A sheet renamed while another tab is selected gives its own tab the new caption.
+            ((ToolStripTextBox)sheet.GetRenameWorksheetItem().DropDownItems[0]).Text = "Renamed";
+            var tabs = form.workbook.TabPages.ToList();
+            ((TabControl)tabs[0].Parent).SelectedTab = tabs[0];
+            ((ToolStripTextBox)((Worksheet)tabs[1].Controls[0]).GetRenameWorksheetItem().DropDownItems[0]).Text = "Added";
+            Assert.Equal(new[] { "Renamed", "Added" }, tabs.Select(t => t.Text));
         }
 
         [Fact]

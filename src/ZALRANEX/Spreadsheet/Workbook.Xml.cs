@@ -454,9 +454,8 @@ namespace ZALRANEX.Spreadsheet
             {
                 if (e.PropertyName == @"SheetName")
                 {
-                    // Renaming updates the caption of the selected tab, not necessarily the tab
-                    // that owns this sheet.
-                    tabControl1.SelectedTab.Text = worksheet.SheetName;
+                    // Renaming updates the caption of the tab that owns this sheet, selected or not.
+                    tabpage.Text = worksheet.SheetName;
                 }
             };
             tabControl1.SelectedTab = tabpage;
@@ -474,7 +473,7 @@ namespace ZALRANEX.Spreadsheet
             {
                 if (e.PropertyName == @"SheetName")
                 {
-                    tabControl1.SelectedTab.Text = worksheet.SheetName;
+                    tp.Text = worksheet.SheetName;
                 }
             };
 
@@ -485,7 +484,7 @@ namespace ZALRANEX.Spreadsheet
             {
                 if (e.PropertyName == @"SheetName")
                 {
-                    tabControl1.SelectedTab.Text = worksheet.SheetName;
+                    tp.Text = worksheet.SheetName;
                 }
                 if (e.PropertyName == @"Delete")
                 {
