@@ -42,6 +42,7 @@ namespace ZALVETIX.Tests.Spreadsheet
                 var dati = p.Workbook.Worksheets.Add("DATI");
                 dati.Cells[2, 3].Value = "second";
                 dati.Cells[3, 3].Value = 42d;
+                dati.Cells["C3:D3"].Merge = true;
                 p.SaveAs(file);
             }
             return file.FullName;

@@ -534,7 +534,7 @@ namespace ZALRANEX.Spreadsheet
                     {
                         for (int c = range.Start.Column; c <= range.End.Column; c++)
                         {
-                            string val = worksheet.Grid[r, c].Value.ToString();
+                            object val = worksheet.Grid[r, c].Value;
 
                             if (r == range.Start.Row && c == range.Start.Column)
                             {
