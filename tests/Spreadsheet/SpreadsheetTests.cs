@@ -91,6 +91,10 @@ namespace ZALVETIX.Tests.Spreadsheet
             Assert.Equal(2, grid[1, 1].ColumnSpan);
             Assert.Equal("a", grid[1, 1].Value);
             Assert.Null(grid[1, 2]);
+            // A selection whose top-left place lies under that span merges nothing.
+            grid.Selection.SelectRange(new Range(new Position(1, 2), new Position(2, 3)), true);
+            events.GetMergeSelectionItem("").PerformClick();
+            Assert.Equal(1, grid[2, 2].ColumnSpan);
 
             sheet.GetAddNewWorksheetItem().PerformClick();
             Assert.Equal(2, form.workbook.Worksheets.Count());

@@ -135,9 +135,10 @@ namespace ZALRANEX.Spreadsheet
                 var c_min = l.Min(xx => xx.Column);
                 var c_max = l.Max(xx => xx.Column);
                 // The top-left cell of the selection's bounding box becomes the anchor that
-                // carries the spans.
+                // carries the spans. When a span hides that place there is no cell, and nothing
+                // is merged.
                 var cell = Grid[r_min, c_min];
-                var value = cell.Value;
+                var value = cell == null ? null : cell.Value;
 
                 // Spans are inclusive counts. Rows 2..4 give rs = 3.
                 var rs = r_max - r_min + 1;
