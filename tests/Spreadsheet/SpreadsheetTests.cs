@@ -127,6 +127,29 @@ namespace ZALVETIX.Tests.Spreadsheet
         }
 
         [Fact]
+        public void TheWpfViewTabIsLeftOutOfSavesAndSheetDeletes()
+        {
+            form.workbook.SetExcelPackage(Book());
+            // The tab AddWpfTab builds, without its WPF view, which Mono can't show.
+            var tabs = (TabControl)form.workbook.TabPages.First().Parent;
+            var view = new TabPage("view");
+            view.Controls.Add(new ZALRANEX.Spreadsheet.WPF.Control { Tag = "ZALRANEX" });
+            tabs.TabPages.Insert(0, view);
+            tabs.SelectedTab = view;
+
+            var file = new FileInfo(Path.Combine(dir, "saved.xlsx"));
+            form.workbook.SaveFile(file);
+            using (var p = new ExcelPackage(file))
+                Assert.Equal(new[] { "INFO", "DATI" }, p.Workbook.Worksheets.Select(w => w.Name));
+            using (var p = new ExcelPackage(new MemoryStream(form.workbook.GetExcelPackageBytes())))
+                Assert.Equal(new[] { "INFO", "DATI" }, p.Workbook.Worksheets.Select(w => w.Name));
+
+            ((Worksheet)form.workbook.TabPages.Single(t => t.Text == "INFO").Controls[0]).GetDeleteWorksheetItem().PerformClick();
+            Assert.Equal(new[] { "view", "DATI" }, form.workbook.TabPages.Select(t => t.Text));
+            Assert.False(form.workbook.IsBusy);
+        }
+
+        [Fact]
         public void OpeningAfterACellWasFocusedShowsTheNewFile()
         {
             form.workbook.SetExcelPackage(Book());

@@ -262,9 +262,15 @@ namespace ZALRANEX.Spreadsheet
         {
             this.IsBusy = true;
             TabPage tabpage = this.tabControl1.SelectedTab;
-            // The sheet grid is expected to be the first control on the selected tab. Both the tab
-            // and the grid are disposed after the tab is removed.
-            Worksheet worksheet = (Worksheet)tabpage.Controls[0];
+            // The sheet named in the message is removed: the one on the selected tab, or, when
+            // that tab holds another sheet or the WPF view, the named sheet's own tab. Both the
+            // tab and the grid are disposed after the tab is removed.
+            Worksheet worksheet = tabpage.Controls[0] as Worksheet;
+            if (worksheet == null || !worksheet.SheetName.Equals(dummy))
+            {
+                worksheet = this.Worksheets.First(xx => xx.SheetName.Equals(dummy));
+                tabpage = (TabPage)worksheet.Parent;
+            }
             this.tabControl1.TabPages.Remove(tabpage);
             tabpage.Dispose();
             worksheet.Dispose();
@@ -324,12 +330,13 @@ namespace ZALRANEX.Spreadsheet
         {
             using (ExcelPackage package = new ExcelPackage())
             {
-                // Every tab becomes one worksheet, and the tab's caption becomes the sheet name.
-                // The first control of each tab is read as a Worksheet.
+                // Every sheet tab becomes one worksheet, and the tab's caption becomes the sheet
+                // name. A tab whose first control is not a Worksheet (the WPF view) is skipped.
                 for (int x = 0; x < tabControl1.TabPages.Count; x++)
                 {
                     TabPage tp = tabControl1.TabPages[x];
-                    Worksheet ws = (Worksheet)tp.Controls[0];
+                    Worksheet ws = tp.Controls[0] as Worksheet;
+                    if (ws == null) continue;
                     ExcelWorksheet exl = package.Workbook.Worksheets.Add(tp.Text);
 
                     // Grid indexes are used directly as Excel's 1-based row and column numbers.
@@ -402,7 +409,8 @@ namespace ZALRANEX.Spreadsheet
                     for (int x = 0; x < tabControl1.TabPages.Count; x++)
                     {
                         TabPage tp = tabControl1.TabPages[x];
-                        Worksheet ws = (Worksheet)tp.Controls[0];
+                        Worksheet ws = tp.Controls[0] as Worksheet;
+                        if (ws == null) continue;
                         ExcelWorksheet exl = package.Workbook.Worksheets.Add(tp.Text);
 
                         for (int r = 1; r <= ws.Grid.Rows.Count - 1; r++)
