@@ -55,11 +55,15 @@ namespace ZALVETIX.Tests.Author
                 .Select(c => c.Descendants(XName.Get("UNI", Ns)).Single().Value + "|" + (string)c.Attribute("col_span") + "|" + (string)c.Attribute("row_span")));
         }
 
-        /// <summary>"To pallet" (EKB.GetExcelPackage): the table's codes are read, then the same package is imported.</summary>
+        /// <summary>"To pallet" (EKB.GetExcelPackage): the table's codes are read, then the same package is imported;
+        /// "To unit" reads them in the spreadsheet panel. A value beside no label is passed over.</summary>
         [Fact]
         public void CodesReadBeforeTheImportLeaveThePackageOpen()
         {
             var package = new ExcelPackage(new MemoryStream(File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(Here()), "..", "Imports", "table.xlsx"))));
+            package.Workbook.Worksheets["INFO"].Cells["A16"].Value = null;
+            package.Workbook.Worksheets["INFO"].Cells["B16"].Value = "nota";
+            Assert.Equal("OI1", new global::ZALVETIX.Author.ViewModel.SpreadsheetControl().GetGLAndOIFromTabella(package)["COD. OI:"]);
             var codes = ExcelToTabella.GetGLAndOIFromTabella(package);
             Assert.Equal("OI1", codes["COD. OI:"]);
             var doc = new XmlDocument();

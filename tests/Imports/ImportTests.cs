@@ -95,6 +95,9 @@ namespace ZALVETIX.Tests.Imports
             using (var p = new ExcelPackage(new FileInfo(Table())))
             {
                 p.Workbook.Worksheets["INFO"].Cells["B7"].Value = "OI2";
+                // A value beside no label is passed over.
+                p.Workbook.Worksheets["INFO"].Cells["A16"].Value = null;
+                p.Workbook.Worksheets["INFO"].Cells["B16"].Value = "nota";
                 p.SaveAs(new FileInfo(second));
                 p.Workbook.Worksheets["INFO"].Cells["B3"].Value = "EKB2|EKB3";
                 p.SaveAs(new FileInfo(Path.Combine(dir, "third.xlsx")));

@@ -103,9 +103,9 @@ namespace ZALVETIX.Author.ViewModel
                 // 2 the value.
                 for (var i = 1; i < 18; i++)
                 {
-                    // Rows with an empty value are skipped, but a row with a value and an empty
-                    // key throws on ToString, and a repeated key throws on Add.
-                    if (infoWorksheet.Cells[i, 2].Value != null)
+                    // Rows with an empty value or an empty key are skipped, and a repeated key
+                    // throws on Add.
+                    if (infoWorksheet.Cells[i, 2].Value != null && infoWorksheet.Cells[i, 1].Value != null)
                         returnInfoDic.Add(infoWorksheet.Cells[i, 1].Value.ToString(), infoWorksheet.Cells[i, 2].Value.ToString());
                 }
             }

@@ -88,11 +88,11 @@ namespace ZALVETIX.Imports.Exports.Tabella
 				var infos = new Dictionary<string, string>();
 				
 				// Reads INFO rows 1 to 17. Column A is the key, for example "COD. GL:", and column
-				// B is the value. Rows with an empty B are skipped. A row with B filled and A
-				// empty throws, and a key repeated in column A makes Dictionary.Add throw.
+				// B is the value. Rows with an empty A or B are skipped, and a key repeated in
+				// column A makes Dictionary.Add throw.
 				for(int i=1;i<18;i++)
 				{
-					if(sheetI.Cells[i,2].Value!=null)
+					if(sheetI.Cells[i,2].Value!=null && sheetI.Cells[i,1].Value!=null)
 						infos.Add(sheetI.Cells[i,1].Value.ToString(),sheetI.Cells[i,2].Value.ToString());
 				}
 		 		// Fills in the mandatory keys first, so that the infos[...] lookups below and in
@@ -134,7 +134,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 				
 				for(int i=1;i<18;i++)
 				{
-					if(sheetI.Cells[i,2].Value!=null)
+					if(sheetI.Cells[i,2].Value!=null && sheetI.Cells[i,1].Value!=null)
 						infos.Add(sheetI.Cells[i,1].Value.ToString(),sheetI.Cells[i,2].Value.ToString());
 				}
 		 		CheckInfos(infos);
@@ -273,7 +273,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 				ExcelWorksheet sheetI = excel.Workbook.Worksheets["INFO"];
 				for(int i=1;i<18;i++)
 				{
-					if(sheetI.Cells[i,2].Value!=null)
+					if(sheetI.Cells[i,2].Value!=null && sheetI.Cells[i,1].Value!=null)
 						infos.Add(sheetI.Cells[i,1].Value.ToString(),sheetI.Cells[i,2].Value.ToString());
 				}
 			}
@@ -297,7 +297,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 				
 				for(int i=1;i<18;i++)
 				{
-					if(sheetI.Cells[i,2].Value!=null)
+					if(sheetI.Cells[i,2].Value!=null && sheetI.Cells[i,1].Value!=null)
 						infos.Add(sheetI.Cells[i,1].Value.ToString(),sheetI.Cells[i,2].Value.ToString());
 				}
 		 		CheckInfos(infos);
@@ -370,7 +370,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 					
 					for(int i=1;i<18;i++)
 					{
-						if(sheetI.Cells[i,2].Value!=null)
+						if(sheetI.Cells[i,2].Value!=null && sheetI.Cells[i,1].Value!=null)
 							infos.Add(sheetI.Cells[i,1].Value.ToString(),sheetI.Cells[i,2].Value.ToString());
 					}
 			 		CheckInfos(infos);
@@ -435,7 +435,7 @@ namespace ZALVETIX.Imports.Exports.Tabella
 					
 					for(int i=1;i<18;i++)
 					{
-						if(sheetI.Cells[i,2].Value!=null)
+						if(sheetI.Cells[i,2].Value!=null && sheetI.Cells[i,1].Value!=null)
 							infos.Add(sheetI.Cells[i,1].Value.ToString(),sheetI.Cells[i,2].Value.ToString());
 					}
 			 		CheckInfos(infos);
