@@ -64,6 +64,23 @@ namespace ZALVETIX.Tests.Author
             Assert.NotEmpty(Validate(doc));
         }
 
+        /// <summary>Plain text dropped on an element (Handler.Drop): wrapped in the element template and copied in as it is.</summary>
+        [Fact]
+        public void PlainTextDroppedOnAnElementKeepsItsSigns()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(string.Format(Resources.ekb, "M1", "2024-05-01T10:00:00", Guid.NewGuid(), Guid.NewGuid(), "GL", "OI", "PALLET", "None", "None"));
+            var nsm = new XmlNamespaceManager(doc.NameTable);
+            nsm.AddNamespace("ns", Ns);
+            var target = doc.SelectSingleNode("//ns:elemento", nsm);
+            var wrap = typeof(Handler).GetMethod("getGenericElementNode", BindingFlags.NonPublic | BindingFlags.Static);
+            var copyTo = typeof(Handler).GetMethod("CopyTo", BindingFlags.NonPublic | BindingFlags.Static);
+
+            Assert.True((bool)copyTo.Invoke(null, new[] { wrap.Invoke(null, new object[] { "R&D <10 kg>" }), target }));
+
+            Assert.Equal("R&D <10 kg>", target.NextSibling.SelectSingleNode("ns:testo/ns:UNI", nsm).InnerText);
+        }
+
         /// <summary>Validates as the editor does: the schemas beside the program, then the one Manager writes.</summary>
         private static List<string> Validate(XmlDocument doc)
         {

@@ -473,8 +473,8 @@ namespace ZALVETIX.Author.ViewModel.DragDrop
         }
         /// <summary>
         /// Wraps plain text in the generic element template. The template must have a "testo" child
-        /// that contains a "uni" child, or this throws. The text is assigned as markup, not
-        /// escaped, so it must itself be well-formed XML content.
+        /// that contains a "uni" child, or this throws. The text is kept as it is, "&amp;" and "&lt;"
+        /// included.
         /// </summary>
         private static XmlNode getGenericElementNode(string data)
         {
@@ -483,7 +483,7 @@ namespace ZALVETIX.Author.ViewModel.DragDrop
                        .Where(x => x.LocalName.ToLower() == "testo")
                        .FirstOrDefault().ChildNodes.Cast<XmlNode>()
                        .Where(x => x.LocalName.ToLower() == "uni")
-                       .FirstOrDefault().InnerXml = data;
+                       .FirstOrDefault().InnerText = data;
             return el;
         }
 
