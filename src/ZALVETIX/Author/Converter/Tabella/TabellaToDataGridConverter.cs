@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Data;
 using System.Xml;
 using ZALVETIX.Schema.OI;
@@ -96,9 +97,9 @@ namespace ZALVETIX.Author.Converter.Tabella
                     //dalle righe della tabella prendiamo quella con il numero di colonne maggiore
                     foreach (tabellaRiga item in tab.riga)
                     {
-                        // The column count is the highest cell count of any row, before any span
-                        // is taken into account.
-                        int numeroMax = item.cella.Count;
+                        // The column count is the highest sum of column spans of any row, so a
+                        // spanned cell counts once for each column it covers.
+                        int numeroMax = item.cella.Sum(c => System.Convert.ToInt32(c.col_span));
 
                         if (numeroMax > numeroColonne)
                         {
@@ -144,15 +145,15 @@ namespace ZALVETIX.Author.Converter.Tabella
                                 // col_span is parsed as an integer; a non-numeric value makes
                                 // Convert.ToInt32 throw a FormatException, which the
                                 // NullReferenceException handler does not catch. Text is written
-                                // only at k equal to 0.
+                                // only at k equal to 0, and j moves past every spanned column.
                                 for (int k = 0; k < System.Convert.ToInt32(item.cella[i2].col_span); k++)
                                 {
                                     if(k.Equals(0))
                                     {
                                         dataRow[dt.Columns[j]] = GetCellContent(item.cella[i2]);
                                     }
+                                    j++;
                                 }
-                                j++;
                             }
                         }
 
