@@ -27,7 +27,7 @@ namespace ZALVETIX
             ConfigurationPalletObj
         }
         /// <summary>
-        /// Count of typed async requests not yet answered successfully. It is passed to ObjReceived
+        /// Count of typed async requests not yet answered. It is passed to ObjReceived
         /// subscribers.
         /// </summary>
         private int _queue = 0;
@@ -216,17 +216,21 @@ namespace ZALVETIX
         }
         /// <summary>
         /// Adds or overwrites, so a repeated key keeps its latest result. The dictionary is static
-        /// and shared by every instance.
+        /// and shared by every instance, and the async callbacks of a list run at the same time,
+        /// so it is written under a lock.
         /// </summary>
         private static void CollectResult(string key, XmlNode parsedData)
         {
-            if (!_configurationPalletXmlDict.ContainsKey(key))
+            lock (_configurationPalletXmlDict)
             {
-                _configurationPalletXmlDict.Add(key, parsedData);
-            }
-            else
-            {
-                _configurationPalletXmlDict[key] = parsedData;
+                if (!_configurationPalletXmlDict.ContainsKey(key))
+                {
+                    _configurationPalletXmlDict.Add(key, parsedData);
+                }
+                else
+                {
+                    _configurationPalletXmlDict[key] = parsedData;
+                }
             }
         }
         #endregion       
@@ -292,6 +296,31 @@ namespace ZALVETIX
                 else
                 {
                     errorMessage = String.Format("{{ \"{0}\" : {1} }}", el.StatusDescription, el.Request);
+                }
+                // The failure is answered with no data, as the sync calls answer null, so a caller
+                // waiting for its key, or for the last key of a list, is not left waiting.
+                switch (actionType)
+                {
+                    case _actionType.ConfigurationPalletXml:
+                        if (ConfigurationPalletXmlReceived != null)
+                        {
+                            ConfigurationPalletXmlReceived(key, null);
+                        }
+                        break;
+                    case _actionType.ConfigurationPalletObj:
+                        _queue--;
+                        if (ConfigurationPalletObjReceived != null)
+                        {
+                            ConfigurationPalletObjReceived(key, default(T), _queue);
+                        }
+                        break;
+                    case _actionType.ConfigurationPalletXmlList:
+                        CollectResult(key, null);
+                        if (isLastKey && ConfigurationPalletXmlListReceived != null)
+                        {
+                            ConfigurationPalletXmlListReceived(_configurationPalletXmlDict);
+                        }
+                        break;
                 }
             }
         }

@@ -55,5 +55,21 @@ namespace ZALVETIX.Tests.ZALVETIX
             Assert.True(((ZALRANEX.Plugin.IZalvetixSettings)reader).SetServerAddress("http://127.0.0.1:8099/base"));
             Assert.Equal("http://127.0.0.1:8099/base", reader["Server"]);
         }
+
+        /// <summary>Nothing answers at the settings' server: the list of configuration pallets is still reported, with no data.</summary>
+        [Fact]
+        public void ConfigurationPalletListIsReportedWhenItsRequestsFail()
+        {
+            ZALRANEX.Plugin.DI.EntryPoint.Instance.Container.Configure(x => x.AddRegistry<global::ZALVETIX.Services.Client.RestApiRegistry>());
+            var received = new System.Threading.ManualResetEventSlim();
+            System.Collections.Generic.Dictionary<string, System.Xml.XmlNode> list = null;
+            var pallets = new global::ZALVETIX.ConfigurationPallet();
+            pallets.ConfigurationPalletXmlListReceived += d => { list = d; received.Set(); };
+
+            pallets.GetConfigurationPalletListAsync(new[] { "ZALRANEX-PIM_Settings_Translations", "ZALRANEX-PIM_Settings_Lang" });
+
+            Assert.True(received.Wait(20000));
+            Assert.Null(list["ZALRANEX-PIM_Settings_Lang"]);
+        }
     }
 }
