@@ -44,14 +44,11 @@ namespace ZALVETIX.Tests.Author
         [Fact]
         public void ParagraphDroppedAfterParagraphGivesAValidPallet()
         {
-            var doc = new XmlDocument();
-            doc.LoadXml(string.Format(Resources.ekb, "M1", "2024-05-01T10:00:00", Guid.NewGuid(), Guid.NewGuid(), "GL", "OI", "PALLET", "None", "None"));
-            var nsm = new XmlNamespaceManager(doc.NameTable);
-            nsm.AddNamespace("ns", Ns);
+            XmlNamespaceManager nsm;
+            var doc = NewPallet(out nsm);
             var target = doc.SelectSingleNode("//ns:paragrafo", nsm);
             var dropped = ZALRANEX.Utils.NodeFromString(Resources.paragrafo);
-            var copyTo = typeof(Handler).GetMethod("CopyTo", BindingFlags.NonPublic | BindingFlags.Static);
-            Assert.True((bool)copyTo.Invoke(null, new object[] { dropped, target }));
+            Assert.True((bool)CopyTo.Invoke(null, new object[] { dropped, target }));
 
             var ekb = (EKB_piatto)new XmlSerializer(typeof(EKB_piatto)).Deserialize(new XmlNodeReader(doc));
             var unit = ekb.campo_GL[0].versione[0].contenuto[0].riferimento_oi;
@@ -68,17 +65,26 @@ namespace ZALVETIX.Tests.Author
         [Fact]
         public void PlainTextDroppedOnAnElementKeepsItsSigns()
         {
-            var doc = new XmlDocument();
-            doc.LoadXml(string.Format(Resources.ekb, "M1", "2024-05-01T10:00:00", Guid.NewGuid(), Guid.NewGuid(), "GL", "OI", "PALLET", "None", "None"));
-            var nsm = new XmlNamespaceManager(doc.NameTable);
-            nsm.AddNamespace("ns", Ns);
+            XmlNamespaceManager nsm;
+            var doc = NewPallet(out nsm);
             var target = doc.SelectSingleNode("//ns:elemento", nsm);
             var wrap = typeof(Handler).GetMethod("getGenericElementNode", BindingFlags.NonPublic | BindingFlags.Static);
-            var copyTo = typeof(Handler).GetMethod("CopyTo", BindingFlags.NonPublic | BindingFlags.Static);
 
-            Assert.True((bool)copyTo.Invoke(null, new[] { wrap.Invoke(null, new object[] { "R&D <10 kg>" }), target }));
+            Assert.True((bool)CopyTo.Invoke(null, new[] { wrap.Invoke(null, new object[] { "R&D <10 kg>" }), target }));
 
             Assert.Equal("R&D <10 kg>", target.NextSibling.SelectSingleNode("ns:testo/ns:UNI", nsm).InnerText);
+        }
+
+        private static readonly MethodInfo CopyTo = typeof(Handler).GetMethod("CopyTo", BindingFlags.NonPublic | BindingFlags.Static);
+
+        /// <summary>A new pallet from the editor's template, and its namespace manager.</summary>
+        private static XmlDocument NewPallet(out XmlNamespaceManager nsm)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(string.Format(Resources.ekb, "M1", "2024-05-01T10:00:00", Guid.NewGuid(), Guid.NewGuid(), "GL", "OI", "PALLET", "None", "None"));
+            nsm = new XmlNamespaceManager(doc.NameTable);
+            nsm.AddNamespace("ns", Ns);
+            return doc;
         }
 
         /// <summary>Validates as the editor does: the schemas beside the program, then the one Manager writes.</summary>
