@@ -263,12 +263,14 @@ namespace ZALRANEX.Spreadsheet
             this.IsBusy = true;
             TabPage tabpage = this.tabControl1.SelectedTab;
             // The sheet named in the message is removed: the one on the selected tab, or, when
-            // that tab holds another sheet or the WPF view, the named sheet's own tab. Both the
-            // tab and the grid are disposed after the tab is removed.
+            // that tab holds another sheet or the WPF view, the named sheet's own tab. A workbook
+            // with no sheet of that name keeps its tabs. Both the tab and the grid are disposed
+            // after the tab is removed.
             Worksheet worksheet = tabpage.Controls[0] as Worksheet;
             if (worksheet == null || !worksheet.SheetName.Equals(dummy))
             {
-                worksheet = this.Worksheets.First(xx => xx.SheetName.Equals(dummy));
+                worksheet = this.Worksheets.FirstOrDefault(xx => xx.SheetName.Equals(dummy));
+                if (worksheet == null) { this.IsBusy = false; return; }
                 tabpage = (TabPage)worksheet.Parent;
             }
             this.tabControl1.TabPages.Remove(tabpage);
