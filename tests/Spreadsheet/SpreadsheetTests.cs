@@ -98,10 +98,17 @@ namespace ZALVETIX.Tests.Spreadsheet
 
             sheet.GetAddNewWorksheetItem().PerformClick();
             Assert.Equal(2, form.workbook.Worksheets.Count());
+            // A sheet added after one was deleted gets a name no other sheet has, which saving needs.
+            var tabs = form.workbook.TabPages.ToList();
+            ((TabControl)tabs[0].Parent).SelectedTab = tabs[0];
+            sheet.GetDeleteWorksheetItem().PerformClick();
+            sheet = form.workbook.Worksheets.Single();
+            sheet.GetAddNewWorksheetItem().PerformClick();
+            form.workbook.SaveFile(new FileInfo(Path.Combine(dir, "sheets.xlsx")));
 
             // A sheet renamed while another tab is selected gives its own tab the new caption.
             ((ToolStripTextBox)sheet.GetRenameWorksheetItem().DropDownItems[0]).Text = "Renamed";
-            var tabs = form.workbook.TabPages.ToList();
+            tabs = form.workbook.TabPages.ToList();
             ((TabControl)tabs[0].Parent).SelectedTab = tabs[0];
             ((ToolStripTextBox)((Worksheet)tabs[1].Controls[0]).GetRenameWorksheetItem().DropDownItems[0]).Text = "Added";
             Assert.Equal(new[] { "Renamed", "Added" }, tabs.Select(t => t.Text));

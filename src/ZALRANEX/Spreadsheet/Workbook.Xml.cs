@@ -456,8 +456,11 @@ namespace ZALRANEX.Spreadsheet
         public void AddGridTab()
         {
             // The new sheet is numbered after the current tab count, so with two tabs it is named
-            // "Sheet 3". That name can repeat after a tab has been removed.
-            Worksheet worksheet = this.GetNewWorksheet(String.Format("{0} {1}","Sheet",tabControl1.TabPages.Count+1));
+            // "Sheet 3". After a tab has been removed the number is raised past the names in use,
+            // as a workbook cannot save two sheets of the same name.
+            int number = tabControl1.TabPages.Count + 1;
+            while (this.Worksheets.Any(xx => xx.SheetName == String.Format("{0} {1}", "Sheet", number))) number++;
+            Worksheet worksheet = this.GetNewWorksheet(String.Format("{0} {1}","Sheet",number));
             TabPage tabpage = this.AddSheet(worksheet);
             tabControl1.TabPages.Add(tabpage);
             worksheet.PropertyChanged += (object sender, System.ComponentModel.PropertyChangedEventArgs e) =>
