@@ -270,7 +270,11 @@ namespace ZALRANEX.Spreadsheet
             if (worksheet == null || !worksheet.SheetName.Equals(dummy))
             {
                 worksheet = this.Worksheets.FirstOrDefault(xx => xx.SheetName.Equals(dummy));
-                if (worksheet == null) { this.IsBusy = false; return; }
+                if (worksheet == null)
+                {
+                    this.IsBusy = false;
+                    return;
+                }
                 tabpage = (TabPage)worksheet.Parent;
             }
             this.tabControl1.TabPages.Remove(tabpage);
@@ -338,7 +342,8 @@ namespace ZALRANEX.Spreadsheet
                 {
                     TabPage tp = tabControl1.TabPages[x];
                     Worksheet ws = tp.Controls[0] as Worksheet;
-                    if (ws == null) continue;
+                    if (ws == null)
+                        continue;
                     ExcelWorksheet exl = package.Workbook.Worksheets.Add(tp.Text);
 
                     // Grid indexes are used directly as Excel's 1-based row and column numbers.
@@ -412,7 +417,8 @@ namespace ZALRANEX.Spreadsheet
                     {
                         TabPage tp = tabControl1.TabPages[x];
                         Worksheet ws = tp.Controls[0] as Worksheet;
-                        if (ws == null) continue;
+                        if (ws == null)
+                            continue;
                         ExcelWorksheet exl = package.Workbook.Worksheets.Add(tp.Text);
 
                         for (int r = 1; r <= ws.Grid.Rows.Count - 1; r++)
@@ -459,7 +465,8 @@ namespace ZALRANEX.Spreadsheet
             // "Sheet 3". After a tab has been removed the number is raised past the names in use,
             // as a workbook cannot save two sheets of the same name.
             int number = tabControl1.TabPages.Count + 1;
-            while (this.Worksheets.Any(xx => xx.SheetName == String.Format("{0} {1}", "Sheet", number))) number++;
+            while (this.Worksheets.Any(xx => xx.SheetName == String.Format("{0} {1}", "Sheet", number)))
+                number++;
             Worksheet worksheet = this.GetNewWorksheet(String.Format("{0} {1}","Sheet",number));
             TabPage tabpage = this.AddSheet(worksheet);
             tabControl1.TabPages.Add(tabpage);
